@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite that draws the texture held in m_Texture.
+/// </summary>
+public class JournalPicture : Sprite 
+{
+	[HideInInspector]
+	public Texture m_Texture;
+	
+	public override void Awake ()
+	{
+		base.Awake();
+		Init(null, Texture);
+	}
+	
+	public Texture Texture
+	{
+		get
+		{
+			return m_Texture;
+		}
+		set
+		{
+			// Init is called with the texture held before the new one is stored.
+			Init(null, m_Texture);
+			
+			m_Texture = value;
+		}
+	}
+}

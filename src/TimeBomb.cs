@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Fires OnTime once after m_Time seconds, then removes itself.
+/// </summary>
+public class TimeBomb : MonoBehaviourEx {
+    public event Action OnTime;
+    //-----------------------------------------------
+    public float m_Time;
+    private bool m_freeBomb;
+    //-----------------------------------------------
+    public override void DoUpdate(float timeDelta) {
+        m_Time -= timeDelta;
+
+        if (m_Time > 0) {
+            return;
+        }
+
+        if (OnTime != null) {
+            OnTime();
+        }
+
+        // m_freeBomb is never set here, so only the component is removed and the GameObject made
+        // by Create stays.
+        if (!m_freeBomb) {
+            DestroyImmediate(this, true);
+        }
+        else {
+            DestroyImmediate(gameObject, true);
+        }
+    }
+    //-----------------------------------------------
+    public TimeBomb Initialize(float time) {
+        m_Time = time;
+        return this;
+    }
+    //-----------------------------------------------
+    public void Disarm() {
+        // Removes the bomb without firing OnTime.
+        DestroyImmediate(this, true);
+    }
+    //-----------------------------------------------
+    static public TimeBomb Create() {
+        GameObject obj = new GameObject("TimeBomb");
+        return obj.AddComponent<TimeBomb>();
+    }
+}
