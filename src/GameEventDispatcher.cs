@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void GameEventHandler(GameEvent gameEvent);
-
 public class GameEvent
 {
     public bool processed = false;
