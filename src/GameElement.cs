@@ -122,13 +122,13 @@ public class GameElement: MouseResponder {
         visible = true;
     }
     //------------------------------------------------------
-    public void FadeIn(float to = 1) {
-        // Always starts from 0 over 0.25 seconds, whatever the present opacity.
-        gameObject.AddComponent<OpacityChanger>().Change(0, to, 0, 0.25f, ChangeType.StartToEnd);
+    public void FadeIn(float to = 1, float duration = 0.25f) {
+        // Always starts from 0, whatever the present opacity.
+        gameObject.AddComponent<OpacityChanger>().Change(0, to, 0, duration, ChangeType.StartToEnd);
     }
     //------------------------------------------------------
-    public void FadeOut(float from = 1) {
-        gameObject.AddComponent<OpacityChanger>().Change(from, 0, 0, 0.25f, ChangeType.StartToEnd);
+    public void FadeOut(float from = 1, float duration = 0.25f) {
+        gameObject.AddComponent<OpacityChanger>().Change(from, 0, 0, duration, ChangeType.StartToEnd);
     }
     //------------------------------------------------------
     public void FadeOutAndHide() {

@@ -24,14 +24,14 @@ public class OpacityChanger: ChangeKey<float> {
         return v0 + (v1 - v0) * amount;
     }
     //---------------------------------------------------------------------
-    public OpacityChanger Change(float from, float to, float wait, float time, ChangeType type) {
+    public OpacityChanger Change(float from, float to, float wait, float time, ChangeType type = ChangeType.StartToEnd) {
         // Looked up again here because Change can run before Start, right after AddComponent in
         // the same frame.
         m_target = gameObject.GetComponent<GameElement>();
         Initialize(from, to, wait, time, type);
         return this;
     }
-    public OpacityChanger Change(float to, float wait, float time, ChangeType type) {
+    public OpacityChanger Change(float to, float wait, float time, ChangeType type = ChangeType.StartToEnd) {
         m_target = gameObject.GetComponent<GameElement>();
         // The start value is read from the element now, so the fade begins from whatever opacity
         // it has at this moment.

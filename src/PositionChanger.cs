@@ -19,18 +19,18 @@ public class PositionChanger : ChangeKey<Vector3> {
         return gameObject.GetComponent<PositionChanger>();
     }
     //---------------------------------------------------------------------
-    public PositionChanger Change(Vector3 from, Vector3 to, float wait, float time, ChangeType type) {
+    public PositionChanger Change(Vector3 from, Vector3 to, float wait, float time, ChangeType type = ChangeType.StartToEnd) {
         Initialize(from, to, wait, time, type);
         return this;
     }
     //---------------------------------------------------------------------
-    public PositionChanger Change(Vector3 to, float wait, float time, ChangeType type) {
+    public PositionChanger Change(Vector3 to, float wait, float time, ChangeType type = ChangeType.StartToEnd) {
         // Starts from the current world position at the moment of the call.
         Initialize(transform.position, to, wait, time, type);
         return this;
     }
     //---------------------------------------------------------------------
-    public PositionChanger Change(List<Vector3> keyValues, float wait, float time, ChangeType type) {
+    public PositionChanger Change(List<Vector3> keyValues, float wait, float time, ChangeType type = ChangeType.StartToEnd) {
         Initialize(keyValues, wait, time, type);
         return this;
     }

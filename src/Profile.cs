@@ -150,7 +150,6 @@ public class Profile
         XmlWriterSettings settings = new XmlWriterSettings();
         settings.Indent = true;
         settings.Encoding = Encoding.UTF8;
-        settings.NewLineChars = "\r\n";
 
         // The file is named after the profile, so a name that is not a valid file name makes the
         // write fail.
@@ -431,7 +430,7 @@ public class Profile
         AudioSystem.InternoiseVolume = options.interNoiseVolume;
 		AudioSystem.VoiceVolume = options.voiceVolume;
 		
-		Screen.fullScreen = options.fullScreen;
+		UnityEngine.Screen.fullScreen = options.fullScreen;
         // The system cursor is used exactly when the custom cursor option is off.
         App.useSystemCursor = !options.customCursor;
     }

@@ -19,7 +19,7 @@ public class RotationChanger3D : ChangeKey<Quaternion> {
         return gameObject.GetComponent<RotationChanger3D>();
     }
     //---------------------------------------------------------------------
-    public RotationChanger3D Change(float angle, Vector3 axis, float wait, float time, TransformSpace relativeTo, ChangeType type) {
+    public RotationChanger3D Change(float angle, Vector3 axis, float wait, float time, TransformSpace relativeTo, ChangeType type = ChangeType.StartToEnd) {
         Quaternion to = Quaternion.AngleAxis(angle, axis);
         switch (relativeTo) {
             case TransformSpace.Local:

@@ -191,9 +191,7 @@ public class Scene : Screen
 
     protected CharacterDialog ShowDialog(Action onFinish, params object[] dialogData)
     {
-        // CreateDialog takes params, so this passes the scene itself as the first dialog argument,
-        // ahead of the data array.
-        var dialog = CreateDialog(this, dialogData);
+        var dialog = CreateDialog(dialogData);
         dialog.onFinish = onFinish;
         dialog.Play();
         return dialog;

@@ -31,12 +31,12 @@ public class ShininessChanger : ChangeKey<float> {
         return gameObject.GetComponent<ShininessChanger>();
     }
     //---------------------------------------------------------------------
-    public ShininessChanger Change(float from, float to, float wait, float time, ChangeType type) {
+    public ShininessChanger Change(float from, float to, float wait, float time, ChangeType type = ChangeType.StartToEnd) {
         Initialize(from, to, wait, time, type);
         return this;
     }
     //---------------------------------------------------------------------
-    public ShininessChanger Change(float to, float wait, float time, ChangeType type) {
+    public ShininessChanger Change(float to, float wait, float time, ChangeType type = ChangeType.StartToEnd) {
         // Starts from the value read now, which is 1 when there is no material.
         Initialize(Value, to, wait, time, type);
         return this;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class TextMeshExtensions
 {
-	public static void AlignWords(TextMesh tm, float width)
+	public static void AlignWords(this TextMesh tm, float width)
 	{
 		AlignWords(tm, width, string.Empty);
 	}
@@ -12,7 +12,7 @@ public static class TextMeshExtensions
 	/// Re-measures the rendered text after each word; when it reaches width, that word starts a new
 	/// line prefixed by textOnEnter.
 	/// </summary>
-	public static void AlignWords(TextMesh tm, float width, string textOnEnter)
+	public static void AlignWords(this TextMesh tm, float width, string textOnEnter)
 	{
 		List<string> words = new List<string>();
 		words.AddRange(tm.text.Split(' '));
@@ -44,7 +44,7 @@ public static class TextMeshExtensions
 		tm.text = newText;
 	}
 
-	public static TextMesh CreateTextMesh(string text, string fontName, float fontSize, bool format, float width, string textOnEnter = "")
+	public static TextMesh CreateTextMesh(string text, string fontName, float fontSize = 12, bool format = false, float width = 0, string textOnEnter = "")
 	{
 		// The font is loaded from the gui/font resources folder; a missing font returns null and
 		// no object is created.

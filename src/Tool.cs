@@ -12,6 +12,17 @@ public class Tool
 	private int m_piecesFound = 0;
 
     /// <summary>
+    /// Values of state.
+    /// </summary>
+    public static class State
+    {
+        /// <summary>Used up, e.g. by ApplyToolTask.</summary>
+        public const int PLACED = 0;
+        /// <summary>Taken and still usable.</summary>
+        public const int TAKEN = 1;
+    }
+
+    /// <summary>
     /// State 1 means the tool is still usable; 0 marks it as used up.
     /// </summary>
     private int m_state = 1;

@@ -130,6 +130,9 @@ namespace UnityEngine
 			s_pending.Add(new KeyValuePair<string, bool>(name, true));
 		}
 
+		/// <summary>
+		/// Ends the host's loop; the behaviours get OnApplicationQuit at the end of the frame.
+		/// </summary>
 		public static void Quit()
 		{
 			EngineHost.quitRequested = true;
@@ -200,6 +203,7 @@ namespace UnityEngine
 		static readonly List<AudioSource> s_sources = new List<AudioSource>();
 		static readonly List<MovieTexture> s_movies = new List<MovieTexture>();
 		static float s_fixedTime;
+		static bool s_quitSent;
 
 		/// <summary>
 		/// The project's resources folder, which Resources reads.
@@ -398,6 +402,11 @@ namespace UnityEngine
 
 			Runtime.FlushDestroyed();
 			Application.LoadPending();
+			if (quitRequested && !s_quitSent)
+			{
+				s_quitSent = true;
+				Broadcast("OnApplicationQuit");
+			}
 		}
 
 		/// <summary>
@@ -414,6 +423,7 @@ namespace UnityEngine
 			s_movies.Clear();
 			exceptions.Clear();
 			quitRequested = false;
+			s_quitSent = false;
 			s_fixedTime = 0;
 			Time.time = 0;
 			Time.deltaTime = 0;

@@ -164,6 +164,13 @@ namespace UnityEngine
 		public ConstantForce constantForce { get { return GetComponent<ConstantForce>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
+		/// <summary>
+		/// What the engine does for its own component when it is added to an object.
+		/// </summary>
+		internal virtual void OnAdded()
+		{
+		}
+
 		public override string name
 		{
 			get { return m_gameObject != null ? m_gameObject.name : base.name; }
@@ -292,6 +299,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			components.Add(c);
+			c.OnAdded();
 			Runtime.Added(c);
 			return c;
 		}

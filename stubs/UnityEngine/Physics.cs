@@ -102,6 +102,25 @@ namespace UnityEngine
 		{
 			get { return new Bounds(center, size); }
 		}
+
+		/// <summary>
+		/// A box added to a drawn object fits what it draws.
+		/// </summary>
+		internal override void OnAdded()
+		{
+			Renderer r = GetComponent<Renderer>();
+			TextMesh text = GetComponent<TextMesh>();
+			MeshFilter filter = GetComponent<MeshFilter>();
+			Bounds local;
+			if (text != null && r != null)
+				local = text.LocalBounds();
+			else if (filter != null && filter.sharedMesh != null)
+				local = filter.sharedMesh.bounds;
+			else
+				return;
+			center = local.center;
+			size = local.size;
+		}
 	}
 
 	public class SphereCollider : Collider
@@ -139,6 +158,13 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
+
+		internal override void OnAdded()
+		{
+			MeshFilter filter = GetComponent<MeshFilter>();
+			if (filter != null)
+				sharedMesh = filter.sharedMesh;
+		}
 
 		internal override Bounds localBounds
 		{

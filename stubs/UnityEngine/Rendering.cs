@@ -56,11 +56,20 @@ namespace UnityEngine
 		public int height { get; set; }
 
 		/// <summary>
-		/// Placeholder art has no pixels: it reads as opaque white everywhere.
+		/// The alpha of each pixel, row by row from the bottom, when the file gave it.
+		/// </summary>
+		internal byte[] alpha;
+
+		/// <summary>
+		/// White, with the alpha of the nearest pixel; a texture read without pixels is opaque.
 		/// </summary>
 		public Color GetPixelBilinear(float u, float v)
 		{
-			return Color.white;
+			if (alpha == null || width <= 0 || height <= 0)
+				return Color.white;
+			int x = Mathf.Clamp((int)(u * width), 0, width - 1);
+			int y = Mathf.Clamp((int)(v * height), 0, height - 1);
+			return new Color(1, 1, 1, alpha[y * width + x] / 255f);
 		}
 	}
 
@@ -371,6 +380,11 @@ namespace UnityEngine
 
 		internal Bounds WorldBounds()
 		{
+			return Geometry.WorldBounds(transform, LocalBounds());
+		}
+
+		internal Bounds LocalBounds()
+		{
 			string[] lines = (text ?? string.Empty).Split('\n');
 			float unit = (fontSize > 0 ? fontSize : 16) * characterSize / 10f;
 			float width = 0;
@@ -383,7 +397,7 @@ namespace UnityEngine
 			float top = row == 0 ? 0 : row == 1 ? height / 2 : height;
 			Bounds local = new Bounds();
 			local.SetMinMax(new Vector3(left, top - height, 0), new Vector3(left + width, top, 0));
-			return Geometry.WorldBounds(transform, local);
+			return local;
 		}
 	}
 

@@ -166,7 +166,7 @@ namespace UnityEngine
 			else if (Is(ext, s_imageTypes))
 			{
 				Texture2D texture = new Texture2D();
-				ReadPngSize(file, texture);
+				ReadPng(file, texture);
 				asset = texture;
 			}
 			else if (Is(ext, s_fontTypes))
@@ -182,18 +182,60 @@ namespace UnityEngine
 			return asset;
 		}
 
-		static void ReadPngSize(string file, Texture texture)
+		/// <summary>
+		/// Reads a PNG's size, and the alpha of its pixels when it is a plain 8-bit image with an alpha
+		/// channel.
+		/// </summary>
+		static void ReadPng(string file, Texture texture)
 		{
-			byte[] head = new byte[24];
-			using (FileStream s = File.OpenRead(file))
-			{
-				if (s.Read(head, 0, 24) < 24)
-					return;
-			}
-			if (head[0] != 0x89 || head[1] != 'P' || head[2] != 'N' || head[3] != 'G')
+			byte[] data = File.ReadAllBytes(file);
+			if (data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
 				return;
-			texture.width = (head[16] << 24) | (head[17] << 16) | (head[18] << 8) | head[19];
-			texture.height = (head[20] << 24) | (head[21] << 16) | (head[22] << 8) | head[23];
+			texture.width = BigEndian(data, 16);
+			texture.height = BigEndian(data, 20);
+			int depth = data[24], colorType = data[25], interlace = data[28];
+			int channels = colorType == 6 ? 4 : colorType == 4 ? 2 : 0;
+			if (depth != 8 || channels == 0 || interlace != 0)
+				return;
+			MemoryStream packed = new MemoryStream();
+			for (int pos = 8; pos + 8 <= data.Length;)
+			{
+				int size = BigEndian(data, pos);
+				if (Encoding.ASCII.GetString(data, pos + 4, 4) == "IDAT")
+					packed.Write(data, pos + 8, size);
+				pos += 12 + size;
+			}
+			packed.Position = 0;
+			MemoryStream raw = new MemoryStream();
+			using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(packed, System.IO.Compression.CompressionMode.Decompress))
+				z.CopyTo(raw);
+			byte[] rows = raw.ToArray();
+			int w = texture.width, h = texture.height, stride = w * channels;
+			byte[] previous = new byte[stride], current = new byte[stride];
+			byte[] alpha = new byte[w * h];
+			for (int y = 0; y < h; y++)
+			{
+				int filter = rows[y * (stride + 1)];
+				for (int i = 0; i < stride; i++)
+				{
+					int a = i >= channels ? current[i - channels] : 0, b = previous[i], c = i >= channels ? previous[i - channels] : 0;
+					int x = rows[y * (stride + 1) + 1 + i];
+					int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
+					int predicted = filter == 1 ? a : filter == 2 ? b : filter == 3 ? (a + b) / 2 : filter == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? b : c) : 0;
+					current[i] = (byte)(x + predicted);
+				}
+				for (int i = 0; i < w; i++)
+					alpha[(h - 1 - y) * w + i] = current[i * channels + channels - 1];
+				byte[] swap = previous;
+				previous = current;
+				current = swap;
+			}
+			texture.alpha = alpha;
+		}
+
+		static int BigEndian(byte[] data, int pos)
+		{
+			return (data[pos] << 24) | (data[pos + 1] << 16) | (data[pos + 2] << 8) | data[pos + 3];
 		}
 
 		/// <summary>

@@ -1,0 +1,15 @@
+/// <summary>
+/// Other names for the GameType values.
+/// </summary>
+public static class Options
+{
+	public static class GameTypes
+	{
+		public const int Casual = GameType.Normal;
+	}
+
+	public static class Type
+	{
+		public const int Option1 = GameType.Expert;
+	}
+}
