@@ -379,13 +379,13 @@ namespace UnityEngine
 			{
 				source.Advance(deltaTime);
 				if (!source.isPlaying)
-					s_sources.Remove(source);
+					s_sources.RemoveAll(s => ReferenceEquals(s, source));
 			}
 			foreach (MovieTexture movie in s_movies.ToArray())
 			{
 				movie.Advance(deltaTime);
 				if (!movie.isPlaying)
-					s_movies.Remove(movie);
+					s_movies.RemoveAll(m => ReferenceEquals(m, movie));
 			}
 
 			foreach (GameObject go in Runtime.sceneObjects.ToArray())

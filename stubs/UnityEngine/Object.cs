@@ -475,7 +475,7 @@ namespace UnityEngine
 
 		internal static void QueueDestroy(Object obj)
 		{
-			if (!s_pendingDestroy.Contains(obj))
+			if (!s_pendingDestroy.Exists(o => ReferenceEquals(o, obj)))
 				s_pendingDestroy.Add(obj);
 		}
 
@@ -502,9 +502,9 @@ namespace UnityEngine
 					if (c.alive && !(c is Transform))
 						DestroyComponent(c);
 				go.transform.DetachForDestroy();
+				sceneObjects.Remove(go);
 				go.transform.m_destroyed = true;
 				go.m_destroyed = true;
-				sceneObjects.Remove(go);
 				return;
 			}
 			Component comp = obj as Component;
@@ -523,9 +523,9 @@ namespace UnityEngine
 		{
 			if (!c.gameObject.m_asset)
 				Send(c, "OnDestroy");
-			c.m_destroyed = true;
 			c.gameObject.components.Remove(c);
 			Physics.Forget(c as Collider);
+			c.m_destroyed = true;
 		}
 
 		/// <summary>
