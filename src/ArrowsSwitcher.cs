@@ -81,9 +81,7 @@ public class ArrowsSwitcher : MonoBehaviourEx
 	
 	private void OnButtonLeft(MouseResponder btn)
 	{
-		// Only itemsCount is checked here, not the index; the left button being disabled at 0 is
-		// what keeps the index from going negative.
-		if (m_itemsCount > 0)
+		if (m_currIndex > 0)
 		{
 			m_btnRight.Enable ();
 

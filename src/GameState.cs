@@ -27,7 +27,7 @@ public static class GameState {
         return Profiles.current.states;
     }
     //------------------------------------------------------
-    public static void Set(string name, bool value) {
+    public static void Set(string name, bool value = true) {
         Profiles.current.SetState(name, value);
     }
     //------------------------------------------------------
@@ -39,7 +39,7 @@ public static class GameState {
         Profiles.current.SetState(name, value);
     }
     //------------------------------------------------------
-    public static bool SetIfNot(string name, bool value) {
+    public static bool SetIfNot(string name, bool value = true) {
         if (!Has(name)) {
             Set(name, value);
             return true;

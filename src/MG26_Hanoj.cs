@@ -268,10 +268,10 @@ public class MG26_Hanoj : MinigameScene
 	private PositionChanger MoveSpriteTo(Sprite sp, Vector3 position, float acceleration = 0)
 	{
 		_isMoving = true;
-		var posChanger = sp.gameObject.AddComponent<PositionChanger>().Change(position:  position,
-																				delay:      0.0f,
-																				duration:   (sp.transform.position - position).magnitude * DISK_RETURN_TIME,
-																				changeType: ChangeType.StartToEnd);
+		var posChanger = sp.gameObject.AddComponent<PositionChanger>().Change(to:        position,
+																				wait:       0.0f,
+																				time:       (sp.transform.position - position).magnitude * DISK_RETURN_TIME,
+																				type:       ChangeType.StartToEnd);
 		posChanger.m_Acceleration = acceleration;
 		posChanger.onFinish += () => { _isMoving = false; };
 		return posChanger;
@@ -298,15 +298,15 @@ public class MG26_Hanoj : MinigameScene
 	private void MoveMainDisk()
 	{
 		PlaySound("26/cover_move");
-        m_mainDisk.gameObject.AddComponent<PositionChanger>().Change(position:  new Vector3(1300, 384, -100),
-                                                                                delay:      0,
-                                                                                duration:   1,
-                                                                                changeType: ChangeType.StartToEnd);
+        m_mainDisk.gameObject.AddComponent<PositionChanger>().Change(to:        new Vector3(1300, 384, -100),
+                                                                                wait:       0,
+                                                                                time:       1,
+                                                                                type:       ChangeType.StartToEnd);
         m_mainDisk.gameObject.AddComponent<RotationChanger>().Change(axis:       new Vector3(0, 0, -1),
-                                                                                angle:      90,
-                                                                                delay:      0,
-                                                                                duration:   1,
-                                                                                changeType: ChangeType.StartToEnd);
+                                                                                toDegrees:  90,
+                                                                                wait:       0,
+                                                                                time:       1,
+                                                                                type:       ChangeType.StartToEnd);
         GenericPanel<MinigamePanel>.Hide();
         GenericPanel<InventoryPanel>.Show();
 		m_key.Activate();

@@ -456,8 +456,8 @@ public class MiniGame4_snake : MinigameScene
 
     public void ActivateGame()
     {
-        GetObject<CompositionElement>(_compOpenGate, "Layer_Fish_Right_Head_3").visible = true;
-        GetObject<CompositionElement>(GetObject<CompositionSequence>(_compOpenGate, "animation_1"), "mask_2").visible = true;
+        _compOpenGate.GetObject<CompositionElement>("Layer_Fish_Right_Head_3").visible = true;
+        _compOpenGate.GetObject<CompositionSequence>("animation_1").GetObject<CompositionElement>("mask_2").visible = true;
         _compOpenGate.Play();
         gameObject.AddComponent<TimeBomb>().Initialize(0.3f).OnTime += delegate()
         {

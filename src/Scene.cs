@@ -1663,13 +1663,13 @@ public class Scene : Screen
     }
 
     /// <summary>
-    /// Вешает на объект обработку клика, которая выводит случайный тип из списка tips.
+    /// Вешает на объект обработку клика, которая выводит случайный тип из списка tip.
     /// </summary>
     /// <param name="trigger">объект клика, но всех кликах на который выводится подсказка</param>
-    /// <param name="tips">набор id подсказок, один из которых будет выведен</param>
-    public void ShowTipOnClick(GameElement trigger, params string[] tips)
+    /// <param name="tip">набор id подсказок, один из которых будет выведен</param>
+    public void ShowTipOnClick(GameElement trigger, params string[] tip)
     {
-        if (tips.Length < 1)
+        if (tip.Length < 1)
         {
             // At least one tip ID is required.
             throw new System.ArgumentException();
@@ -1680,11 +1680,11 @@ public class Scene : Screen
             {
                 if (trigger.userInfo.ContainsKey("tip_info"))
                 {
-                    trigger.userInfo["tip_info"] = new ShowTipInfo(tips);
+                    trigger.userInfo["tip_info"] = new ShowTipInfo(tip);
                 }
                 else
                 {
-                    trigger.userInfo.Add("tip_info", new ShowTipInfo(tips));
+                    trigger.userInfo.Add("tip_info", new ShowTipInfo(tip));
                 }
 
                 // The handler is added on every call, so calling twice for one trigger shows a tip
@@ -1726,9 +1726,9 @@ public class Scene : Screen
         }
     }
 
-    public void ShowTipOnClick(string triggerName, params string[] tips)
+    public void ShowTipOnClick(string triggerName, params string[] tip)
     {
-        ShowTipOnClick(this.GetObject<GameElement>(triggerName, true), tips);
+        ShowTipOnClick(this.GetObject<GameElement>(triggerName, true), tip);
     }
 
     public void OverrideTip(string triggerName, params string[] tips)

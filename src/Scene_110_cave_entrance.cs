@@ -23,6 +23,6 @@ public class Scene_110_cave_entrance : QuestScene
 
         // Entering while CE_ShakeDaGround is set plays the ground shake every time.
         if (GameState.Has("CE_ShakeDaGround"))
-            this.MakeDaShake();
+            this.MakeDaShake(true, true);
     }
 }

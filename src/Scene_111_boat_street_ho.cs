@@ -40,7 +40,7 @@ public class Scene_111_boat_street_ho : HiddenObjectScene
         base.Start();
         PlaySound("CE/111/ho_lamp", true);
 
-        this.HOState.ProgressTo(this.name, 1);
+        HOState.ProgressTo(this.name, 1);
         int state = HOState.GetState(name);
 
         // Task list size depends on HO state: 11 at state 1, 13 otherwise. StoreTaskList must run

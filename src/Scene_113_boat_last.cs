@@ -29,7 +29,7 @@ public class Scene_113_boat_last : QuestScene
         AudioSystem.PlayInternoise("CE/113/idle");
 
         m_background.StopVideo();
-        m_background.PlayVideo(looping:true);
+        m_background.PlayVideo(loop:true);
 
         // The rope is hidden at first; ValidateLayers shows it once the anchor is done, and it
         // runs again on each close-up close.

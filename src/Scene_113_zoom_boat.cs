@@ -13,7 +13,7 @@ public class Scene_113_zoom_boat : ZoomScene
     public override void Awake()
     {
         base.Awake();
-        m_background.PlayVideo(looping:true);
+        m_background.PlayVideo(loop:true);
         PlayInternoise("CE/113/zoom_water_idle");
         m_layerEngine.Hide();
         this.ShowTipOnClick(m_zoneApplyEngine, "113_need_engine");

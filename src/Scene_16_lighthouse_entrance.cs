@@ -86,7 +86,7 @@ public class Scene_16_lighthouse_entrance : QuestScene
 			{
 				GameState.Set("16_door_faded", true);
 				
-				AddTimer(delay: 1.0f, timer =>
+				AddTimer(time: 1.0f, timer =>
 				{
 					m_doorOpen.Show();
 					m_doorOpen.FadeIn(duration: 1.0f);
@@ -129,7 +129,7 @@ public class Scene_16_lighthouse_entrance : QuestScene
 				PlaySound("16/intro");
 				m_intro.opacity = 1f;
 				
-				AddTimer(delay: 5.0f, timer2 =>
+				AddTimer(time: 5.0f, timer2 =>
 				{
 					IngamePanel.MovieFadeOut();
 					App.OverrideCursor();
@@ -259,7 +259,7 @@ public class Scene_16_lighthouse_entrance : QuestScene
 			m_keeperFleeing.PlayVideo(false);
 			m_keeperFleeing.opacity = 1f;
 			
-			AddTimer(delay: 6.0f, timer2 =>
+			AddTimer(time: 6.0f, timer2 =>
 			{
 				m_layerHandHold.Hide();
 				m_layerKeeper.Hide();

@@ -174,14 +174,14 @@ public class ToolFoundScreen : Screen
 		}
 	}
 
-	public static void Show(Tool tool, Action<ToolFoundScreen> onFinishCallback)
+	public static void Show(Tool tool, Action<ToolFoundScreen> onFinishCallback = null)
 	{
 		DoShow(tool, onFinishCallback);
 	}
 
-	public static void Show(Tool tool, Action<ToolFoundScreen> onFinishCallback, float delay)
+	public static void Show(Tool tool, Action<ToolFoundScreen> onFinishCallback, float showDelay)
 	{
-		m_showDelay = delay;
+		m_showDelay = showDelay;
 		DoShow(tool, onFinishCallback);
 	}
 }
