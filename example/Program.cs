@@ -139,7 +139,7 @@ static class Program
 			Collider collider = responder.GetComponent<Collider>();
 			Screen owner = responder.transform.root.GetComponent<Screen>();
 			if (collider == null || !collider.enabled || responder.ignoreMouse || !responder.enabled || !responder.gameObject.active
-				|| (owner != null && top != null && owner != top && owner.stack != null))
+				|| (owner != null && top != null && owner != top))
 			{
 				continue;
 			}

@@ -194,7 +194,7 @@ public class App : MonoBehaviourEx
 	/// <summary>
 	/// The nearest responder under the mouse that takes it: shown, enabled, not ignoring the mouse,
 	/// its hit test passed, one of the target responders while they are set, and not inside a
-	/// screen that lies under the top one.
+	/// screen other than the top one.
 	/// </summary>
 	static MouseResponder Pick()
 	{
@@ -211,7 +211,7 @@ public class App : MonoBehaviourEx
 				continue;
 			}
 			Screen owner = responder.transform.root.GetComponent<Screen>();
-			if (owner != null && top != null && owner != top && owner.stack != null)
+			if (owner != null && top != null && owner != top)
 			{
 				continue;
 			}

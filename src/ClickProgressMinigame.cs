@@ -2,19 +2,20 @@ using UnityEngine;
 
 /// <summary>
 /// A puzzle won by clicking fast: each click (RopeClick) adds to m_progress, which drains away
-/// between clicks; the subclass calls Victory once the progress passes powerLimit. m_indicator, if
-/// set, shows the progress through its opacity.
+/// between clicks; the subclass calls Victory once the progress passes powerLimit.
 /// </summary>
 public class ClickProgressMinigame : MinigameScene
 {
 	/// <summary>
-	/// Progress added by one click and lost per second.
+	/// Progress added by one click and lost per second. It must drain: the fight falls back to
+	/// lower clips and the swing has its own rate for dying down.
 	/// </summary>
 	private const float c_clickPower = 0.1f;
 	private const float c_fallPerSecond = 0.1f;
 
 	/// <summary>
-	/// The progress, from 0 to 1, that wins.
+	/// The progress, from 0 to 1, that wins: above the fight's last stage (3/4), below the peak of
+	/// the swing's sine (1).
 	/// </summary>
 	[SerializeField]
 	protected float powerLimit = 0.9f;
@@ -35,8 +36,6 @@ public class ClickProgressMinigame : MinigameScene
 			return;
 
 		m_progress = Mathf.Max(0f, m_progress - c_fallPerSecond * timeDelta);
-		if (m_indicator != null)
-			m_indicator.opacity = m_progress;
 	}
 
 	protected void RopeClick(MouseResponder r)

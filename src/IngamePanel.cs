@@ -83,7 +83,7 @@ public class IngamePanel : MouseResponder
 		UpdateHintFill(0f);
 		NotificationCenter.AddObserver(
 			"JournalAddPage",
-			delegate(Notification a)
+			m_onJournalAddPage = delegate(Notification a)
 			{
 				m_diary.PlayAnimation(ChangeType.StartToEnd);
 				// Particles begin 1.5 s after the page-added animation starts; the fade-in is only
@@ -114,6 +114,16 @@ public class IngamePanel : MouseResponder
 		{
 			m_buttonStrategyGuide.Hide();
 		}
+	}
+	
+	private System.Action<Notification> m_onJournalAddPage;
+
+	/// <summary>
+	/// A panel that is gone no longer answers the pages added after it.
+	/// </summary>
+	private void OnDestroy()
+	{
+		NotificationCenter.RemoveObserver(m_onJournalAddPage);
 	}
 	
 	private void Start()

@@ -116,6 +116,7 @@ public class InventoryPanel : GenericPanel<InventoryPanel> {
 
         // Tools made of several pieces cannot be picked up until every piece is found.
         if (m_activeTool.pieces > 1 && m_activeTool.piecesFound < m_activeTool.pieces) {
+            m_activeTool = null;
             OnIncompleteToolClick();
             return;
         }
@@ -449,8 +450,8 @@ public class InventoryPanel : GenericPanel<InventoryPanel> {
     }
 
     private void ValidateScrollButtons() {
-        m_buttonScrollLeft.enabled = m_scrollOffset > 0;
-        m_buttonScrollRight.enabled = (m_toolsCount - m_scrollOffset) > c_capacity;
+        m_buttonScrollLeft.ignoreMouse = !(m_scrollOffset > 0);
+        m_buttonScrollRight.ignoreMouse = !((m_toolsCount - m_scrollOffset) > c_capacity);
     }
 
     private void StopScrolling() {

@@ -59,6 +59,9 @@ public class JournalScreen : Screen
 
 		if (Tutorial.IsNeedJournal())
 		{
+			// The step gets a window of the journal's own: the one of the scene below is behind
+			// the journal and its block zone would not take the clicks.
+			Tutorial.SetCurrent(TutorialWindow.Create(this));
 			Tutorial.Journal(null);
 		}
 	}

@@ -152,13 +152,13 @@ public class MovieScreen : Screen
     	else
     	{
     	    Debug.Log("cannot parse subtitles : " + fileName);
-    	    // On failure the enumerator is disposed; the MoveNext below then yields no first
-    	    // subtitle.
+    	    // On failure the enumerator is disposed; with no subtitles read, no first subtitle is
+    	    // taken below.
     	    m_subtitlesEnumerator.Dispose();
     	}
     	m_currentSubtitle = null;       
     	m_nextSubtitle = null;
-    	if (m_subtitlesEnumerator.MoveNext())
+    	if (m_subtitles.Count > 0 && m_subtitlesEnumerator.MoveNext())
     	{
     	    m_nextSubtitle = m_subtitlesEnumerator.Current.Value;
     	}

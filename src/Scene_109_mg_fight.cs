@@ -57,6 +57,7 @@ public class Scene_109_mg_fight : ClickProgressMinigame {
 		m_animFirst.onFinish = DoStep;
 		m_animSecond.onFinish = DoStep;
 		m_animThird.onFinish = DoStep;
+		m_currentAnim = m_animIdle;
 
 		m_returnPortal.Hide ();
 

@@ -105,18 +105,29 @@ public class Sprite : GameElement
 		}
 	}
 
+	/// <summary>
+	/// A new sprite like this one, beside it under the same parent; its children are not copied.
+	/// </summary>
 	public Sprite Clone()
 	{
-		GameObject go = (GameObject)Object.Instantiate(gameObject);
-		go.name = name;
-		Sprite clone = go.GetComponent<Sprite>();
-		if (transform.parent != null)
-		{
-			clone.AttachTo(transform.parent.gameObject);
-		}
+		GameObject go = new GameObject(name);
+		go.transform.parent = transform.parent;
 		go.transform.localPosition = transform.localPosition;
 		go.transform.localRotation = transform.localRotation;
 		go.transform.localScale = transform.localScale;
+		Sprite clone = (Sprite)go.AddComponent(GetType());
+		clone.m_width = m_width;
+		clone.m_height = m_height;
+		clone.m_hotSpot = m_hotSpot;
+		clone.m_framesCount = m_framesCount;
+		clone.m_fps = m_fps;
+		clone.m_frame = m_frame;
+		clone.m_hitTestBoundsOnly = m_hitTestBoundsOnly;
+		clone.m_omitColliderAutoCreation = m_omitColliderAutoCreation;
+		clone.Init(m_shader, m_texture);
+		clone.color = color;
+		clone.opacity = opacity;
+		clone.visible = visible;
 		return clone;
 	}
 

@@ -122,6 +122,9 @@ public class ExtrasTests
 			UI.DropProfiles("test_h5_extras");
 			foreach (string track in tracks)
 				File.Delete(track);
+			string folder = Path.GetDirectoryName(tracks[0]);
+			if (Directory.GetFileSystemEntries(folder).Length == 0)
+				Directory.Delete(folder);
 		}
 	}
 

@@ -20,7 +20,7 @@ public class StartTests
 		Profiles.AddProfile(name, true);
 		Profiles.SetCurrent(name);
 		setUp(Profiles.current);
-		Profiles.current.Save();
+		Profiles.Save();
 	}
 
 	[Fact]

@@ -1,0 +1,195 @@
+using UnityEngine;
+using Xunit;
+using B = SceneBuilder;
+
+public class InventoryTests
+{
+	static GameObject Find(string name)
+	{
+		return GameObject.Find(name);
+	}
+
+	static void Click(string name, int button = 0)
+	{
+		Host.Click(Find(name).GetComponent<MouseResponder>(), button);
+	}
+
+	static string Held()
+	{
+		Tool tool = InventoryPanel.instance.activeTool;
+		return tool != null ? tool.name : null;
+	}
+
+	/// <summary>
+	/// The tools the inventory shows, slot by slot.
+	/// </summary>
+	static string Slots()
+	{
+		string names = "";
+		foreach (InventorySlot slot in InventoryPanel.instance.slots)
+			if (slot.tool != null)
+				names += slot.tool.name + " ";
+		return names.Trim();
+	}
+
+	[Fact]
+	public void ToolsAreFoundPickedAppliedAndDropped()
+	{
+		B.Boot(GameType.Normal, B.Shore(), B.ZoomKey());
+		try
+		{
+			Tools.Add("01_stone");
+			Tools.Add("06_lighthouse_sign");
+			B.Load("01_shore");
+			Assert.Equal("01_stone 06_lighthouse_sign", Slots());
+			Click("zone_zoom_key");
+			Host.Wait(0.6f);
+
+			Host.Click(B.Slot(0));
+			Assert.Equal("01_stone", Held());
+			Click("glass_1", 1);
+			Assert.Null(Held());
+			Host.Click(B.Slot(0));
+			Click("glass_1");
+			Click("glass_2");
+			Assert.Equal("01_stone", Held());
+			Assert.Null(Find("glass_1"));
+			Click("glass_3");
+			Assert.Null(Held());
+			Assert.True(Tools.HaveAlive("01_stone"));
+
+			Click("key");
+			Assert.Equal("01_key", B.TakeFoundTool());
+			Assert.Equal("01_stone 06_lighthouse_sign 01_key", Slots());
+
+			Host.Click(B.Slot(2));
+			Click("zone_apply_sign");
+			Assert.Null(Held());
+			Assert.Contains(B.Tip(), new[] { "That does not work here.", "I cannot use this here.", "Something else is needed here." });
+
+			Host.Click(B.Slot(1));
+			Click("zone_apply_sign");
+			Assert.Null(Held());
+			Assert.False(Tools.HaveAlive("06_lighthouse_sign"));
+			Assert.Equal("01_stone 01_key", Slots());
+			Host.Wait(1.6f);
+			Click("zone_take_compass");
+			Assert.Equal("01_compass", B.TakeFoundTool());
+			Assert.Equal("01_shore", UI.Top());
+			Assert.False(Find("zone_zoom_key").GetComponent<ActiveZone>().visible);
+			Assert.True(GameState.Has("01_zoom_key_disabled"));
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
+	public void AToolOfPiecesIsTakenOnlyWhenAllAreFound()
+	{
+		B.Boot(GameType.Normal, B.ZoomWindow());
+		try
+		{
+			Tools.Add("102_cube").piecesFound = 2;
+			B.Load("105_downstairs");
+			App.LoadScreen("105_zoom_window");
+			Host.Wait(0.6f);
+			Click("zone_take_cube");
+			Assert.Equal("102_cube", B.TakeFoundTool());
+			Assert.True(GameState.Has(FindToolTask.PieceFoundTag("102_cube", 3)));
+			Assert.Equal("105_downstairs", UI.Top());
+			Assert.Equal("3/4", Find("pctitle").GetComponent<TextMesh>().text);
+
+			Host.Click(B.Slot(0));
+			Assert.Null(Held());
+			Assert.Equal("Some pieces of this item are still missing.", B.Tip());
+			Tools.Get("102_cube").piecesFound = 4;
+			Host.Click(B.Slot(0));
+			Assert.Equal("102_cube", Held());
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
+	public void ARevisitRestoresWhatWasDoneWithoutGivingToolsAgain()
+	{
+		B.Boot(GameType.Normal, B.Shore(), B.ZoomKey());
+		try
+		{
+			Tools.Add("01_key");
+			Tools.Add("06_lighthouse_sign").state = Tool.State.PLACED;
+			foreach (string glass in new[] { "glass_1", "glass_2", "glass_3" })
+				GameState.Set(ApplyToolTask.GameStateName("01_zoom_key", "01_stone", glass), 1f);
+			GameState.Set(ApplyToolTask.GameStateName("01_zoom_key", "06_lighthouse_sign", "zone_apply_sign"), 1f);
+			B.Load("01_shore");
+			Click("zone_zoom_key");
+			Host.Wait(0.6f);
+
+			Assert.Null(Find("glass_1"));
+			Assert.Null(Find("key"));
+			Assert.False(Find("zone_apply_sign").GetComponent<ActiveZone>().visible);
+			Click("zone_take_compass");
+			Assert.Equal("01_compass", B.TakeFoundTool());
+			Assert.Equal("01_key 01_compass", Slots());
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
+	public void ATaskCompletesWhenAllItsSubtasksDoAndTellsItsHandlersTheStateBefore()
+	{
+		Task parent = new Task("parent"), a = new Task("a"), b = new Task("b");
+		bool? seen = null;
+		parent.onComplete = (t) => seen = t.complete;
+		parent.AddSubtask(a);
+		parent.AddSubtask(b);
+		a.complete = true;
+		Assert.False(parent.complete);
+		b.complete = true;
+		Assert.True(parent.complete);
+		Assert.False(seen);
+
+		int calls = 0;
+		a.onComplete = (t) => calls++;
+		Assert.Equal(1, calls);
+		parent.AddSubtask(new Task("c"));
+		Assert.False(parent.complete);
+		Assert.Equal(1, parent.uncompletedSubtasksCount);
+	}
+
+	[Fact]
+	public void TheInventoryScrollsBothWaysWhenItHoldsMoreThanItShows()
+	{
+		B.Boot(GameType.Normal, B.ZoomWindow());
+		try
+		{
+			string[] names = { "01_compass", "01_key", "01_stone", "02_cork", "02_oar", "03_balls", "03_laddle", "03_matches" };
+			foreach (string name in names)
+				Tools.Add(name);
+			B.Load("105_downstairs");
+			Assert.Equal(string.Join(" ", names, 0, 7), Slots());
+			Click("scroll_right");
+			Host.Wait(0.6f);
+			Assert.Equal(string.Join(" ", names, 1, 7), Slots());
+			Click("scroll_left");
+			Host.Wait(0.6f);
+			Assert.Equal(string.Join(" ", names, 0, 7), Slots());
+			Click("scroll_right");
+			Host.Wait(0.6f);
+			Assert.Equal(string.Join(" ", names, 1, 7), Slots());
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+}

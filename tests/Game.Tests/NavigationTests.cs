@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+using B = SceneBuilder;
+
+public class NavigationTests
+{
+	static ActiveZone Find(string name)
+	{
+		return GameObject.Find(name).GetComponent<ActiveZone>();
+	}
+
+	[Fact]
+	public void PortalsLoadTheirLevelAndZoomsOpenOnTopAndCloseByButtonOrOutside()
+	{
+		B.Boot(GameType.Normal, B.Shore(), B.ZoomKey(), ("02_stairway", () => new GameObject("02_stairway")));
+		try
+		{
+			B.Load("01_shore");
+			Assert.True(GameState.Has("01_shore_visited"));
+			Assert.True(Find("portal_ho").visible);
+
+			Host.Click(Find("zone_zoom_key"));
+			Host.Wait(0.6f);
+			Assert.Equal("01_zoom_key", UI.Top());
+			Assert.True(GameState.Has("01_zoom_key_visited"));
+			Host.Click(512, 384);
+			Assert.Equal("01_zoom_key", UI.Top());
+			Host.Click(1000, 740);
+			Host.Wait(0.6f);
+			Assert.Equal("01_shore", UI.Top());
+
+			Host.Click(Find("zone_zoom_key"));
+			Host.Wait(0.6f);
+			Host.Click(830, 643);
+			Host.Wait(0.6f);
+			Assert.Equal("01_shore", UI.Top());
+
+			Host.Click(Find("portal_forward"));
+			Host.Step();
+			Assert.Equal("02_stairway", Application.loadedLevelName);
+			Assert.Equal("02_stairway", Profiles.current.lastLevel);
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
+	public void ADisabledZoomAFinishedSearchAndAHeldToolKeepThePlayerWhereHeIs()
+	{
+		B.Boot(GameType.Normal, B.Shore(), B.ZoomKey(), ("02_stairway", () => new GameObject("02_stairway")));
+		try
+		{
+			GameState.Set("01_zoom_key_disabled", 1f);
+			HOState.ProgressTo("01_shore_ho", 2);
+			Tools.Add("01_stone");
+			B.Load("01_shore");
+			Assert.False(Find("zone_zoom_key").visible);
+			Assert.False(Find("portal_ho").visible);
+			Host.Click(300, 300);
+			Assert.Equal("01_shore", UI.Top());
+
+			Host.Click(B.Slot(0));
+			Host.Click(Find("portal_forward"));
+			Assert.Null(InventoryPanel.instance.activeTool);
+			Assert.Equal("01_shore", Application.loadedLevelName);
+			Host.Click(Find("portal_forward"));
+			Assert.Equal("02_stairway", Application.loadedLevelName);
+
+			HOState.ProgressTo("01_shore_ho", 4);
+			B.Load("01_shore");
+			Assert.True(Find("portal_ho").visible);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+}
