@@ -252,17 +252,22 @@ public class App : MonoBehaviourEx
 		}
 
 		MouseResponder responder = s_objectUnderMouse;
-		if (responder == null)
-		{
-			return;
-		}
-		if (Input.GetMouseButtonDown(0))
+		if (Input.GetMouseButtonDown(0) && responder)
 		{
 			responder.LeftMouseDown(mp);
 		}
-		if (Input.GetMouseButtonUp(0) && responder)
+		if (Input.GetMouseButtonUp(0))
 		{
-			responder.LeftMouseUp(mp);
+			if (responder)
+			{
+				responder.LeftMouseUp(mp);
+			}
+			// A held tool goes back to the inventory after a click that nothing kept it for.
+			if (!Scene.m_dontDropTool && InventoryPanel.instance != null)
+			{
+				InventoryPanel.instance.DropActiveTool(true);
+			}
+			Scene.m_dontDropTool = false;
 		}
 		if (Input.GetMouseButtonDown(1) && responder)
 		{

@@ -223,7 +223,7 @@ public class InventoryPanel : GenericPanel<InventoryPanel> {
         m_buttonScrollLeft.onMouseClick += ScrollRight;
         m_buttonScrollRight.onMouseClick += ScrollLeft;
 
-        m_invLocked = GameState.Has("inventory_locked");
+        m_invLocked = (bool)GameState.Get("inventory_locked", false);
         m_btnInventoryLocked.visible = m_invLocked;
         m_btnInventoryUnlocked.visible = !m_invLocked;
 

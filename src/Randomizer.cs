@@ -37,11 +37,12 @@ public static class Randomizer
 	}
 
 	/// <summary>
-	/// One of the items that pred accepts; default(T) when there is none.
+	/// One of the items that pred accepts, or of all when it accepts none: the scenes' hints steer
+	/// away from the place hinted last, which may be the only one listed (more than once).
 	/// </summary>
 	public static T Select<T>(IEnumerable<T> items, Func<T, bool> pred)
 	{
 		List<T> list = items.Where(pred).ToList();
-		return list.Count > 0 ? list[s_random.Next(list.Count)] : default(T);
+		return list.Count > 0 ? list[s_random.Next(list.Count)] : Select(items);
 	}
 }

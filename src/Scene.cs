@@ -97,8 +97,7 @@ public class Scene : Screen
 
         var go = new GameObject("sparcle_" + obj.name);
         var ss = go.AddComponent<Sprite>();
-        // The star is only drawn: it must not take the clicks meant for the object under it.
-        ss.omitColliderAutoCreation = true;
+
         ss.Init(
             ShaderHelper.Find("Sprites/Normal"),
             Resources.Load("particles/textures/particles4") as Texture

@@ -57,7 +57,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float d;
-			if (!bounds.IntersectRay(ray, out d) || d > distance)
+			if (Degenerate() || !bounds.IntersectRay(ray, out d) || d > distance)
 				return false;
 			Vector3 point = ray.GetPoint(d);
 			Vector3 local = transform.InverseTransformPoint(point);
@@ -69,6 +69,16 @@ namespace UnityEngine
 			hit.collider = this;
 			hit.textureCoord = TextureCoord(new Vector2(Mathf.Clamp01(t.x), Mathf.Clamp01(t.y)));
 			return true;
+		}
+
+		/// <summary>
+		/// A collider shrunk to a line or a point has no face to hit.
+		/// </summary>
+		bool Degenerate()
+		{
+			Vector3 size = localBounds.size;
+			int flat = (size.x <= 0 ? 1 : 0) + (size.y <= 0 ? 1 : 0) + (size.z <= 0 ? 1 : 0);
+			return flat >= 2;
 		}
 
 		internal virtual Vector2 TextureCoord(Vector2 across)

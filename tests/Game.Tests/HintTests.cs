@@ -130,4 +130,23 @@ public class HintTests
 			B.End();
 		}
 	}
+
+	[Fact]
+	public void AZoneThatTwoHeldToolsWaitForIsHintedAgainAndAgain()
+	{
+		B.Boot(GameType.Normal, B.Floor());
+		try
+		{
+			Tools.Add("103_brick");
+			Tools.Add("102_cannonball");
+			B.Load("105_zoom_floor");
+			Assert.Equal(new Vector2(500, 400), Hint());
+			Assert.Equal(new Vector2(500, 400), Hint());
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
 }

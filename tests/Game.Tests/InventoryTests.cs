@@ -167,7 +167,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void TheInventoryScrollsBothWaysWhenItHoldsMoreThanItShows()
+	public void TheInventoryScrollsBothWaysAndStaysLockedOpenOnlyWhileLocked()
 	{
 		B.Boot(GameType.Normal, B.ZoomWindow());
 		try
@@ -186,6 +186,13 @@ public class InventoryTests
 			Click("scroll_right");
 			Host.Wait(0.6f);
 			Assert.Equal(string.Join(" ", names, 1, 7), Slots());
+
+			Click("lock");
+			B.Load("105_downstairs");
+			Assert.True(InventoryPanel.instance.open);
+			Click("unlock");
+			B.Load("105_downstairs");
+			Assert.False(InventoryPanel.instance.open);
 		}
 		finally
 		{

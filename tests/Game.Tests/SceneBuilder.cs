@@ -118,8 +118,8 @@ public static class SceneBuilder
 		Host.Sprite<InventorySlot>("item_slot_ex", inventory.transform, -300, 40, -50, 80, 80);
 		Set(inventory, "m_buttonScrollLeft", Host.Sprite<Button>("scroll_left", inventory.transform, 170, 40, -50, 40, 40));
 		Set(inventory, "m_buttonScrollRight", Host.Sprite<Button>("scroll_right", inventory.transform, 860, 40, -50, 40, 40));
-		foreach (string field in new[] { "m_btnInventoryLocked", "m_btnInventoryUnlocked" })
-			Set(inventory, field, Add<Button>(field, inventory));
+		Set(inventory, "m_btnInventoryLocked", Host.Sprite<Button>("unlock", inventory.transform, 950, 40, -50, 40, 40));
+		Set(inventory, "m_btnInventoryUnlocked", Host.Sprite<Button>("lock", inventory.transform, 950, 40, -50, 40, 40));
 		foreach (string field in new[] { "m_wheelLeftBig", "m_wheelLeftSmall", "m_wheelRightBig", "m_wheelRightSmall" })
 			Set(inventory, field, Add<Sprite>(field, inventory));
 
@@ -283,5 +283,27 @@ public static class SceneBuilder
 				Set(zoom, "m_layerCube", Add<Sprite>("layer_cube", zoom));
 				Set(zoom, "m_zoneTakeCube", Zone("zone_take_cube", zoom, 500, 400));
 			}) };
+	}
+
+	/// <summary>
+	/// 105_zoom_floor, a location of its own: the sack, the brick and the cannonball are all
+	/// applied on one zone, then the stone, brick and cannonball go into the sack.
+	/// </summary>
+	public static (string, Action) Floor()
+	{
+		return ("105_zoom_floor", () =>
+		{
+			Panels();
+			Scene_105_zoom_floor scene = Add<Scene_105_zoom_floor>("105_zoom_floor", null, 0, 0, 0);
+			Zone("portal_back", scene, 500, 100);
+			Set(scene, "m_zoneApplyItems", Zone("zone_apply_items", scene, 500, 400));
+			Set(scene, "m_zoneSack", Zone("zone_sack", scene, 500, 400));
+			Set(scene, "m_stone", Sprite("stone", scene, 300, 300));
+			Set(scene, "m_zoneTakeStone", Zone("zone_take_stone", scene, 300, 300));
+			foreach (string field in new[] { "m_brick", "m_cannonball", "m_sack_empty", "m_sack_filling_1", "m_sack_filling_2", "m_sack_full" })
+				Set(scene, field, Add<Sprite>(field, scene));
+			foreach (string field in new[] { "m_zoneTakeCannonball", "m_zoneTakeBrick", "m_zoneTakeSack", "m_tipStone", "m_tipCore", "m_tipBrick" })
+				Set(scene, field, Zone(field, scene, 700, 600));
+		});
 	}
 }
