@@ -42,6 +42,9 @@ public class InventoryTests
 			Tools.Add("06_lighthouse_sign");
 			B.Load("01_shore");
 			Assert.Equal("01_stone 06_lighthouse_sign", Slots());
+			Host.Click(B.Slot(0));
+			Host.Click(5, 700);
+			Assert.Null(Held());
 			Click("zone_zoom_key");
 			Host.Wait(0.6f);
 
