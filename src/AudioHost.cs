@@ -23,13 +23,7 @@ public class AudioHost : MonoBehaviourEx
 	/// </summary>
 	public AudioItem GetSoundItem(string name)
 	{
-		AudioItem item;
-		if (!m_sounds.TryGetValue(name, out item) || item == null)
-		{
-			item = AudioItem.Create("sounds/" + name, gameObject, () => AudioSystem.SoundVolume);
-			m_sounds[name] = item;
-		}
-		return item;
+		return GetItem(m_sounds, name, () => AudioSystem.SoundVolume);
 	}
 
 	/// <summary>
@@ -37,11 +31,16 @@ public class AudioHost : MonoBehaviourEx
 	/// </summary>
 	public AudioItem GetVoiceItem(string name)
 	{
+		return GetItem(m_voices, name, () => AudioSystem.VoiceVolume);
+	}
+
+	AudioItem GetItem(Dictionary<string, AudioItem> items, string name, System.Func<float> volume)
+	{
 		AudioItem item;
-		if (!m_voices.TryGetValue(name, out item) || item == null)
+		if (!items.TryGetValue(name, out item) || item == null)
 		{
-			item = AudioItem.Create("sounds/" + name, gameObject, () => AudioSystem.VoiceVolume);
-			m_voices[name] = item;
+			item = AudioItem.Create("sounds/" + name, gameObject, volume);
+			items[name] = item;
 		}
 		return item;
 	}
