@@ -15,48 +15,73 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; }
-		public float time { get; set; }
-		public bool isPlaying { get; private set; }
+		readonly Playback m_playback = new Playback();
+
+		public float time { get { return m_playback.time; } set { m_playback.time = value; } }
+		public bool isPlaying { get { return m_playback.playing; } }
 
 		public void Play()
 		{
 			if (clip == null)
 				return;
-			if (!isPlaying && time >= clip.length)
-				time = 0;
-			isPlaying = true;
+			m_playback.Play(clip.length);
 			EngineHost.Track(this);
 		}
 
 		public void Pause()
 		{
-			isPlaying = false;
+			m_playback.playing = false;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
-			time = 0;
+			m_playback.Stop();
 		}
 
 		internal void Advance(float dt)
 		{
-			if (!isPlaying)
-				return;
 			if (!this || clip == null)
-			{
-				isPlaying = false;
+				m_playback.playing = false;
+			else
+				m_playback.Advance(dt * pitch, clip.length, loop, true);
+		}
+	}
+
+	/// <summary>
+	/// Time passing through something that plays for a length: at the end it starts again when it
+	/// loops, else it stops there (or back at the start, for a sound).
+	/// </summary>
+	internal sealed class Playback
+	{
+		internal float time;
+		internal bool playing;
+
+		internal void Play(float length)
+		{
+			if (!playing && time >= length)
+				time = 0;
+			playing = true;
+		}
+
+		internal void Stop()
+		{
+			playing = false;
+			time = 0;
+		}
+
+		internal void Advance(float dt, float length, bool loop, bool rewind)
+		{
+			if (!playing)
 				return;
-			}
-			time += dt * pitch;
-			if (time >= clip.length)
+			time += dt;
+			if (time >= length)
 			{
-				if (loop && clip.length > 0)
-					time %= clip.length;
+				if (loop && length > 0)
+					time %= length;
 				else
 				{
-					time = 0;
-					isPlaying = false;
+					time = rewind ? 0 : length;
+					playing = false;
 				}
 			}
 		}

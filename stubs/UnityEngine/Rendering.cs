@@ -105,43 +105,30 @@ namespace UnityEngine
 	{
 		public float duration { get; set; }
 		public bool loop { get; set; }
-		public bool isPlaying { get; private set; }
-		public float time { get; private set; }
+		public bool isPlaying { get { return m_playback.playing; } }
+		public float time { get { return m_playback.time; } }
+
+		readonly Playback m_playback = new Playback();
 
 		public void Play()
 		{
-			if (!isPlaying && time >= duration)
-				time = 0;
-			isPlaying = true;
+			m_playback.Play(duration);
 			EngineHost.Track(this);
 		}
 
 		public void Pause()
 		{
-			isPlaying = false;
+			m_playback.playing = false;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
-			time = 0;
+			m_playback.Stop();
 		}
 
 		internal void Advance(float dt)
 		{
-			if (!isPlaying)
-				return;
-			time += dt;
-			if (time >= duration)
-			{
-				if (loop && duration > 0)
-					time %= duration;
-				else
-				{
-					time = duration;
-					isPlaying = false;
-				}
-			}
+			m_playback.Advance(dt, duration, loop, false);
 		}
 	}
 

@@ -8,26 +8,18 @@ using Xunit;
 /// </summary>
 public static class MG1
 {
-	static string s_profile;
-
 	/// <summary>
 	/// A fresh engine, a fresh profile for the run, and the minigame loaded as its parent location loads
 	/// it; the location itself is an empty level.
 	/// </summary>
 	public static void Play(string scene, Action build, string back)
 	{
-		Host.Boot((scene, build), (back, () => new GameObject(back)));
-		s_profile = "test_m1_" + scene;
-		Profiles.Remove(s_profile);
-		Profiles.AddProfile(s_profile, true);
-		Profiles.SetCurrent(s_profile);
-		App.LoadLevel(scene);
-		Host.Step(2);
+		MG3.Play(scene, build, back);
 	}
 
 	public static void End()
 	{
-		Profiles.Remove(s_profile);
+		MG3.End();
 	}
 
 	/// <summary>
