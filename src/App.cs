@@ -79,6 +79,21 @@ public class App : MonoBehaviourEx
 		Profiles.ApplyCurrent();
 	}
 
+	/// <summary>
+	/// The game pauses while the window has no focus.
+	/// </summary>
+	void OnApplicationFocus(bool focus)
+	{
+		if (!focus && PauseScreen.instance == null)
+		{
+			LoadScreen("pause");
+		}
+		else if (focus && PauseScreen.instance != null)
+		{
+			s_screenStack.Pop(PauseScreen.instance);
+		}
+	}
+
 	void OnApplicationQuit()
 	{
 		if (Profiles.current != null)
@@ -118,7 +133,8 @@ public class App : MonoBehaviourEx
 	}
 
 	/// <summary>
-	/// Loads a screen over the present ones after the delay.
+	/// Loads a screen over the present ones after the delay. A screen that is already on the stack is
+	/// brought back to the top instead, the screens over it closed.
 	/// </summary>
 	public static void LoadScreen(string id, float delay = 0)
 	{
@@ -127,7 +143,10 @@ public class App : MonoBehaviourEx
 			s_instance.AddTimer(delay, (t) => { LoadScreen(id); });
 			return;
 		}
-		Application.LoadLevelAdditive(id);
+		if (!s_screenStack.PopTo(id))
+		{
+			Application.LoadLevelAdditive(id);
+		}
 	}
 
 	#endregion

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Bonus gallery screen with four content tabs, locked until the save state holds
-/// "ExtraLevelComplete". Tab switches only record the new state; DoUpdate does the hide/show on the
-/// next frame.
+/// "COLLECTORS_GAME_HAS_COMPLETE", which the bonus chapter's endings set. Tab switches only record
+/// the new state; DoUpdate does the hide/show on the next frame.
 /// </summary>
 public class Extras : Screen
 {
@@ -90,7 +90,7 @@ public class Extras : Screen
 		// Handlers are wired before the unlock check, so the music panel works once it is shown.
 		SetupMusicAndNotes();
 		 
-		if ( GameState.Has ( "ExtraLevelComplete" ) )
+		if ( GameState.Has ( "COLLECTORS_GAME_HAS_COMPLETE" ) )
 		{
 			m_extraText.visible = false;
 			 

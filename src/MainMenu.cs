@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,11 @@ using UnityEngine;
 /// </summary>
 public class MainMenu : Screen
 {
+	/// <summary>
+	/// Set by the endings: they unlock the bonus chapter and the extras.
+	/// </summary>
+	static readonly string[] s_completionFlags = { "STANDART_GAME_HAS_COMPLETE", "COLLECTORS_GAME_HAS_COMPLETE" };
+
 	Button m_btnContinue;
 	Button m_btnNewNormal;
 	Button m_btnNewExpert;
@@ -94,6 +100,13 @@ public class MainMenu : Screen
 		{
 			App.LoadScreen("profiles");
 			return;
+		}
+		// The last game's progress goes, but for what a finished game unlocked.
+		List<string> completed = new List<string>(s_completionFlags).FindAll(GameState.Has);
+		GameState.Reset();
+		foreach (string flag in completed)
+		{
+			GameState.Set(flag);
 		}
 		Profiles.current.options.gameType = gameType;
 		App.LoadLevel("00_intro");

@@ -60,6 +60,23 @@ public class ScreenStack
 	}
 
 	/// <summary>
+	/// Closes the screens over the one of that name and says whether it is on the stack.
+	/// </summary>
+	public bool PopTo(string name)
+	{
+		Screen screen = m_screens.Find(s => s != null && s.name == name);
+		if (screen == null)
+		{
+			return false;
+		}
+		while (Top() != screen)
+		{
+			Pop(Top());
+		}
+		return true;
+	}
+
+	/// <summary>
 	/// Forgets every screen, e.g. before a new level replaces them.
 	/// </summary>
 	public void Clear()

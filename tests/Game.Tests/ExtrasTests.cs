@@ -15,7 +15,8 @@ public class ExtrasTests
 
 	static void Boot()
 	{
-		Host.Boot(("extras", () =>
+		Host.Boot(("main_menu", () => new GameObject("main_menu").AddComponent<MainMenu>()),
+			MovieTests.Movie<Scene_178_outro>("178_outro"), ("extras", () =>
 		{
 			GameObject root = new GameObject("extras");
 			Transform t = root.transform;
@@ -83,25 +84,30 @@ public class ExtrasTests
 		return null;
 	}
 
+	static void OpenFromTheMenu()
+	{
+		App.LoadLevel("main_menu");
+		Host.Step(2);
+		Host.Click(GameObject.Find("button_extras").GetComponent<Button>());
+		Host.Step(2);
+	}
+
 	[Fact]
-	public void ExtrasStayLockedUntilTheExtraLevelIsCompleteThenTheMusicPanelsPlayAndStop()
+	public void ExtrasStayLockedUntilTheBonusChapterEndsThenTheMusicPanelsPlayAndStop()
 	{
 		string[] tracks = { WriteTrack("music/mayak_killer_1"), WriteTrack("music/mayak_killer_2") };
 		Boot();
 		UI.UseProfile("test_h5_extras");
 		try
 		{
-			App.LoadScreen("extras");
-			Host.Step(2);
+			OpenFromTheMenu();
 			Assert.True(s_extras.GetObject<Sprite>("lock1").visible);
 			Assert.False(s_extras.m_musicButton.visible);
 			Assert.True(s_extras.m_extraPlayButton.visible);
 
-			GameState.Set("ExtraLevelComplete", true);
-			App.screenStack.Pop(s_extras);
-			Host.Wait(0.5f);
-			App.LoadScreen("extras");
+			App.LoadLevel("178_outro");
 			Host.Step(2);
+			OpenFromTheMenu();
 			Assert.False(s_extras.GetObject<Sprite>("lock1").visible);
 			Assert.True(s_extras.m_musicButton.visible);
 			Assert.Equal("Music and notes", s_extras.m_winText.Text);
@@ -125,6 +131,26 @@ public class ExtrasTests
 			string folder = Path.GetDirectoryName(tracks[0]);
 			if (Directory.GetFileSystemEntries(folder).Length == 0)
 				Directory.Delete(folder);
+		}
+	}
+
+	[Fact]
+	public void BackReturnsToTheOneMainMenu()
+	{
+		Boot();
+		UI.UseProfile("test_h5_extras_back");
+		try
+		{
+			OpenFromTheMenu();
+			Host.Click(s_extras.m_menuButton);
+			Host.Wait(0.6f);
+			Assert.Single(Object.FindObjectsOfType(typeof(MainMenu)));
+			Assert.Empty(Object.FindObjectsOfType(typeof(Extras)));
+			Assert.IsType<MainMenu>(App.screenStack.Top());
+		}
+		finally
+		{
+			UI.DropProfiles("test_h5_extras_back");
 		}
 	}
 

@@ -132,13 +132,28 @@ public class HelpAndMenuTests
 	}
 
 	[Fact]
-	public void ThePauseScreenIsKnownWhileItIsOpen()
+	public void TheGamePausesWhileTheWindowHasNoFocus()
 	{
-		Host.Boot(("pause", () => { new GameObject("pause").AddComponent<PauseScreen>(); }));
-		App.LoadScreen("pause");
-		Host.Step(2);
-		Assert.Same(App.screenStack.Top(), PauseScreen.instance);
-		PopTop();
-		Assert.Null(PauseScreen.instance);
+		Host.Boot(("05_house_inside", () => { new GameObject("05_house_inside").AddComponent<Scene>(); }),
+			("pause", () => { new GameObject("pause").AddComponent<PauseScreen>(); }));
+		UI.UseProfile("test_h5_pause");
+		try
+		{
+			App.LoadLevel("05_house_inside");
+			Host.Step(2);
+			EngineHost.SetFocus(false);
+			Host.Step(2);
+			Assert.Equal("pause", UI.Top());
+			Assert.Same(App.screenStack.Top(), PauseScreen.instance);
+
+			EngineHost.SetFocus(true);
+			Host.Step();
+			Assert.Null(PauseScreen.instance);
+			Assert.Equal("05_house_inside", UI.Top());
+		}
+		finally
+		{
+			UI.DropProfiles("test_h5_pause");
+		}
 	}
 }

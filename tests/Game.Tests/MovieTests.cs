@@ -21,7 +21,7 @@ public class MovieTests
 	/// <summary>
 	/// A movie level as its scene holds it: the screen and its full-screen video sprite.
 	/// </summary>
-	static (string, Action) Movie<T>(string id) where T : MovieScreen
+	internal static (string, Action) Movie<T>(string id) where T : MovieScreen
 	{
 		return (id, () =>
 		{

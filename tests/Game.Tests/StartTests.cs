@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -44,9 +45,17 @@ public class StartTests
 	}
 
 	[Fact]
-	public void NewGameStoresTheGameTypeAndStartsTheIntro()
+	public void NewGameStoresTheGameTypeAndStartsTheIntroWithOnlyTheCompletionFlagsKept()
 	{
-		SaveProfile("test_new_game", (p) => { });
+		SaveProfile("test_new_game", (p) =>
+		{
+			GameState.Set("07_gate_open");
+			GameState.Set("STANDART_GAME_HAS_COMPLETE");
+			GameState.Set("COLLECTORS_GAME_HAS_COMPLETE");
+			Tools.Add("01_key");
+			Tools.Add("01_stone");
+			p.journal.AddPage("page_01");
+		});
 		try
 		{
 			Host.Boot(Menu(), Level("00_intro"));
@@ -59,6 +68,10 @@ public class StartTests
 			Assert.Equal("00_intro", Application.loadedLevelName);
 			Assert.Equal(GameType.Expert, Profiles.current.options.gameType);
 			Assert.Equal("00_intro", Profiles.current.lastLevel);
+			Assert.Equal(new[] { "COLLECTORS_GAME_HAS_COMPLETE", "STANDART_GAME_HAS_COMPLETE" },
+				new SortedSet<string>(Profiles.current.states.Keys));
+			Assert.Empty(Profiles.current.GetTools());
+			Assert.Equal(0, Profiles.current.journal.PagesCount);
 		}
 		finally
 		{
