@@ -81,7 +81,9 @@ public class ArrowsSwitcher : MonoBehaviourEx
 	
 	private void OnButtonLeft(MouseResponder btn)
 	{
-		if (m_currIndex > 0)
+		// Only itemsCount is checked here, not the index; the left button being disabled at 0 is
+		// what keeps the index from going negative.
+		if (m_itemsCount > 0)
 		{
 			m_btnRight.Enable ();
 

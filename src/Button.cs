@@ -23,11 +23,11 @@ public class Button : Sprite
 
 	public void Enable()
 	{
-		ignoreMouse = false;
+		enabled = true;
 	}
 
 	public void Disable()
 	{
-		ignoreMouse = true;
+		enabled = false;
 	}
 }

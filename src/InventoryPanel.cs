@@ -450,8 +450,8 @@ public class InventoryPanel : GenericPanel<InventoryPanel> {
     }
 
     private void ValidateScrollButtons() {
-        m_buttonScrollLeft.ignoreMouse = !(m_scrollOffset > 0);
-        m_buttonScrollRight.ignoreMouse = !((m_toolsCount - m_scrollOffset) > c_capacity);
+        m_buttonScrollLeft.enabled = m_scrollOffset > 0;
+        m_buttonScrollRight.enabled = (m_toolsCount - m_scrollOffset) > c_capacity;
     }
 
     private void StopScrolling() {

@@ -75,22 +75,10 @@ public class JournalScreen : Screen
 		m_journal.ShowPage(tab, gameObject);
 
 		bool story = tab == Journal.TabType.Story;
-		SetEnabled(m_btnPrev, story && m_journal.CurrentPage > 0);
-		SetEnabled(m_btnNext, story && m_journal.CurrentPage < m_journal.PagesCount - 1);
-		SetEnabled(m_btnStory, !story && m_journal.PagesCount > 0);
-		SetEnabled(m_btnGoals, story);
-	}
-
-	static void SetEnabled(Button button, bool enabled)
-	{
-		if (enabled)
-		{
-			button.Enable();
-		}
-		else
-		{
-			button.Disable();
-		}
+		m_btnPrev.enabled = story && m_journal.CurrentPage > 0;
+		m_btnNext.enabled = story && m_journal.CurrentPage < m_journal.PagesCount - 1;
+		m_btnStory.enabled = !story && m_journal.PagesCount > 0;
+		m_btnGoals.enabled = story;
 	}
 
 	void Close(MouseResponder closeZone)

@@ -44,7 +44,7 @@ public class Scene_06_zoom_net : ZoomScene
                     Destroy(m_netUncutted);
                 }
                 m_zoneApplyKnife.Hide();
-            });
+            }, true);
 
         AddFindToolTask("06_lighthouse_sign", m_lighthouse_sign, _ =>
         {

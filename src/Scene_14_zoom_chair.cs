@@ -55,7 +55,7 @@ public class Scene_14_zoom_chair : ZoomScene
                 PlaySound("14/ho_break_sofa");
                 m_layerChair1.FadeIn();
             }
-        });
+        }, true);
 
         AddApplyToolTask("07_knife", m_zoneApplyKnife2, delegate(Task task)
         {
@@ -73,7 +73,7 @@ public class Scene_14_zoom_chair : ZoomScene
             {
                 m_layerChair1.Hide();
             }
-        });
+        }, true);
 
         AddApplyToolTask("07_knife", m_zoneApplyKnife3, delegate(Task task)
         {
@@ -95,7 +95,7 @@ public class Scene_14_zoom_chair : ZoomScene
             {
                 m_layerChair2.Hide();
             }
-        });
+        }, true);
 
         AddFindToolTask( "14_compass", m_zoneTakeCompass, delegate( Task task )
         {

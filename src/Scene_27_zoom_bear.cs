@@ -43,7 +43,7 @@ public class Scene_27_zoom_bear : ZoomScene
 			m_zoneApplyKnife1.Hide();
 			m_zoneApplyKnife2.Activate();
 			ShowItemForTask(m_layerBear2, task);
-		});
+		}, true);
 
 		AddApplyToolTask("07_knife", m_zoneApplyKnife2, delegate(Task task)
 		{
@@ -53,7 +53,7 @@ public class Scene_27_zoom_bear : ZoomScene
 			m_zoneApplyKnife2.Hide();
 			m_zoneApplyKnife3.Activate();
 			ShowItemForTask(m_layerBear3, task);
-		});
+		}, true);
 
 		AddApplyToolTask("07_knife", m_zoneApplyKnife3, delegate(Task task)
 		{

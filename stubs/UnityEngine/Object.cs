@@ -496,11 +496,11 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go != null)
 			{
-				foreach (Transform child in new List<Transform>(go.transform.children))
-					DestroyNow(child.gameObject);
 				foreach (Component c in go.components.ToArray())
 					if (c.alive && !(c is Transform))
 						DestroyComponent(c);
+				foreach (Transform child in new List<Transform>(go.transform.children))
+					DestroyNow(child.gameObject);
 				go.transform.DetachForDestroy();
 				sceneObjects.Remove(go);
 				go.transform.m_destroyed = true;

@@ -146,11 +146,11 @@ public class DialogTests
 			Host.Step();
 			Assert.Equal("info_window", UI.Top());
 			Assert.Equal("Drag the chain through every free cell of the board.", window.m_content.text.TrimEnd());
-			Assert.True(panel.m_helpButton.ignoreMouse);
+			Assert.False(panel.m_helpButton.enabled);
 
 			Host.Click(window.m_closeButton);
 			Assert.Equal("04_mg_snake", UI.Top());
-			Assert.False(panel.m_helpButton.ignoreMouse);
+			Assert.True(panel.m_helpButton.enabled);
 		}
 		finally
 		{

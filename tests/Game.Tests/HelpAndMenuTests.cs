@@ -56,13 +56,13 @@ public class HelpAndMenuTests
 		App.LoadScreen("help");
 		Host.Step(2);
 		Assert.StartsWith("Explore the places", text.text);
-		Assert.True(left.ignoreMouse);
+		Assert.False(left.enabled);
 
 		Host.Click(right);
 		Host.Click(right);
 		Host.Wait(0.3f);
 		Assert.StartsWith("In a search scene", text.text);
-		Assert.True(right.ignoreMouse);
+		Assert.False(right.enabled);
 		Host.Click(left);
 		Host.Wait(0.3f);
 		Assert.StartsWith("Pick up items", text.text);

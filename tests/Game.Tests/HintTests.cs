@@ -19,7 +19,7 @@ public class HintTests
 		Host.Step();
 		Host.Click(HintButton());
 		Host.Wait(1.2f);
-		Assert.True(HintButton().ignoreMouse);
+		Assert.False(HintButton().enabled);
 		return GameObject.Find("hint_circle").transform.localPosition;
 	}
 
@@ -32,23 +32,23 @@ public class HintTests
 			B.Load("01_shore");
 			Host.Click(HintButton());
 			Assert.Equal("Some places have not been explored yet.", B.Tip());
-			Assert.False(HintButton().ignoreMouse);
+			Assert.True(HintButton().enabled);
 
 			GameState.Set("01_zoom_key_visited", true);
 			Assert.Equal(new Vector2(600, 300), Hint());
 			Host.Wait(43);
-			Assert.True(HintButton().ignoreMouse);
+			Assert.False(HintButton().enabled);
 			Host.Wait(1);
-			Assert.False(HintButton().ignoreMouse);
+			Assert.True(HintButton().enabled);
 
 			Tools.Add("01_stone");
 			Assert.Equal(new Vector2(300, 300), Hint());
 			Profiles.current.options.gameType = GameType.Expert;
 			B.panel.hintCooldown = 10;
 			Host.Wait(11);
-			Assert.True(HintButton().ignoreMouse);
+			Assert.False(HintButton().enabled);
 			Host.Wait(10);
-			Assert.False(HintButton().ignoreMouse);
+			Assert.True(HintButton().enabled);
 
 			Tools.Set("01_stone", 0);
 			HOState.ProgressTo("01_shore_ho", 2);
@@ -77,6 +77,7 @@ public class HintTests
 			B.Load("01_shore_ho");
 			Assert.Equal(new Vector2(750, 300), Hint());
 
+			HOState.ProgressTo("01_shore_ho", 2);
 			Tools.Add("06_lighthouse_sign");
 			B.Load("01_shore");
 			Host.Click(GameObject.Find("zone_zoom_key").GetComponent<ActiveZone>());
@@ -84,6 +85,15 @@ public class HintTests
 			Assert.False(InventoryPanel.instance.open);
 			Assert.Equal(new Vector2(550, 250), Hint());
 			Assert.True(InventoryPanel.instance.open);
+
+			// Left with the compass still in it, the zoom is where the hint points.
+			Host.Click(B.Slot(0));
+			Host.Click(GameObject.Find("zone_apply_sign").GetComponent<ActiveZone>());
+			Host.Wait(1.6f);
+			Host.Click(1000, 740);
+			Host.Wait(0.6f);
+			Assert.Equal("01_shore", UI.Top());
+			Assert.Equal(new Vector2(300, 300), Hint());
 			Assert.Empty(EngineHost.exceptions);
 		}
 		finally

@@ -170,6 +170,38 @@ public class InventoryTests
 	}
 
 	[Fact]
+	public void TheKnifeStaysInHandForTheThreeCutsOfTheChairAndGoesBackToTheInventory()
+	{
+		B.Boot(GameType.Normal, B.ZoomWindow()[0], ("14_zoom_chair", () =>
+		{
+			Scene_14_zoom_chair zoom = B.Add<Scene_14_zoom_chair>("14_zoom_chair", null, 0, 0, 0);
+			foreach (string field in new[] { "m_layerChair1", "m_layerChair2", "m_layerChair3", "m_compass" })
+				B.Set(zoom, field, B.Add<Sprite>(field, zoom));
+			for (int i = 1; i <= 3; i++)
+				B.Set(zoom, "m_zoneApplyKnife" + i, B.Zone("zone_apply_knife_" + i, zoom, 300 + 100 * i, 400));
+			B.Set(zoom, "m_zoneTakeCompass", B.Zone("zone_take_compass", zoom, 500, 250));
+		}));
+		try
+		{
+			Tools.Add("07_knife");
+			B.Load("105_downstairs");
+			App.LoadScreen("14_zoom_chair");
+			Host.Wait(0.6f);
+			Host.Click(B.Slot(0));
+			for (int i = 1; i <= 3; i++)
+				Click("zone_apply_knife_" + i);
+			Assert.True(Find("zone_take_compass").GetComponent<ActiveZone>().visible);
+			Assert.Null(Held());
+			Assert.Equal("07_knife", Slots());
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
 	public void TheInventoryScrollsBothWaysAndStaysLockedOpenOnlyWhileLocked()
 	{
 		B.Boot(GameType.Normal, B.ZoomWindow());

@@ -70,7 +70,7 @@ public class JournalTests
 			Host.Wait(1);
 			Shore.OpenDiary();
 			Assert.True(Shown("goals_page_1_1"));
-			Assert.True(Shore.s_journal.m_btnStory.ignoreMouse);
+			Assert.False(Shore.s_journal.m_btnStory.enabled);
 			Host.Key(KeyCode.Escape);
 			Host.Wait(0.6f);
 
@@ -80,11 +80,11 @@ public class JournalTests
 			App.LoadScreen("journal");
 			Host.Step(2);
 			Assert.True(Shown("story_page_3(Clone)"));
-			Assert.True(Shore.s_journal.m_btnNext.ignoreMouse);
+			Assert.False(Shore.s_journal.m_btnNext.enabled);
 			Host.Click(Shore.s_journal.m_btnPrev);
 			Host.Click(Shore.s_journal.m_btnPrev);
 			Assert.True(Shown("story_page_1(Clone)"));
-			Assert.True(Shore.s_journal.m_btnPrev.ignoreMouse);
+			Assert.False(Shore.s_journal.m_btnPrev.enabled);
 			Host.Click(Shore.s_journal.m_btnNext);
 			Assert.True(Shown("story_page_2(Clone)"));
 			Host.Click(Shore.s_journal.m_btnClose);

@@ -71,7 +71,7 @@ public class ProfilesScreenTests
 			Host.Step(3);
 			// With no profile a name must be given: Cancel takes no clicks.
 			Assert.Equal("newProfile", UI.Top());
-			Assert.True(s_newProfile.m_btnCancel.ignoreMouse);
+			Assert.False(s_newProfile.m_btnCancel.enabled);
 			EngineHost.TypeText("Ann 1!");
 			Host.Step();
 			Host.Key(KeyCode.Return);
@@ -109,7 +109,7 @@ public class ProfilesScreenTests
 			Assert.Null(Profiles.current);
 			Assert.Equal(1, lastDeleted);
 			Assert.Equal("newProfile", UI.Top());
-			Assert.True(s_newProfile.m_btnCancel.ignoreMouse);
+			Assert.False(s_newProfile.m_btnCancel.enabled);
 		}
 		finally
 		{

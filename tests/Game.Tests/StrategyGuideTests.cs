@@ -43,9 +43,10 @@ public class StrategyGuideTests
 		Assert.Equal("1/3", pageNumber.text);
 		SGPageView page = screen.GetObject<SGPageView>();
 		Assert.Contains("Take the stone near the water.", page.GetObject<TextMesh>().text);
-		// The first page has nothing before it.
+		// The first page has nothing before it, and the shown page keeps its arrow disabled.
 		Host.Click(left);
 		Assert.Equal("1/3", pageNumber.text);
+		Assert.False(left.enabled);
 		Assert.Empty(EngineHost.exceptions);
 		Host.Click(right);
 		Assert.Equal("2/3", pageNumber.text);
@@ -63,5 +64,8 @@ public class StrategyGuideTests
 		Host.Click(home);
 		Host.Click(titles[1]);
 		Assert.Equal("3/3", pageNumber.text);
+		Host.Click(right);
+		Assert.Equal("3/3", pageNumber.text);
+		Assert.False(right.enabled);
 	}
 }
