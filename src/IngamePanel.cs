@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 public class IngamePanel : MouseResponder
@@ -47,6 +48,7 @@ public class IngamePanel : MouseResponder
 	public Sprite m_hintFill4;
 	public Sprite m_hintFill5;
 	private SpriteSlideshow m_hintFill;
+	private Action<Notification> m_onJournalAddPage;
 	private void Awake()
 	{
 		s_instance = this;
@@ -115,8 +117,6 @@ public class IngamePanel : MouseResponder
 			m_buttonStrategyGuide.Hide();
 		}
 	}
-	
-	private System.Action<Notification> m_onJournalAddPage;
 
 	/// <summary>
 	/// A panel that is gone no longer answers the pages added after it.

@@ -11,16 +11,16 @@ public class MainMenu : Screen
 	/// <summary>
 	/// Set by the endings: they unlock the bonus chapter and the extras.
 	/// </summary>
-	static readonly string[] s_completionFlags = { "STANDART_GAME_HAS_COMPLETE", "COLLECTORS_GAME_HAS_COMPLETE" };
+	private static readonly string[] s_completionFlags = { "STANDART_GAME_HAS_COMPLETE", "COLLECTORS_GAME_HAS_COMPLETE" };
 
-	Button m_btnContinue;
-	Button m_btnNewNormal;
-	Button m_btnNewExpert;
-	Button m_btnBonus;
-	Button m_btnProfiles;
-	Button m_btnOptions;
-	Button m_btnExtras;
-	Button m_btnQuit;
+	private Button m_btnContinue;
+	private Button m_btnNewNormal;
+	private Button m_btnNewExpert;
+	private Button m_btnBonus;
+	private Button m_btnProfiles;
+	private Button m_btnOptions;
+	private Button m_btnExtras;
+	private Button m_btnQuit;
 
 	public override void Awake()
 	{

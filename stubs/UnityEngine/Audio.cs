@@ -11,10 +11,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
-		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; }
 		readonly Playback m_playback = new Playback();
 
 		public float time { get { return m_playback.time; } set { m_playback.time = value; } }
@@ -43,7 +40,7 @@ namespace UnityEngine
 			if (!this || clip == null)
 				m_playback.playing = false;
 			else
-				m_playback.Advance(dt * pitch, clip.length, loop, true);
+				m_playback.Advance(dt, clip.length, loop, true);
 		}
 	}
 

@@ -30,9 +30,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get; internal set; }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static int frameCount { get; internal set; }
-		public static float timeScale { get; set; } = 1;
 	}
 
 	/// <summary>
@@ -45,7 +42,6 @@ namespace UnityEngine
 		static readonly bool[] s_now = new bool[3];
 		static readonly bool[] s_before = new bool[3];
 		internal static readonly HashSet<KeyCode> s_keysNext = new HashSet<KeyCode>();
-		internal static readonly HashSet<KeyCode> s_keysHeld = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_keysNow = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_keysBefore = new HashSet<KeyCode>();
 		internal static string s_typedNext = string.Empty;
@@ -53,26 +49,11 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return s_mouse; } }
 		public static string inputString { get; private set; } = string.Empty;
 
-		public static bool GetMouseButton(int button) { return s_now[button]; }
 		public static bool GetMouseButtonDown(int button) { return s_now[button] && !s_before[button]; }
 		public static bool GetMouseButtonUp(int button) { return !s_now[button] && s_before[button]; }
 		public static bool GetKey(KeyCode key) { return s_keysNow.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_keysNow.Contains(key) && !s_keysBefore.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !s_keysNow.Contains(key) && s_keysBefore.Contains(key); }
-
-		public static bool anyKeyDown
-		{
-			get
-			{
-				foreach (KeyCode k in s_keysNow)
-					if (!s_keysBefore.Contains(k))
-						return true;
-				for (int i = 0; i < 3; i++)
-					if (GetMouseButtonDown(i))
-						return true;
-				return false;
-			}
-		}
 
 		internal static void BeginFrame()
 		{
@@ -83,7 +64,6 @@ namespace UnityEngine
 			}
 			s_keysBefore = s_keysNow;
 			s_keysNow = new HashSet<KeyCode>(s_keysNext);
-			s_keysNow.UnionWith(s_keysHeld);
 			s_keysNext.Clear();
 			inputString = s_typedNext;
 			s_typedNext = string.Empty;
@@ -95,7 +75,6 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 				s_next[i] = s_now[i] = s_before[i] = false;
 			s_keysNext.Clear();
-			s_keysHeld.Clear();
 			s_keysNow = new HashSet<KeyCode>();
 			s_keysBefore = new HashSet<KeyCode>();
 			s_typedNext = string.Empty;
@@ -111,7 +90,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; private set; } = string.Empty;
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isLoadingLevel { get { return s_pending.Count > 0; } }
 
 		/// <summary>
 		/// Loads the level at the end of the frame: everything but the objects kept with DontDestroyOnLoad is
@@ -173,16 +151,6 @@ namespace UnityEngine
 		{
 			Console.Out.WriteLine(message);
 			Console.Out.Flush();
-		}
-
-		public static void LogWarning(object message)
-		{
-			Log(message);
-		}
-
-		public static void LogError(object message)
-		{
-			Console.Error.WriteLine(message);
 		}
 	}
 
@@ -273,14 +241,6 @@ namespace UnityEngine
 			Input.s_keysNext.Add(key);
 		}
 
-		public static void HoldKey(KeyCode key, bool down)
-		{
-			if (down)
-				Input.s_keysHeld.Add(key);
-			else
-				Input.s_keysHeld.Remove(key);
-		}
-
 		public static void TypeText(string text)
 		{
 			Input.s_typedNext += text;
@@ -345,7 +305,6 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			Time.frameCount++;
 			Input.BeginFrame();
 
 			for (int pass = 0; pass < 16; pass++)
@@ -427,7 +386,6 @@ namespace UnityEngine
 			s_fixedTime = 0;
 			Time.time = 0;
 			Time.deltaTime = 0;
-			Time.frameCount = 0;
 		}
 	}
 }

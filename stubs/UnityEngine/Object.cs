@@ -129,12 +129,6 @@ namespace UnityEngine
 						found.Add(c);
 			return found.ToArray();
 		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -280,8 +274,6 @@ namespace UnityEngine
 			set { m_active = value; }
 		}
 
-		public bool activeSelf { get { return m_active; } }
-
 		public void SetActiveRecursively(bool state)
 		{
 			m_active = state;
@@ -354,13 +346,6 @@ namespace UnityEngine
 				if (go.m_active && go.name == name)
 					return go;
 			return null;
-		}
-
-		public void SendMessage(string methodName)
-		{
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && c.alive)
-					Runtime.Send(c, methodName);
 		}
 	}
 

@@ -35,20 +35,6 @@ namespace UnityEngine
 			get { return Geometry.WorldBounds(transform, localBounds); }
 		}
 
-		public Rigidbody attachedRigidbody
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-				{
-					Rigidbody body = t.GetComponent<Rigidbody>();
-					if (body != null)
-						return body;
-				}
-				return null;
-			}
-		}
-
 		/// <summary>
 		/// Casts the ray against this collider's world box; the texture coordinate is where the hit lies
 		/// across the collider's face.
@@ -200,32 +186,25 @@ namespace UnityEngine
 	{
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
-		public float mass { get; set; } = 1;
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-
-		public void AddForce(Vector3 force)
-		{
-			velocity += force / mass * Time.fixedDeltaTime;
-		}
 
 		internal void Step(float dt)
 		{
-			if (isKinematic || !gameObject.active)
+			if (!gameObject.active)
 				return;
-			Vector3 force = useGravity ? Physics.gravity * mass : Vector3.zero;
+			Vector3 force = useGravity ? Physics.gravity : Vector3.zero;
 			Vector3 torque = Vector3.zero;
 			ConstantForce constant = GetComponent<ConstantForce>();
 			if (constant != null && constant.enabled)
 			{
-				force += constant.force + transform.rotation * constant.relativeForce;
-				torque += constant.torque + transform.rotation * constant.relativeTorque;
+				force += constant.force;
+				torque += constant.torque;
 			}
-			Vector3 v = (velocity + force / mass * dt) * (1f / (1f + drag * dt));
-			Vector3 w = (angularVelocity + torque / mass * dt) * (1f / (1f + angularDrag * dt));
+			Vector3 v = (velocity + force * dt) * (1f / (1f + drag * dt));
+			Vector3 w = (angularVelocity + torque * dt) * (1f / (1f + angularDrag * dt));
 			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
@@ -244,9 +223,7 @@ namespace UnityEngine
 	public class ConstantForce : Behaviour
 	{
 		public Vector3 force { get; set; }
-		public Vector3 relativeForce { get; set; }
 		public Vector3 torque { get; set; }
-		public Vector3 relativeTorque { get; set; }
 	}
 
 	public static class Physics
@@ -269,18 +246,6 @@ namespace UnityEngine
 						yield return col;
 				}
 			}
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hit)
-		{
-			return Raycast(ray, out hit, float.PositiveInfinity);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
-		{
-			RaycastHit[] hits = RaycastAll(ray, distance);
-			hit = hits.Length > 0 ? hits[0] : new RaycastHit();
-			return hits.Length > 0;
 		}
 
 		public static RaycastHit[] RaycastAll(Ray ray)

@@ -213,11 +213,6 @@ namespace UnityEngine
 				this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]);
 		}
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			return MultiplyPoint3x4(p);
-		}
-
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
 			Matrix4x4 r = new Matrix4x4();

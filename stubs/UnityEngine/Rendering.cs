@@ -61,7 +61,8 @@ namespace UnityEngine
 		internal byte[] alpha;
 
 		/// <summary>
-		/// White, with the alpha of the nearest pixel; a texture read without pixels is opaque.
+		/// White, with the alpha of the nearest pixel: no blend of four pixels is made. A texture read
+		/// without pixels is opaque.
 		/// </summary>
 		public Color GetPixelBilinear(float u, float v)
 		{
@@ -136,7 +137,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
 
 		public Material(Shader shader)
 		{
@@ -155,7 +155,6 @@ namespace UnityEngine
 			mainTextureScale = source.mainTextureScale;
 			m_floats = new Dictionary<string, float>(source.m_floats);
 			m_colors = new Dictionary<string, Color>(source.m_colors);
-			m_textures = new Dictionary<string, Texture>(source.m_textures);
 		}
 
 		internal Material() : this((Shader)null)
@@ -191,20 +190,6 @@ namespace UnityEngine
 		{
 			float f;
 			return m_floats.TryGetValue(property, out f) ? f : 0;
-		}
-
-		public void SetTexture(string property, Texture value)
-		{
-			if (property == "_MainTex")
-				mainTexture = value;
-			else
-				m_textures[property] = value;
-		}
-
-		public Texture GetTexture(string property)
-		{
-			Texture t;
-			return property == "_MainTex" ? mainTexture : m_textures.TryGetValue(property, out t) ? t : null;
 		}
 
 		public bool SetPass(int pass)
@@ -259,14 +244,6 @@ namespace UnityEngine
 			triangles = null;
 			colors = null;
 		}
-
-		public void RecalculateBounds()
-		{
-		}
-
-		public void RecalculateNormals()
-		{
-		}
 	}
 
 	public class MeshFilter : Component
@@ -320,11 +297,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return m_material != null ? new Material[] { m_material } : new Material[0]; }
-		}
-
 		public Bounds bounds
 		{
 			get
@@ -362,7 +334,6 @@ namespace UnityEngine
 		public float characterSize { get; set; } = 1;
 		public float lineSpacing { get; set; } = 1;
 		public int fontSize { get; set; }
-		public float offsetZ { get; set; }
 		public Color color { get; set; } = Color.white;
 
 		internal Bounds WorldBounds()
@@ -391,7 +362,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public CameraClearFlags clearFlags { get; set; }
-		public Color backgroundColor { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public float depth { get; set; }
 		public float near { get; set; } = 0.3f;

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World,
-		Self
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_parent;
@@ -51,11 +45,6 @@ namespace UnityEngine
 			return Mathf.Abs(b) < 1e-9f ? a : a / b;
 		}
 
-		public void SetParent(Transform p)
-		{
-			parent = p;
-		}
-
 		internal void DetachForDestroy()
 		{
 			if (m_parent != null)
@@ -73,8 +62,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-
-		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index)
 		{
@@ -116,14 +103,6 @@ namespace UnityEngine
 		public Transform FindChild(string path)
 		{
 			return Find(path);
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-				if (ReferenceEquals(t, other))
-					return true;
-			return false;
 		}
 
 		public Vector3 localPosition
@@ -197,27 +176,9 @@ namespace UnityEngine
 			return worldToLocalMatrix.MultiplyPoint3x4(p);
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public void Translate(Vector3 delta)
-		{
-			m_localPosition += m_localRotation * delta;
-		}
-
 		public void Rotate(Vector3 eulerAngles)
 		{
 			m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
-			else
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
 
 		/// <summary>
@@ -225,14 +186,7 @@ namespace UnityEngine
 		/// </summary>
 		public void RotateAround(Vector3 axis, float angle)
 		{
-			Rotate(axis, angle, Space.World);
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
+			rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
 	}
 }

@@ -40,6 +40,11 @@ public class HintTests
 			Assert.False(HintButton().enabled);
 			Host.Wait(1);
 			Assert.True(HintButton().enabled);
+			// The small light pulses in and stays lit.
+			Sprite light = GameObject.Find("hint_light_small").GetComponent<Sprite>();
+			Assert.InRange(light.opacity, 0f, 0.5f);
+			Host.Wait(2);
+			Assert.Equal(1f, light.opacity);
 
 			Tools.Add("01_stone");
 			Assert.Equal(new Vector2(300, 300), Hint());

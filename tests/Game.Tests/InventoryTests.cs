@@ -212,8 +212,13 @@ public class InventoryTests
 				Tools.Add(name);
 			B.Load("105_downstairs");
 			Assert.Equal(string.Join(" ", names, 0, 7), Slots());
+			// The slots slide a slot's width to the left.
+			Transform slot = B.Slot(1).transform;
+			float x = slot.localPosition.x;
 			Click("scroll_right");
-			Host.Wait(0.6f);
+			Host.Wait(0.25f);
+			Assert.InRange(slot.localPosition.x, x - 80, x - 10);
+			Host.Wait(0.35f);
 			Assert.Equal(string.Join(" ", names, 1, 7), Slots());
 			Click("scroll_left");
 			Host.Wait(0.6f);

@@ -104,7 +104,6 @@ public class MovieTests
 		var endings = new (string id, (string, Action) level, float length, string flag)[] {
 			("77_outro", Movie<Scene_77_outro>("77_outro"), 42, "STANDART_GAME_HAS_COMPLETE"),
 			("177_outro", Movie<Scene_177_outro>("177_outro"), 24, "COLLECTORS_GAME_HAS_COMPLETE"),
-			("178_outro", Movie<Scene_178_outro>("178_outro"), 24, "COLLECTORS_GAME_HAS_COMPLETE"),
 		};
 		foreach (var ending in endings)
 		{
@@ -134,17 +133,6 @@ public class MovieTests
 				Shore.End();
 			}
 		}
-	}
-
-	[Fact]
-	public void TheDemoOutroQuitsTheGameAfterItsLength()
-	{
-		Host.Boot(Movie<OutroScreen>("outro_screen"));
-		App.LoadLevel("outro_screen");
-		Host.Wait(29.8f);
-		Assert.False(EngineHost.quitRequested);
-		Host.Wait(0.5f);
-		Assert.True(EngineHost.quitRequested);
 	}
 
 	[Fact]

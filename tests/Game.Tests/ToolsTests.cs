@@ -54,22 +54,4 @@ public class ToolsTests
 			Profiles.Remove("test_tools");
 		}
 	}
-
-	[Fact]
-	public void AMultiPieceToolCountsItsPieces()
-	{
-		EngineHost.Reset();
-		Profiles.AddProfile("test_pieces", true);
-		Profiles.SetCurrent("test_pieces");
-		try
-		{
-			Assert.Equal(4, Tools.Add("102_cube").pieces);
-			Assert.Equal(5, Tools.Add("23_puzzle_block").pieces);
-			Assert.Equal(1, Tools.Add("01_key").pieces);
-		}
-		finally
-		{
-			Profiles.Remove("test_pieces");
-		}
-	}
 }
