@@ -419,9 +419,16 @@ public class App : MonoBehaviourEx
 
 	#region Display
 
+	/// <summary>
+	/// A window is allowed only where the display is larger than the game in both directions.
+	/// </summary>
 	public static bool windowedModeAllowed
 	{
-		get { return true; }
+		get
+		{
+			Resolution display = UnityEngine.Screen.currentResolution;
+			return display.width > ScreenWidth && display.height > ScreenHeight;
+		}
 	}
 
 	public static void ShowFullscreenChangeForbidden()

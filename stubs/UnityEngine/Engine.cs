@@ -160,6 +160,17 @@ namespace UnityEngine
 		public static int width { get; set; } = 1024;
 		public static int height { get; set; } = 768;
 		public static bool showCursor { get; set; } = true;
+
+		/// <summary>
+		/// The display's own size; the host may set it. By default a display larger than the game.
+		/// </summary>
+		public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080 };
+	}
+
+	public struct Resolution
+	{
+		public int width;
+		public int height;
 	}
 
 	/// <summary>

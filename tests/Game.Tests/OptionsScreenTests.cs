@@ -42,7 +42,7 @@ public class OptionsScreenTests
 			s_screen.voiceScroll = Slider("voice", root.transform, 350);
 			s_screen.fullScreenBox = Box("fullscreen", root.transform, 422);
 			s_screen.customCursorBox = Box("cursor", root.transform, 615);
-		}));
+		}), UI.Message());
 	}
 
 	/// <summary>
@@ -126,6 +126,32 @@ public class OptionsScreenTests
 		}
 		finally
 		{
+			UI.DropProfiles("test_h5_options");
+		}
+	}
+
+	[Fact]
+	public void OnADisplayNoLargerThanTheGameFullScreenStays()
+	{
+		Boot();
+		UI.UseProfile("test_h5_options");
+		Resolution display = UnityEngine.Screen.currentResolution;
+		try
+		{
+			UnityEngine.Screen.currentResolution = new Resolution { width = 1024, height = 768 };
+			App.LoadScreen("options");
+			Host.Step(2);
+			Assert.True(UnityEngine.Screen.fullScreen);
+			Host.Click(s_screen.fullScreenBox.box);
+			Host.Step();
+			Assert.Equal("message_dialog", UI.Top());
+			Assert.Equal(Localization.GetString("fullscreen_change_forbidden"), UI.s_message.text);
+			Assert.True(s_screen.fullScreenBox.Value);
+			Assert.True(UnityEngine.Screen.fullScreen);
+		}
+		finally
+		{
+			UnityEngine.Screen.currentResolution = display;
 			UI.DropProfiles("test_h5_options");
 		}
 	}
