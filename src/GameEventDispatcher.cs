@@ -100,10 +100,9 @@ public class GameEventDispatcher
         if (m_handlers.ContainsKey(gameEvent.type))
         {
             var list = m_handlers[gameEvent.type];
-            foreach (var handler in list)
+            // A copy is walked, so a handler may register or remove handlers for this type.
+            foreach (var handler in list.ToArray())
             {
-                // A handler that registers or removes handlers for this type during dispatch
-                // changes the list being enumerated, which throws.
                 handler.action.Invoke(gameEvent);
                 if (gameEvent.processed)
                 {

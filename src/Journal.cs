@@ -183,6 +183,10 @@ public class Journal
 		}
 		
 		m_Pages.Remove(pageName);
+		if (m_CurrentPage > 0 && m_CurrentPage >= m_Pages.Count)
+		{
+			m_CurrentPage = m_Pages.Count - 1;
+		}
 	}
 	
 	/// <summary>
@@ -265,11 +269,11 @@ public class Journal
 	}
 	
 	/// <summary>
-	/// Nothing is written when there are no story pages, so goals alone are not saved.
+	/// Nothing is written while the journal holds no story page, goal or removed goal.
 	/// </summary>
 	public void Save(XmlWriter writer)
 	{
-		if (m_Pages.Count < 1) 
+		if (m_Pages.Count < 1 && m_GoalsPageComponents.Count < 1 && m_GoalsPageRemovedComponents.Count < 1) 
 		{
 			return;	
 		}

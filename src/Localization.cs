@@ -61,7 +61,7 @@ public static class Localization
 							{
 								int position_ = Value.IndexOf("\\n");
 								string Replace = string.Empty;
-								if (position_ > 0)
+								if (position_ >= 0)
 								{
 									Replace = Replace + Value.Substring(0, position_) + '\n';
 								}

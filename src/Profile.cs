@@ -466,8 +466,8 @@ public static class Profiles
     }
 
     /// <summary>
-    /// Returns false and adds nothing if a profile with that name already exists; m_CurrentIndex is
-    /// not changed here even when asCurrent is true.
+    /// Returns false and adds nothing if a profile with that name already exists; with asCurrent the
+    /// new profile becomes the current one.
     /// </summary>
     public static bool AddProfile(string name, bool asCurrent)
     {
@@ -486,6 +486,7 @@ public static class Profiles
             {
                 m_Profiles[i].isCurrent = false;
             }
+            m_CurrentIndex = m_Profiles.Count;
         }
         profile.isCurrent = asCurrent;
         m_Profiles.Add(profile);
@@ -528,8 +529,12 @@ public static class Profiles
             if (m_Profiles[i].name == name)
             {
                 // The loop breaks right after removal, so the shifted indices are never visited;
-                // m_CurrentIndex is not adjusted.
+                // m_CurrentIndex follows its profile down, or stays on the list's last one.
                 m_Profiles.Remove(m_Profiles[i]);
+                if (m_CurrentIndex > i || (m_CurrentIndex == m_Profiles.Count && m_CurrentIndex > 0))
+                {
+                    m_CurrentIndex--;
+                }
                 try
                 {
                     File.Delete(GetSavePath() + "/" + name + ".xml");

@@ -251,13 +251,13 @@ public class Scene : Screen
             m_currentPostCard.card.ignoreMouse = true;
             m_currentPostCard.card.FadeOutAndHide();
             m_fade.FadeOutAndHide(0.5f);
-            if (m_currentPostCard.onFinish != null)
-            {
-                m_currentPostCard.onFinish();
-            }
-            // Cleared after onFinish, so a postcard opened from inside onFinish is overwritten to
-            // null here.
+            Action onFinish = m_currentPostCard.onFinish;
+            // Cleared before onFinish, so a postcard opened from inside onFinish stays open.
             m_currentPostCard = null;
+            if (onFinish != null)
+            {
+                onFinish();
+            }
         }
     }
 

@@ -32,10 +32,10 @@ public class Ticker : MonoBehaviourEx {
         if (StopCondition != null) {
             if (StopCondition()) {
                 if (onFinish != null) {
-                    // onFinish keeps firing on every later update, since the ticker does not stop
-                    // or remove itself.
                     onFinish();
                 }
+                // The ticker removes itself, so onFinish fires once.
+                Destroy(this);
                 return;
             }
         }
@@ -45,6 +45,7 @@ public class Ticker : MonoBehaviourEx {
                 if (onFinish != null) {
                     onFinish();
                 }
+                Destroy(this);
                 return;
             }
         }

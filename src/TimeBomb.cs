@@ -21,8 +21,7 @@ public class TimeBomb : MonoBehaviourEx {
             OnTime();
         }
 
-        // m_freeBomb is never set here, so only the component is removed and the GameObject made
-        // by Create stays.
+        // A bomb made by Create takes its own GameObject with it.
         if (!m_freeBomb) {
             DestroyImmediate(this, true);
         }
@@ -43,6 +42,8 @@ public class TimeBomb : MonoBehaviourEx {
     //-----------------------------------------------
     static public TimeBomb Create() {
         GameObject obj = new GameObject("TimeBomb");
-        return obj.AddComponent<TimeBomb>();
+        TimeBomb bomb = obj.AddComponent<TimeBomb>();
+        bomb.m_freeBomb = true;
+        return bomb;
     }
 }

@@ -86,7 +86,6 @@ public class Tutorial
 		// pending fade-in.
 		if ("tool_found_screen" == scene_name)
 		{
-			m_isNeedFadeIn = false;
 			return;
 		}
 

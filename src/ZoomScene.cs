@@ -427,7 +427,7 @@ public class ZoomScene : Scene
 		Gizmos.color = Color.magenta;
 		Gizmos.DrawLine(new Vector3(G.MinScreenX, G.MinScreenY), new Vector3(G.MaxScreenX, G.MinScreenY));
 		Gizmos.DrawLine(new Vector3(G.MaxScreenX, G.MinScreenY), new Vector3(G.MaxScreenX, G.MaxScreenY));
-		Gizmos.DrawLine(new Vector3(G.MaxScreenX, G.MaxScreenY), new Vector3(192, G.MaxScreenY));
+		Gizmos.DrawLine(new Vector3(G.MaxScreenX, G.MaxScreenY), new Vector3(G.MinScreenX, G.MaxScreenY));
 		Gizmos.DrawLine(new Vector3(G.MinScreenX, G.MaxScreenY), new Vector3(G.MinScreenX, G.MinScreenY));
 	}
 }

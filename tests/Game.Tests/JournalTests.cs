@@ -93,6 +93,15 @@ public class JournalTests
 			App.LoadScreen("journal");
 			Host.Step(2);
 			Assert.True(Shown("story_page_2(Clone)"));
+
+			// The last page, shown, is taken out: the one before it shows next time.
+			Host.Click(Shore.s_journal.m_btnNext);
+			Host.Click(Shore.s_journal.m_btnClose);
+			Host.Wait(0.6f);
+			journal.RemovePage("story_page_3");
+			App.LoadScreen("journal");
+			Host.Step(2);
+			Assert.True(Shown("story_page_2(Clone)"));
 		}
 		finally
 		{

@@ -17,8 +17,12 @@ public class ProfileTests
 		{
 			Assert.True(Profiles.AddProfile("test_first", false));
 			Assert.True(Profiles.AddProfile("test_second", true));
+			Assert.Equal("test_second", Profiles.current.name);
 			Assert.False(Profiles.AddProfile("test_second", false));
-			Profiles.SetCurrent("test_second");
+			// A profile before the current one goes: the current one stays current.
+			Profiles.Remove("test_first");
+			Assert.Equal("test_second", Profiles.current.name);
+			Assert.True(Profiles.AddProfile("test_first", false));
 			Profiles.Save();
 
 			Assert.True(Profiles.Load());
@@ -45,6 +49,12 @@ public class ProfileTests
 		{
 			Profiles.AddProfile("test_progress", true);
 			Profiles.SetCurrent("test_progress");
+			// Goals are kept while the journal has no story page yet.
+			Profiles.current.journal.GoalsAdd("goals_page_1_1");
+			Profiles.Save();
+			Assert.True(Profiles.Load());
+			Assert.Equal(1, Profiles.current.journal.GoalsCount);
+
 			GameState.Set("02_door_open", true);
 			GameState.Set("hint_cooldown", 12.5f);
 			GameState.Set("last_note", "note_a");

@@ -144,7 +144,7 @@ public static class SceneBuilder
 
 	static ToolFoundScreen s_toolFound;
 
-	static void ToolFoundScreen()
+	public static void ToolFoundScreen()
 	{
 		GameObject root = new GameObject("tool_found_screen");
 		ToolFoundScreen screen = s_toolFound = root.AddComponent<ToolFoundScreen>();

@@ -17,7 +17,7 @@ public class TutorialTests
 	[Fact]
 	public void TheShoreOffersTheTutorialWhoseFirstStepLetsOnlyTheHiddenObjectsBeClicked()
 	{
-		Shore.Boot(GameType.ADVENTURE, Shore.Level("01_shore_ho"), Shore.Level("02_stairway"));
+		Shore.Boot(GameType.ADVENTURE, Shore.Level("01_shore_ho"), Shore.Level("02_stairway"), ("tool_found_screen", SceneBuilder.ToolFoundScreen));
 		try
 		{
 			App.LoadLevel("01_shore");
@@ -32,6 +32,18 @@ public class TutorialTests
 			Assert.True(window.window.visible);
 			Assert.Equal(Localization.GetString("ho_sparkles", "tutorial"), window.text.text);
 			Assert.Equal(Localization.GetString("ho_click", "tutorial"), window.actionText.text);
+
+			// The window hides over the journal, and is back on the shore though a found tool was
+			// shown between.
+			EngineHost.RegisterPrefab("journal/story_page_1", () => new GameObject("story_page_1"));
+			GameState.Set("t_Journal");
+			App.LoadScreen("journal");
+			Host.Wait(1);
+			ToolFoundScreen.Show(Tools.Add("02_cork"));
+			SceneBuilder.TakeFoundTool();
+			Host.Click(Shore.s_journal.m_btnClose);
+			Host.Wait(1.5f);
+			Assert.True(window.window.visible);
 
 			Click("portal_forward");
 			Host.Step();
