@@ -148,6 +148,7 @@ public class ArrowsSwitcher : MonoBehaviourEx
 
 		m_btnLeft.ignoreMouse  = false;
 		m_btnRight.ignoreMouse = false;
+		m_isShowed = true;
 	}
 
 	public void Hide()
@@ -157,5 +158,6 @@ public class ArrowsSwitcher : MonoBehaviourEx
 
 		m_btnLeft.ignoreMouse  = true;
 		m_btnRight.ignoreMouse = true;
+		m_isShowed = false;
 	}
 }

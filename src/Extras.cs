@@ -278,7 +278,7 @@ public class Extras : Screen
 		
 		mnn.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			AudioSystem.PlayMusic("mayak_killer_2");
+			AudioSystem.PlayMusic("mayak_killer_3");
 			mnn.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().visible = false;
 		};
 		
@@ -310,7 +310,7 @@ public class Extras : Screen
 
 		mnn.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			AudioSystem.PlayMusic("mayak_killer_2");
+			AudioSystem.PlayMusic("mayak_killer_4");
 			mnn.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().visible = false;
 		};
 		

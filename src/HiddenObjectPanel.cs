@@ -104,13 +104,13 @@ public class HiddenObjectPanel : GenericPanel<HiddenObjectPanel>
 		
 		try
 		{
-			// A duplicate name is logged and not stored. Its TextMesh is still created and never
-			// destroyed by Clear.
+			// A duplicate name is logged and not stored, and its TextMesh is destroyed.
 			m_taskDescriptions.Add(task.reference.name, description);
 		}
 		catch(System.ArgumentException)
 		{
             LOG.Log("element \"" + task.reference.name + "\" already exist.");
+            Destroy(description.gameObject);
 		}
 		catch(System.Exception e)
 		{

@@ -347,6 +347,7 @@ public class IngamePanel : MouseResponder
 			if (s_instance.m_hintLightSmallHidden)
 			{
 				s_instance.m_hintLightSmallHidden = false;
+				s_instance.m_hintLightSmall.Show();
 				Animator anim = s_instance.m_hintLightSmall.GetComponent<Animator>();
 				s_instance.m_hintLightSmall.opacity = 0f;
 				if (!anim)

@@ -22,8 +22,7 @@ public class JournalPicture : Sprite
 		}
 		set
 		{
-			// Init is called with the texture held before the new one is stored.
-			Init(null, m_Texture);
+			Init(null, value);
 			
 			m_Texture = value;
 		}

@@ -73,7 +73,6 @@ public class MinigamePanel : GenericPanel<MinigamePanel> {
     }
 
     private void OnSkipButton(MouseResponder btn) {
-        m_helpButton.Disable();
         var current = App.screenStack.Top();
         if (current != null) {
             var mg = current as Scene;
@@ -82,6 +81,7 @@ public class MinigamePanel : GenericPanel<MinigamePanel> {
                 if (!mg.complete) {
                     // Skipping asks for confirmation; help is disabled while the dialog is open
                     // and re-enabled whatever the answer.
+                    m_helpButton.Disable();
                     RequestDialog<bool>.DoShow("yesno_dialog",
                         (dialog) => {
                             if (dialog.result) {

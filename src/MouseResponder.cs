@@ -216,7 +216,16 @@ public class MouseResponder : MonoBehaviourEx
 	public  Cursor.Type cursor
 	{
 		get { return m_cursor; }
-		set { m_cursor = value; }
+		set
+		{
+			// Under the pointer the old cursor comes off the stack and the new one goes on, so
+			// Leave pops what Enter pushed.
+			if (m_mouseOver && m_cursor != Cursor.Type.None)
+				App.PopCursor ();
+			m_cursor = value;
+			if (m_mouseOver && m_cursor != Cursor.Type.None)
+				App.PushCursor (m_cursor);
+		}
 	}
 
 	public Dictionary<string, object> userInfo

@@ -176,10 +176,10 @@ public class MovieScreen : Screen
     	bool index = true;
     	while ((lineString = textStream.ReadLine()) != null)
     	{
-    	    if (index)
+    	    if (index && lineString.Length > 0)
     	    {
-    	        // Blocks are an index line, a time line, text lines, then a blank line; a
-    	        // non-numeric index line throws.
+    	        // Blocks are an index line, a time line, text lines, then a blank line; blank lines
+    	        // before an index are skipped, and a non-numeric index line throws.
     	        int i = int.Parse(lineString);
     	        index = false;        
     	        MovieSubtitle subtitle = new MovieSubtitle();

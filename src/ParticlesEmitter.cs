@@ -233,6 +233,8 @@ public class ParticlesEmitter : MonoBehaviourEx
 		if (!Application.isPlaying && Texture != null && ParticlesCount > 0 && m_Material != null && m_Material.mainTexture == null) {
 			// hack
 			
+			DestroyImmediate (m_Material);
+			DestroyImmediate (m_Mesh);
 			m_Material = null;
 			m_Mesh = null;
 			

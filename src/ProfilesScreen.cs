@@ -148,10 +148,10 @@ public class ProfilesScreen : Screen {
   }
 
   private bool IsExistName(string name) {
-    // Names match case-insensitively after trimming; "Bob " and "bob" count as the same.
+    // Names match case-insensitively after trimming both; "Bob " and "bob" count as the same.
     name = name.Trim();
     foreach(var label in _lables) {
-      if (name.ToUpper() == label.text.ToUpper()) {
+      if (name.ToUpper() == label.text.Trim().ToUpper()) {
         return true;
       }
     }
@@ -188,7 +188,7 @@ public class ProfilesScreen : Screen {
         break;
       }
       _lables[i].transform.parent = _textZones[i].transform;
-      _lables[i].transform.localPosition = new Vector3(0, 0f, -1);
+      _lables[i].transform.localPosition = new Vector3(0, -6f, -1);
     }
   }
 

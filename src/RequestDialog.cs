@@ -24,8 +24,11 @@ public class RequestDialog<T> : Dialog
 
 	protected override void Close()
 	{
-		// The callback runs every time Close is called, before the close-in-progress check in the
-		// base.
+		// The callback runs once, before the base pops the dialog; a dialog already closing is
+		// left as it is.
+		if( m_fade != null && m_fade.ignoreMouse )
+			return;
+
 		if(m_onFinish != null)
 			m_onFinish(this);	
 

@@ -114,8 +114,7 @@ public class ScrollBar : MonoBehaviourEx
 	private void UpdateSlider()
 	{
 		Vector3 sliderPos = slider.transform.localPosition;
-		// The offset is added to the current x, so the position is not reset first.
-		slider.transform.localPosition = new Vector3(sliderPos.x + m_value * range - range / 2f, sliderPos.y, sliderPos.z);
+		slider.transform.localPosition = new Vector3(m_value * range - range / 2f, sliderPos.y, sliderPos.z);
 	}
 
 	private void RecalcProgressScale()

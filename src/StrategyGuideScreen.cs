@@ -159,7 +159,7 @@ public class StrategyGuideScreen : Screen
 		         {
 				 	// Hides the old page only after its fade ends, and only if it was not
 				 	// reselected while fading.
-				 	if (toHide.GetComponent<OpacityChanger>() == null && m_arrowsSwitcher.currIndex < m_pages.Count && m_pages[m_arrowsSwitcher.currIndex] != toHide)
+				 	if (toHide.GetComponent<OpacityChanger>() == null && (!m_pages.ContainsKey(m_arrowsSwitcher.currIndex) || m_pages[m_arrowsSwitcher.currIndex] != toHide))
          				toHide.Hide();
 			 	});
 	}	

@@ -23,7 +23,6 @@ public class TabControll : MonoBehaviourEx
 
 	public TabPage SelectedTab
 	{
-		// Assumes the stored index is still valid; removing pages does not update it.
 		get { return m_selectedTabIndex != -1 ? m_pages[m_selectedTabIndex] : null; }
 	}
 	
@@ -84,19 +83,28 @@ public class TabControll : MonoBehaviourEx
 		return m_pages.Find((TabPage tab) => {return tab.name == tabPageName;});
 	}
 	
+	/// <summary>
+	/// The selection keeps to its page; removing the selected page leaves none selected.
+	/// </summary>
 	public void RemoveAt(int index)
 	{
 		m_pages.RemoveAt(index);
+		if (index < m_selectedTabIndex)
+			m_selectedTabIndex--;
+		else if (index == m_selectedTabIndex)
+			m_selectedTabIndex = -1;
 	}
 	
 	public void Remove(TabPage tabPage)
 	{
-		m_pages.Remove(tabPage);
+		int index = m_pages.IndexOf(tabPage);
+		if (index != -1)
+			RemoveAt(index);
 	}
 	
 	public void Remove(string tabPageName)
 	{
-		m_pages.Remove(m_pages.Find((TabPage tab) => {return tab.name == tabPageName;}));
+		Remove(m_pages.Find((TabPage tab) => {return tab.name == tabPageName;}));
 	}
 
 	public int IndexOf(TabPage page)

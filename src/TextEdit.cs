@@ -150,10 +150,10 @@ public class TextEdit : MonoBehaviourEx
 	
 	private void UpdateText()
 	{
-        // The length before the update includes the caret, so more than 1 means there was text to
-        // change.
+        // While focused the length before the update includes the caret, so more than 1 means
+        // there was text to change. The caret is shown only while focused.
         int lastLength = textMesh.text.Length;
-        textMesh.text = m_text + "|";
+        textMesh.text = m_isFocused ? m_text + "|" : m_text;
         if (textMesh.renderer.bounds.size.x > editField.width - reserveRange)
 		{
 			// onTextChange is not raised while the text overflows the field.

@@ -75,7 +75,8 @@ public class ToolFoundScreen : Screen
 
 		Texture texture = tool.image;
 		// Centres the sprite on its middle, e.g. a 200x120 texture gets hot spot (100, 60).
-		m_toolImage.hotSpot = new Vector2(texture.width / 2, texture.height / 2);
+		if (texture != null)
+			m_toolImage.hotSpot = new Vector2(texture.width / 2, texture.height / 2);
 		m_toolImage.Init(null, texture);
 		m_toolImage.transform.localPosition = new Vector3(512.0f, 425.0f, -150.0f);
 
@@ -123,7 +124,7 @@ public class ToolFoundScreen : Screen
 		// first.
 		removeTimer.Init(delay * 2, timer => 
 		{
-			UnityEngine.Object.Destroy(m_toolImage);
+			UnityEngine.Object.Destroy(m_toolImage.gameObject);
 		}, false);
 	}
 	

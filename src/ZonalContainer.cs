@@ -41,7 +41,8 @@ public class ZonalContainer : MonoBehaviourEx
 		}
 		// Lerps from the current position each update, so the motion slows down as it nears the
 		// target.
-		m_Enniter.transform.position = Vector3.Lerp(m_Enniter.transform.position, m_Target, m_Time);
+		if (m_Enniter != null)
+			m_Enniter.transform.position = Vector3.Lerp(m_Enniter.transform.position, m_Target, m_Time);
 	}
 	
 	private Vector3 GeneratePoint()
@@ -51,7 +52,7 @@ public class ZonalContainer : MonoBehaviourEx
 		float im = Randomizer.Float(0, Mathf.PI * Mathf.PI);
 		Vector3 point = Vector3.zero;
 		point.x = Mathf.Sin(im) * ra;
-		point.y = Mathf.Sin(im) * rb;
+		point.y = Mathf.Cos(im) * rb;
 		return transform.position + transform.rotation * point;
 	}
 	

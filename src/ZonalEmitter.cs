@@ -67,7 +67,7 @@ public class ZonalEmitter : MonoBehaviourEx
 		float im = Randomizer.Float(0, Mathf.PI * Mathf.PI);
 		Vector3 point = Vector3.zero;
 		point.x = Mathf.Sin(im) * ra;
-		point.y = Mathf.Sin(im) * rb;
+		point.y = Mathf.Cos(im) * rb;
 		return transform.position + transform.rotation * point;
 	}
 	

@@ -42,4 +42,22 @@ public class AppTests
 		Host.Wait(1);
 		Assert.True(answered == null);
 	}
+
+	[Fact]
+	public void ACursorChangedUnderThePointerGoesWithThePointer()
+	{
+		Sprite item = null;
+		Host.Boot(("level", () => { item = Host.Sprite<Sprite>("item", new GameObject("level").transform, 512, 384, -10); }));
+		App.LoadLevel("level");
+		Host.Step(2);
+		item.cursor = Cursor.Type.HandAnimated;
+		EngineHost.SetMousePosition(new Vector2(512, 384));
+		Host.Step();
+		Assert.Equal(Cursor.Type.HandAnimated, App.currentCursor);
+
+		item.cursor = Cursor.Type.None;
+		EngineHost.SetMousePosition(new Vector2(100, 100));
+		Host.Step();
+		Assert.Equal(Cursor.Type.Default, App.currentCursor);
+	}
 }

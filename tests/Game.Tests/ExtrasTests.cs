@@ -186,5 +186,8 @@ public class ExtrasTests
 		Assert.Equal(1, selected);
 		Assert.Same(second, tabs.SelectedTab);
 		Assert.True(second.page.GetObject<Sprite>().visible);
+
+		tabs.Remove(first);
+		Assert.Same(second, tabs.SelectedTab);
 	}
 }

@@ -113,4 +113,20 @@ public class HiddenObjectTests
 			B.End();
 		}
 	}
+
+	[Fact]
+	public void AZonalEmitterSpreadsItsCopiesOverTheEllipse()
+	{
+		Host.Boot();
+		ZonalEmitter sparkles = new GameObject("sparkles").AddComponent<ZonalEmitter>();
+		sparkles.Emitter = new GameObject("sparkle");
+		sparkles.RadiusX = sparkles.RadiusY = 100;
+		sparkles.EmittersCount = 30;
+		Host.Step(30);
+		int across = 0;
+		foreach (Transform copy in sparkles.transform)
+			if (copy.position.x * copy.position.y < 0)
+				across++;
+		Assert.NotEqual(0, across);
+	}
 }

@@ -202,6 +202,24 @@ public class InventoryTests
 	}
 
 	[Fact]
+	public void AToolWithoutAnImageIsAnnouncedAndItsCallbackRuns()
+	{
+		B.Boot(GameType.Normal, B.ZoomWindow());
+		try
+		{
+			B.Load("105_downstairs");
+			bool finished = false;
+			ToolFoundScreen.Show(new Tool("no_image", "", ""), (screen) => { finished = true; });
+			Assert.Equal("no_image", B.TakeFoundTool());
+			Assert.True(finished);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
 	public void TheInventoryScrollsBothWaysAndStaysLockedOpenOnlyWhileLocked()
 	{
 		B.Boot(GameType.Normal, B.ZoomWindow());

@@ -136,4 +136,14 @@ public class JournalTests
 			Shore.End();
 		}
 	}
+
+	[Fact]
+	public void AJournalPictureDrawsTheTextureItIsGiven()
+	{
+		Host.Boot();
+		JournalPicture picture = new GameObject("picture").AddComponent<JournalPicture>();
+		Texture dot = (Texture)Resources.Load("journal/Textures/dot");
+		picture.Texture = dot;
+		Assert.Same(dot, picture.renderer.sharedMaterial.mainTexture);
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,18 @@ public class UntitledMovie : MovieScreen
 		base.Awake();
 		LoadSubtitles("no_such_movie.srt");
 		m_onFinish += () => { App.LoadLevel("credits"); };
+	}
+}
+
+/// <summary>
+/// A movie whose subtitle file starts with a blank line and has two between its entries.
+/// </summary>
+public class SpacedMovie : MovieScreen
+{
+	public override void Awake()
+	{
+		base.Awake();
+		LoadSubtitles("spaced_movie.srt");
 	}
 }
 
@@ -143,5 +156,23 @@ public class MovieTests
 		Host.Wait(1.2f);
 		Assert.Empty(EngineHost.exceptions);
 		Assert.Equal("credits", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void BlankLinesAroundTheSubtitlesAreSkipped()
+	{
+		Host.Boot(Movie<SpacedMovie>("spaced"));
+		string file = Path.Combine(EngineHost.resourcesPath, Localization.rootDirectory, "spaced_movie.srt.txt");
+		File.WriteAllText(file, "\n1\n00:00:01,000 --> 00:00:02,000\nOne\n\n\n2\n00:00:03,000 --> 00:00:04,000\nTwo\n");
+		try
+		{
+			App.LoadLevel("spaced");
+			Host.Wait(3.5f);
+			Assert.Equal("Two", Subtitle());
+		}
+		finally
+		{
+			File.Delete(file);
+		}
 	}
 }

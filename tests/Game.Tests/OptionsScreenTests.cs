@@ -12,7 +12,7 @@ public class OptionsScreenTests
 		go.transform.localPosition = new Vector3(512, y, -10);
 		ScrollBar scroll = go.AddComponent<ScrollBar>();
 		scroll.bar = Host.Sprite<Sprite>("bar", go.transform, 0, 0, 0, 200, 10);
-		scroll.slider = Host.Sprite<Sprite>("slider", go.transform, 0, 0, -1, 20, 20);
+		scroll.slider = Host.Sprite<Sprite>("slider", go.transform, -100, 0, -1, 20, 20);
 		return scroll;
 	}
 
@@ -73,6 +73,8 @@ public class OptionsScreenTests
 		{
 			App.LoadScreen("options");
 			Host.Step(2);
+			// The sliders rest at the left end of their tracks; the profile's volume of 0.5 centres them.
+			Assert.Equal(0f, s_screen.musicScroll.slider.transform.localPosition.x);
 			Drag(s_screen.musicScroll, 60);
 			Drag(s_screen.soundScroll, -60);
 			Drag(s_screen.ambientScroll, 40);

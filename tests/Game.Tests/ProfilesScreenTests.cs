@@ -25,6 +25,7 @@ public class ProfilesScreenTests
 			{
 				GameObject root = new GameObject("newProfile");
 				s_newProfile = root.AddComponent<NewProfileScreen>();
+				s_newProfile.m_fade = UI.Fade(root.transform);
 				s_newProfile.m_btnOk = UI.Button("ok", root.transform, 412, 250);
 				s_newProfile.m_btnCancel = UI.Button("cancel", root.transform, 612, 250);
 				GameObject edit = new GameObject("edit");
@@ -75,6 +76,9 @@ public class ProfilesScreenTests
 			EngineHost.TypeText("Ann 1!");
 			Host.Step();
 			Host.Key(KeyCode.Return);
+			// A second Return while the dialog goes gives no second answer.
+			Host.Key(KeyCode.Return);
+			Assert.Equal("profiles", UI.Top());
 			Host.Wait(0.5f);
 			Host.Click(s_screen.m_btnNew);
 			Host.Step();
