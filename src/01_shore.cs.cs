@@ -49,12 +49,12 @@ public class Scene_01_shore : QuestScene
 
 		// Each of these three layers is hidden once its game-state flag from a later scene is set.
 		// Revisits then show the changed world.
-		if (GameState.Has("02_door_open"))
+		if (GameState.Has("02_bridge_down"))
 		{
 			m_layerBridgeUp.Hide();
 		}
 
-		if (GameState.Has("02_bridge_down"))
+		if (GameState.Has("02_door_open"))
 		{
 			m_layerDoorOpen.Hide();
 		}
@@ -90,7 +90,7 @@ public class Scene_01_shore : QuestScene
 			// 01_shore is still the current scene.
 			Scene.CurrentScene.gameObject.AddComponent<TimeBomb>().Initialize(0.5f).OnTime += () => {
 						if (GameState.Has("01_shore_ho_visited")) {
-							if(Scene.CurrentScene.name == "01_shore" && !Tools.HaveAlive("01_stone")) {
+							if(Scene.CurrentScene.name == "01_shore" && Tools.HaveAlive("01_stone")) {
 								if(Tutorial.IsNeedZoomPoints()) Tutorial.SetResponder(this.GetObject<ActiveZone>("zone_zoom_key"));
 								Tutorial.ZoomPoints("zone_zoom_key");
 							}

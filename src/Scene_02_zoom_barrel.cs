@@ -125,12 +125,15 @@ public class Scene_02_zoom_barrel : ZoomScene
         AddApplyToolTask("09_powder_flask", m_zoneApplyFlask, delegate(Task task)
         {
             m_zoneApplyFlask.Hide();
-            Tools.Add("02_powder_flask_full");
-            ToolFoundScreen.Show(Tools.Get("02_powder_flask_full"), delegate(ToolFoundScreen scr)
+            if (!task.complete)
             {
-                InventoryPanel.Reload();
-            });
-            Disable();
+                Tools.Add("02_powder_flask_full");
+                ToolFoundScreen.Show(Tools.Get("02_powder_flask_full"), delegate(ToolFoundScreen scr)
+                {
+                    InventoryPanel.Reload();
+                });
+                Disable();
+            }
         });
 
         AddFindToolTask("07_rake", m_zoneTakeRake, delegate(Task task)

@@ -20,6 +20,10 @@ public class Scene_04_zoom_block : ZoomScene {
 
 		// Set behaviour
 		AddApplyToolTask("18_lever", m_zoneTipBlock, task => {
+			// A lever already used on an earlier visit plays nothing again.
+			if (task.complete) {
+				return;
+			}
 			PlaySound("04/crane_anim");
 			// Sets the flag that hides the boat and opens the cave on the boat street.
 			GameState.Set("03_boat_down", true);

@@ -219,6 +219,7 @@ public class Scene_05_zoom_folder : ZoomScene
 				{
 					OpenFolder();
 					m_openBg.FadeIn(1.0f);
+					PlaySound("05/folder_open");
 				});
 			}
 		}
@@ -251,8 +252,6 @@ public class Scene_05_zoom_folder : ZoomScene
 
 		AddFindToolTask("05_ruler", m_ruler);
 		RecalcTasksFlag();
-
-		PlaySound("05/folder_open");
 	}
 
 	public override Vector2? HintCandidate()

@@ -80,7 +80,7 @@ public class Scene_07_zoom_stump : ZoomScene
             {
                 m_chisel1.Hide();
             }
-        });
+        }, true);
 
         AddApplyToolTask("08_hammer", m_useHammer2, task3 =>
         {
@@ -104,7 +104,8 @@ public class Scene_07_zoom_stump : ZoomScene
                 m_knife.Hide();
             }
 
-            // If the hammer is still needed in scene 09, it is not dropped here.
+            // While the hammer is still needed in scene 09 it is not used up here, and it goes
+            // from the hand back to the inventory.
             if (!GameState.Has("09_hammer_done"))
             {
                 InventoryPanel.instance.DropActiveTool(true);

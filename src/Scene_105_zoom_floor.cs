@@ -95,7 +95,7 @@ public class Scene_105_zoom_floor : QuestScene
                 }
                 // Once the sack is down, clicking the stone or the empty spots hints that more
                 // items are needed, instead of giving the first tip.
-                OverrideTip(m_stone, "105_need_more_items");
+                OverrideTip(m_tipStone, "105_need_more_items");
 
                 RemoveTip(m_zoneApplyItems);
                 m_tipBrick.Show();
@@ -211,12 +211,13 @@ public class Scene_105_zoom_floor : QuestScene
     public override Vector2? HintCandidate()
     {
         // Points the hint at the sack only when nothing else is pending, the empty sack is down,
-        // and at least one of the three items has not yet been dragged in.
+        // its zone is shown, and at least one of the three items has not yet been dragged in.
         Vector2? result = base.HintCandidate();
 
         if (result == null &&
             !GameState.Has("105_sack_ready") &&
-             GameState.Has("105_empty_sack_placed")
+             GameState.Has("105_empty_sack_placed") &&
+             m_zoneSack.visible
         )
         {
             if (!( GameState.Has("105_stone_taked") &&

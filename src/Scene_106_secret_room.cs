@@ -40,7 +40,9 @@ public class Scene_106_secret_room : QuestScene
         m_animFire1Cycle.Stop();
         m_animFire1Cycle.Hide();
         m_animFire2Cycle.Stop();
+        m_animFire2Cycle.Hide();
         m_animFire3Cycle.Stop();
+        m_animFire3Cycle.Hide();
         m_zoneApplyMatch.Hide();
         m_zoneUseMatch2.Hide();
         // The inner flame of the third fire is hidden until the third start animation ends, and

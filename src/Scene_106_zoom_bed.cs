@@ -91,9 +91,12 @@ public class Scene_106_zoom_bed : ZoomScene
         {
             HideItemForTask(m_layerScrewdriver, task);
             m_zoneTakeScrewdriver.Hide();
-            // The screwdriver is the last item in the chain, so the close-up disables itself. The
-            // notes task is separate and can be done at any point before this.
-            Disable();
+            // The screwdriver is the last item in the chain, so the close-up disables itself once
+            // the notes, a task of their own, are taken too.
+            if (!m_zoneTakeNotes.visible)
+            {
+                Disable();
+            }
         });
 
         AddTriggerTask(m_zoneTakeNotes, delegate(Task task)
@@ -107,6 +110,10 @@ public class Scene_106_zoom_bed : ZoomScene
                 ShowPostCard(m_layerNotesBig, delegate
                 {
                     FlyToDiary(m_layerNotesBig, "story_page_106_1");
+                    if (Tools.Have("106_screwdriver"))
+                    {
+                        Disable();
+                    }
                 });
             }
             else

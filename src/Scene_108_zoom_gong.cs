@@ -136,7 +136,7 @@ public class Scene_108_zoom_gong : ZoomScene {
 		m_zoneGongHitShort.Hide();
 		m_zoneGongHitLong.Hide();
 		m_layerGong.Hide ();
-		if (gongHitSolution[gongHitStep] == shortHit)
+		if (gongHitSolution[gongHitStep] != shortHit)
 		{
 			gongHitStep++;
 		}

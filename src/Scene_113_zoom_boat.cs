@@ -25,7 +25,7 @@ public class Scene_113_zoom_boat : ZoomScene
 
         this.AddApplyToolTask("104_engine", m_zoneApplyEngine, (task) =>
         {
-            Profiles.current.journal.GoalsRemove("goals_113");
+            Profiles.current.journal.GoalsRemove("goals_113_0");
             ShowItemForTask(m_layerEngine, task);
 
             this.AddTimer(0.5f, (timer) =>

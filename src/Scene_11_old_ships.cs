@@ -73,9 +73,13 @@ public class Scene_11_old_ships : QuestScene
 		if (GameState.Has("11_water_done"))
 			RegisterClosesApplyTool("28_resin", this.GetObject<ActiveZone>("portal_left"));
 		
-		// The trap layer is shown only after the ladder zoom sets its flag.
+		// The trap layer is shown, and the ladder zoom hidden, only after the ladder zoom sets its
+		// flag.
 		if (zoom.name == "11_zoom_ladder" &&GameState.Has("11_trap_inplace"))
+		{
 			m_layerTrap.Show();
+			m_zoneZoomLadder.Hide();
+		}
 		
 		if (GameState.Has("11_boat_ready"))
 			m_zoneZoomBoat.Hide();

@@ -127,13 +127,13 @@ public class Scene_13_zoom_machine : ZoomScene
 
     /// <summary>
     /// When the base class has no hint, the handle is suggested, but only once the player knows the
-    /// numbers.
+    /// numbers and until the code is entered.
     /// </summary>
     public override Vector2? HintCandidate()
     {
         Vector2? hintCandidate = base.HintCandidate();
 
-        if (!hintCandidate.HasValue && GameState.Has("12_know_numbers"))
+        if (!hintCandidate.HasValue && GameState.Has("12_know_numbers") && !GameState.Has("13_machine_code_entered"))
         {
             hintCandidate = m_zoneUseHandle.globalPos;
         }

@@ -76,6 +76,7 @@ public class Scene_30_cave : QuestScene
 		// Portal and the fight sprite appear only after the dialog finishes, not when it starts.
 		dialog.onFinish = () =>
 		{
+			Profiles.current.journal.AddPage("story_page_30");
 			m_portalMG.Activate();
 			m_mikeAndKeeper.Show();
 		};

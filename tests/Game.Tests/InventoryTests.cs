@@ -129,7 +129,10 @@ public class InventoryTests
 			foreach (string glass in new[] { "glass_1", "glass_2", "glass_3" })
 				GameState.Set(ApplyToolTask.GameStateName("01_zoom_key", "01_stone", glass), 1f);
 			GameState.Set(ApplyToolTask.GameStateName("01_zoom_key", "06_lighthouse_sign", "zone_apply_sign"), 1f);
+			GameState.Set("02_bridge_down", true);
 			B.Load("01_shore");
+			Assert.False(Find("m_layerBridgeUp").GetComponent<Sprite>().visible);
+			Assert.True(Find("m_layerDoorOpen").GetComponent<Sprite>().visible);
 			Click("zone_zoom_key");
 			Host.Wait(0.6f);
 
@@ -139,6 +142,32 @@ public class InventoryTests
 			Click("zone_take_compass");
 			Assert.Equal("01_compass", B.TakeFoundTool());
 			Assert.Equal("01_key 01_compass", Slots());
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
+	public void AZoomReopenedAfterItsLastToolWasAppliedGivesNothingAgain()
+	{
+		B.Boot(GameType.Normal, B.ZoomWindow()[0], ("02_zoom_barrel", () =>
+		{
+			Scene_02_zoom_barrel zoom = B.Add<Scene_02_zoom_barrel>("02_zoom_barrel", null, 0, 0, 0);
+			B.Parts<Sprite>(zoom, "m_cork", "m_corkScrew", "m_powder1", "m_powder2", "m_powder3", "m_powder4", "m_rake");
+			B.Zones(zoom, "m_zoneUseScrew", "m_zoneTakeScrew", "m_zoneTakeRake");
+			B.Set(zoom, "m_zoneApplyScrew", B.Zone("zone_apply_screw", zoom, 300, 250));
+			B.Set(zoom, "m_zoneApplyFlask", B.Zone("zone_apply_powder_flask", zoom, 500, 250));
+		}));
+		try
+		{
+			Tools.Add("02_powder_flask_full").state = Tool.State.PLACED;
+			GameState.Set(ApplyToolTask.GameStateName("02_zoom_barrel", "09_powder_flask", "zone_apply_powder_flask"), 1f);
+			B.OpenZoom("02_zoom_barrel");
+			Assert.Equal("02_zoom_barrel", UI.Top());
+			Assert.False(GameState.Has("02_zoom_barrel_disabled"));
 			Assert.Empty(EngineHost.exceptions);
 		}
 		finally
@@ -212,6 +241,65 @@ public class InventoryTests
 			ToolFoundScreen.Show(new Tool("no_image", "", ""), (screen) => { finished = true; });
 			Assert.Equal("no_image", B.TakeFoundTool());
 			Assert.True(finished);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
+	public void TheHammerStaysInHandForBothBlowsOnTheStumpAndGoesBackForTheTrap()
+	{
+		B.Boot(GameType.Normal, B.ZoomWindow()[0], ("07_zoom_stump", () =>
+		{
+			Scene_07_zoom_stump zoom = B.Add<Scene_07_zoom_stump>("07_zoom_stump", null, 0, 0, 0);
+			B.Parts<Sprite>(zoom, "m_knife", "m_chisel1", "m_chisel2", "m_chisel3");
+			B.Zones(zoom, "m_applyChisel", "m_useHammer1", "m_useHammer2", "m_takeKnife");
+			B.Zone("tip_knife", zoom, 500, 250);
+		}));
+		try
+		{
+			Tools.Add("06_chisel");
+			Tools.Add("08_hammer");
+			B.OpenZoom("07_zoom_stump");
+			Host.Click(B.Slot(0));
+			Click("m_applyChisel");
+			Host.Click(B.Slot(0));
+			Click("m_useHammer1");
+			Click("m_useHammer2");
+			Assert.True(Find("m_takeKnife").GetComponent<ActiveZone>().visible);
+			Assert.Null(Held());
+			Assert.Equal("08_hammer", Slots());
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
+
+	[Fact]
+	public void TheMalletStruckShortShortLongLongLongSolvesTheGong()
+	{
+		B.Boot(GameType.Normal, B.ZoomWindow()[0], ("108_zoom_gong", () =>
+		{
+			Scene_108_zoom_gong zoom = B.Add<Scene_108_zoom_gong>("108_zoom_gong", null, 0, 0, 0);
+			B.Parts<Sprite>(zoom, "m_layerGong", "m_layerNote", "m_layerNoteBig");
+			B.Parts<CompositionSequence>(zoom, "m_animGongShort", "m_animGongLong");
+			B.Zones(zoom, "m_zoneApplyGong", "m_zoneGongHitShort", "m_zoneGongHitLong", "m_zoneReadNote");
+		}));
+		try
+		{
+			Tools.Add("108_mallet");
+			GameState.Set(ApplyToolTask.GameStateName("108_zoom_gong", "105_gong", "m_zoneApplyGong"), 1f);
+			B.OpenZoom("108_zoom_gong");
+			Host.Click(B.Slot(0));
+			foreach (string zone in new[] { "m_zoneGongHitShort", "m_zoneGongHitShort", "m_zoneGongHitLong", "m_zoneGongHitLong", "m_zoneGongHitLong" })
+				Click(zone);
+			Assert.True(GameState.Has("108_gong_solved"));
+			Assert.False(Tools.HaveAlive("108_mallet"));
+			Assert.Empty(EngineHost.exceptions);
 		}
 		finally
 		{

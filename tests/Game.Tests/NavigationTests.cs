@@ -78,4 +78,36 @@ public class NavigationTests
 			B.End();
 		}
 	}
+
+	[Fact]
+	public void TheSecretRoomShowsNoUnlitFireAndItsBedZoomStaysUntilTheNotesAreTaken()
+	{
+		B.Boot(GameType.Normal, B.SecretRoom());
+		try
+		{
+			B.Load("106_secret_room");
+			Assert.False(GameObject.Find("m_animFire2Cycle").GetComponent<CompositionSequence>().visible);
+			Assert.False(GameObject.Find("m_animFire3Cycle").GetComponent<CompositionSequence>().visible);
+
+			Tools.Add("106_patch");
+			App.LoadScreen("106_zoom_bed");
+			Host.Wait(0.6f);
+			Host.Click(Find("m_zoneMovePillow1"));
+			Host.Click(Find("m_zoneMovePillow2"));
+			Host.Click(Find("m_zoneTakeScrewdriver"));
+			Assert.Equal("106_screwdriver", B.TakeFoundTool());
+			Assert.Equal("106_zoom_bed", UI.Top());
+			Host.Click(Find("m_zoneTakeNotes"));
+			Host.Click(512, 384);
+			Host.Wait(1.1f);
+			Assert.NotEqual(-1, Profiles.current.journal.GetPageIndex("story_page_106_1"));
+			Assert.Equal("106_secret_room", UI.Top());
+			Assert.True(GameState.Has("106_zoom_bed_disabled"));
+			Assert.Empty(EngineHost.exceptions);
+		}
+		finally
+		{
+			B.End();
+		}
+	}
 }

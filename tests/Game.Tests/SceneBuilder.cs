@@ -54,6 +54,34 @@ public static class SceneBuilder
 	}
 
 	/// <summary>
+	/// Sets each named field of the scene to a part of that type and name.
+	/// </summary>
+	public static void Parts<T>(Component scene, params string[] fields) where T : Component
+	{
+		foreach (string field in fields)
+			Set(scene, field, Add<T>(field, scene));
+	}
+
+	/// <summary>
+	/// Sets each named field of the scene to a zone of that name, in a row across the middle.
+	/// </summary>
+	public static void Zones(Component scene, params string[] fields)
+	{
+		for (int i = 0; i < fields.Length; i++)
+			Set(scene, fields[i], Zone(fields[i], scene, 250 + 120 * i, 400));
+	}
+
+	/// <summary>
+	/// Opens the zoom over the plain location of ZoomWindow.
+	/// </summary>
+	public static void OpenZoom(string zoom)
+	{
+		Load("105_downstairs");
+		App.LoadScreen(zoom);
+		Host.Wait(0.6f);
+	}
+
+	/// <summary>
 	/// A fresh engine with the tool-found screen and the tutorial window, the levels given, and a
 	/// profile of the game type whose tutorial has been declined.
 	/// </summary>
@@ -197,7 +225,7 @@ public static class SceneBuilder
 			Zone("tip_cliff", scene, 450, 600);
 			Set(scene, "m_portalHO", Zone<HOPortal>("portal_ho", scene, 600, 300));
 			foreach (string field in new[] { "m_layerBridgeUp", "m_layerDoorOpen", "m_layerHangingBoat" })
-				Set(scene, field, Add<Sprite>(field, scene));
+				Set(scene, field, Host.Sprite<Sprite>(field, scene.transform, 0, 0, 1, 1, 1));
 		});
 	}
 
@@ -282,6 +310,36 @@ public static class SceneBuilder
 				Scene_105_zoom_window zoom = Add<Scene_105_zoom_window>("105_zoom_window", null, 0, 0, 0);
 				Set(zoom, "m_layerCube", Add<Sprite>("layer_cube", zoom));
 				Set(zoom, "m_zoneTakeCube", Zone("zone_take_cube", zoom, 500, 400));
+			}) };
+	}
+
+	/// <summary>
+	/// 106_secret_room with its three fires, none lit yet, and 106_zoom_bed over it: the patch, the
+	/// two pillows, the screwdriver under them and the notes, shown big when taken.
+	/// </summary>
+	public static (string, Action)[] SecretRoom()
+	{
+		return new (string, Action)[] {
+			("106_secret_room", () =>
+			{
+				Panels();
+				Scene_106_secret_room room = Add<Scene_106_secret_room>("106_secret_room", null, 0, 0, 0);
+				Parts<CompositionSequence>(room, "m_animFire1Start", "m_animFire2Start", "m_animFire3Start", "m_animFire1Cycle",
+					"m_animFire2Cycle", "m_animFire3Cycle", "m_animCaterpillar", "m_animSpider");
+				Add<CompositionSequence>("fire_3_cycle_1", GameObject.Find("m_animFire3Start").transform);
+				Zones(room, "m_zoneApplyTorch", "m_zoneApplyMatch", "m_zoneUseMatch1", "m_zoneUseMatch2", "m_zoneOpenCorridor",
+					"m_portalCorridor", "m_zoneZoomBed", "m_zoneZoomStove");
+				Parts<Sprite>(room, "m_layerCorridorOpen");
+			}),
+			("106_zoom_bed", () =>
+			{
+				Scene_106_zoom_bed zoom = Add<Scene_106_zoom_bed>("106_zoom_bed", null, 0, 0, 0);
+				Parts<Sprite>(zoom, "m_layerScrewdriver", "m_layerPillow1", "m_layerPillow2", "m_layerPillow1Moved",
+					"m_layerPillow2Moved", "m_layerPatch", "m_layerNotes");
+				Sprite big = Host.Sprite<Sprite>("notes_big", zoom.transform, 512, 384, -800, 400, 300);
+				big.Hide();
+				Set(zoom, "m_layerNotesBig", big);
+				Zones(zoom, "m_zoneTakePatch", "m_zoneMovePillow1", "m_zoneMovePillow2", "m_zoneTakeScrewdriver", "m_zoneTakeNotes");
 			}) };
 	}
 

@@ -59,13 +59,14 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void BackFromTheHiddenObjectsTheKeyZoomIsShownUntilTheTutorialIsSkipped()
+	public void BackFromTheHiddenObjectsWithTheStoneTheKeyZoomIsShownUntilTheTutorialIsSkipped()
 	{
 		Shore.Boot(GameType.ADVENTURE, Shore.Level("02_stairway"));
 		try
 		{
 			foreach (string key in new[] { "ask_tutorial", "t_need_tutorial", "t_HOInfo", "01_shore_ho_visited" })
 				GameState.Set(key);
+			Tools.Add("01_stone");
 			App.LoadLevel("01_shore");
 			Host.Step(2);
 			Host.Wait(1);
