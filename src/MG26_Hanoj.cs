@@ -191,7 +191,7 @@ public class MG26_Hanoj : MinigameScene
 			int dropInAZ = GetCollideAZ(_drag.disk.transform.position);
 			object towerRef = null;
 			_drag.disk.userInfo.TryGetValue("tower_ref", out towerRef);
-			if (dropInAZ != -1 && _towers[dropInAZ].TryAddDisk(_drag.disk))
+			if (dropInAZ != -1 && (towerRef == null || (towerRef as MG26_Tower).IsLastDisk(_drag.disk)) && _towers[dropInAZ].TryAddDisk(_drag.disk))
 			{
 				if (towerRef != null)
 					(towerRef as MG26_Tower).RemoveLastDisk();

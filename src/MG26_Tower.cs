@@ -37,6 +37,11 @@ public class MG26_Tower
 		_stack.Pop();
 	}
 
+	public bool IsLastDisk(Sprite disk)
+	{
+		return _stack.Count > 0 && _stack.Peek() == disk;
+	}
+
 	private int GetDiskWeight(Sprite disk)
 	{
 		return int.Parse(disk.name[disk.name.Length - 1].ToString());

@@ -125,9 +125,9 @@ public class MG_02_Beam : MonoBehaviourEx
           }
         };
  
-        // The touch line moves up by the full amount at once, so later beams are tested against
-        // the water's final level.
-        mWaterTouchPos += adding;
+        // The touch line moves at once to the top of the water's final level, so later beams are
+        // tested against that level.
+        mWaterTouchPos = mWater.transform.localPosition.y + adding + (mWater.height / 2f);
 
         // Each beam raises the water only once.
         mIsUpWater = true;

@@ -172,7 +172,7 @@ public class MiniGame4_snake : MinigameScene
             }
             else
             {
-                Destroy(GetObject<Sprite>("sp_LayerFishRight"));
+                DestroyImmediate(GetObject<Sprite>("sp_LayerFishRight"));
                 Destroy(GetObject<Sprite>("sp_LayerHead"));
                 Destroy(GetObject<CompositionSequence>("anim").gameObject);
                 Destroy(GetObject<ActiveZone>("az_apply_fish").gameObject);

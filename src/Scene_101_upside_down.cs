@@ -165,11 +165,11 @@ public class Scene_101_upside_down : ClickProgressMinigame
 		int  sound = (int)(m_progress * 30f);
 		if (sound == 0)
 			m_forceSound = null;
-		else if (sound < 15)
+		else if (sound < 6)
 			m_forceSound = audioHost.GetSoundItem("CE/101/force_1");
 		else if (sound < 9)
 			m_forceSound = audioHost.GetSoundItem("CE/101/force_2");
-		else if (sound < 6)
+		else if (sound < 15)
 			m_forceSound = audioHost.GetSoundItem("CE/101/force_3");
 	}
 

@@ -124,10 +124,10 @@ public class MGExCube : MouseResponder
             Quaternion.AngleAxis(degree, GetAxis(dir)) * gameObject.transform.localRotation;
 
         // Past FRONTIER the rest of the quarter turn is animated, e.g. 22 degrees dragged leaves
-        // 90 - 22 = 68. Passing m_currDirection keeps the sense of the drag.
+        // 90 - 22 = 68. Passing dir, the step that crossed FRONTIER, keeps the sense of the drag.
         if(Mathf.Abs(m_currAngle) > FRONTIER)
         {
-            Rotate(m_currDirection, 90.0f - Mathf.Abs(m_currAngle));
+            Rotate(dir, 90.0f - Mathf.Abs(m_currAngle));
             // Cleared so the next drag step stores a new start pose.
             m_currDirection = Direction.None;
         }

@@ -260,6 +260,7 @@ public class Scene_107_mg_octopus : MinigameScene
         mIsBeginHold = false;
         UnbindSprite();
         mMoseDirection = MG2_Board.Direction.None;
+        mOldMousePose = Vector3.zero;
         for (var i = 0; i < 4; i++)
         { 
             if (mBoard.IsWinColumn(i))

@@ -320,11 +320,11 @@ public class MinigameTests1
 		Lock("sp_Lock2", root, 810);
 	}
 
-	static void Beam(string name, Transform root, float x, MG_02_Beam.BeamSize size)
+	static void Beam(string name, Transform root, float x, MG_02_Beam.BeamSize size, float y = 450)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = root;
-		go.transform.localPosition = new Vector3(x, 450, 0);
+		go.transform.localPosition = new Vector3(x, y, 0);
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = new Vector3(240, 40, 1);
 		box.isTrigger = true;
@@ -382,6 +382,28 @@ public class MinigameTests1
 			Host.Wait(5f);
 			MG1.AssertSolved("02_mg_weights", "02_stairway");
 			Assert.Equal(-9.8f, Physics.gravity.y);
+		}
+		finally
+		{
+			MG1.End();
+		}
+	}
+
+	[Fact]
+	public void WeightsBeamsDroppedTogetherRaiseTheWaterByTheirSum()
+	{
+		MG1.Play("02_mg_weights", () =>
+		{
+			Weights();
+			// Held with its bottom at 415, above the 410 the two other beams raise the water's top to.
+			Beam("sp_Beam3", GameObject.Find("02_mg_weights").transform, 512, MG_02_Beam.BeamSize.Small, 435);
+		}, "02_stairway");
+		try
+		{
+			MG1.Drag(new Vector2(190, 520), new Vector2(130, 520));
+			MG1.Drag(new Vector2(810, 520), new Vector2(870, 520));
+			Host.Wait(2.5f);
+			Assert.Equal(60, MG1.Find("sp_Water").y, 1);
 		}
 		finally
 		{

@@ -95,6 +95,13 @@ public class MinigameTests2
 					Vector3 before = disk.transform.position;
 					MG2.Drag(before, towers[2], 1f);
 					Assert.Equal(before, disk.transform.position);
+
+					// The largest disk, taken by its edge from under the others, is not let onto the empty tower.
+					Sprite bottom = hanoj.GetObject<Sprite>("disk1");
+					before = bottom.transform.position;
+					Vector2 edge = new Vector2(-79, 0);
+					MG2.Drag((Vector2)before + edge, towers[1] + edge, 1f);
+					Assert.Equal(before, bottom.transform.position);
 				}
 				MG2.Drag(disk.transform.position, towers[moves[m].Item2], 0.7f);
 			}
@@ -157,17 +164,18 @@ public class MinigameTests2
 	}
 
 	/// <summary>
-	/// Presses on the cube and moves the mouse by the step five frames running, then lets go.
+	/// Presses on the cube and moves the mouse by the step five frames running (or to the given
+	/// multiples of the step, a frame each), then lets go.
 	/// </summary>
-	static void Turn(Vector2 cube, Vector2 step, int frames = 5)
+	static void Turn(Vector2 cube, Vector2 step, params float[] path)
 	{
 		EngineHost.SetMousePosition(cube);
 		Host.Step();
 		EngineHost.SetMouseButton(0, true);
 		Host.Step();
-		for (int i = 1; i <= frames; i++)
+		foreach (float at in path.Length > 0 ? path : new float[] { 1, 2, 3, 4, 5 })
 		{
-			EngineHost.SetMousePosition(cube + step * i);
+			EngineHost.SetMousePosition(cube + step * at);
 			Host.Step();
 		}
 		Host.Wait(0.5f);
@@ -221,8 +229,10 @@ public class MinigameTests2
 			Assert.Equal(start, cube1.localRotation);
 			Turn(new Vector2(400, 450), new Vector2(-5, 0));
 			Assert.False((bool)GameState.Get("103_mg_cubes_complete", false));
-			Turn(new Vector2(600, 450), new Vector2(0, 5));
+			// Up to 19 degrees, a degree back and up past the frontier: the cube goes on turning up.
+			Turn(new Vector2(600, 450), new Vector2(0, 5), 1, 2, 3, 3.8f, 3.6f, 4.6f);
 			Host.Wait(1f);
+			Assert.True(cubes.complete);
 			Host.Click(cubes.GetObject<Sprite>("layer_key"));
 			Host.Wait(1f);
 			Assert.Equal("103_skull_key", SceneBuilder.TakeFoundTool());
