@@ -96,9 +96,7 @@ public class InventoryTests
 		try
 		{
 			Tools.Add("102_cube").piecesFound = 2;
-			B.Load("105_downstairs");
-			App.LoadScreen("105_zoom_window");
-			Host.Wait(0.6f);
+			B.OpenZoom("105_zoom_window");
 			Click("zone_take_cube");
 			Assert.Equal("102_cube", B.TakeFoundTool());
 			Assert.True(GameState.Has(FindToolTask.PieceFoundTag("102_cube", 3)));
@@ -213,9 +211,7 @@ public class InventoryTests
 		try
 		{
 			Tools.Add("07_knife");
-			B.Load("105_downstairs");
-			App.LoadScreen("14_zoom_chair");
-			Host.Wait(0.6f);
+			B.OpenZoom("14_zoom_chair");
 			Host.Click(B.Slot(0));
 			for (int i = 1; i <= 3; i++)
 				Click("zone_apply_knife_" + i);
