@@ -1,5 +1,4 @@
 using UnityEngine;
-using Grand;
 
 /// <summary>
 /// A falling beam: once no lock holds it, it gets physics, and when it touches the water it raises

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Grand;
 
 /// <summary>
 /// Hidden-object scene with two playthrough states: state 1 (stone hunt, door opened by fitting the

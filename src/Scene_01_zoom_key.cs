@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Grand;
 
 /// <summary>
 /// Close-up view: three stone hits break the glass and free the key; fitting the sign reveals the
