@@ -63,7 +63,7 @@ public class ActiveZone : GameElement
 
 		// добавляем box collider
 		BoxCollider boxCollider = gameObject.AddComponent<BoxCollider>();
-		boxCollider.size = (GetComponent<BoxCollider>() as BoxCollider).size;
+		boxCollider.size = GetComponent<BoxCollider>().size;
 
 		// копируем курсор
 		activeZone.cursor = cursor;
@@ -79,7 +79,7 @@ public class ActiveZone : GameElement
 	private void OnDrawGizmos()
 	{
 		Gizmos.color = Color.green;
-		BoxCollider boxCollider = GetComponent<BoxCollider>() as BoxCollider;
+		BoxCollider boxCollider = GetComponent<BoxCollider>();
 		if (boxCollider != null)
 		{
 			Vector3 bounds1 = boxCollider.size;

@@ -163,7 +163,7 @@ public class GameElement: MouseResponder {
     }
     //------------------------------------------------------
     public virtual Vector2 pos {
-        get { return (Vector2)transform.localPosition; }
+        get { return transform.localPosition; }
         // Changes x and y only and keeps the present z.
         set { transform.localPosition = new Vector3(value.x, value.y, z); }
     }
@@ -179,7 +179,7 @@ public class GameElement: MouseResponder {
     }
     //------------------------------------------------------
     public virtual Vector2 globalPos {
-        get { return (Vector2)transform.position; }
+        get { return transform.position; }
         set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
     }
     //------------------------------------------------------
@@ -190,7 +190,7 @@ public class GameElement: MouseResponder {
     }
     //------------------------------------------------------
     public Vector2 scale {
-        get { return (Vector2)transform.localScale; }
+        get { return transform.localScale; }
         // The z scale is always forced to 1.
         set { transform.localScale = new Vector3(value.x, value.y, 1); }
     }
