@@ -21,8 +21,8 @@ public class App : MonoBehaviourEx
 	/// </summary>
 	public const string LOCALIZATION_DIRECTORY = "localization";
 
-	public const int ScreenWidth = 1024;
-	public const int ScreenHeight = 768;
+	public const int ScreenWidth = G.ScreenWidth;
+	public const int ScreenHeight = G.ScreenHeight;
 
 	/// <summary>
 	/// The depth of the game's mouse point: rays cast from it along the view axis reach the scenes'
