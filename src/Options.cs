@@ -10,6 +10,6 @@ public static class Options
 
 	public static class Type
 	{
-		public const int Option1 = GameType.Expert;
+		public const int Expert = GameType.Expert;
 	}
 }

@@ -89,9 +89,9 @@ public class Scene : Screen
 
     private void DoAddAttractionStar(GameElement obj)
     {
-        // Duplicate sparkles are prevented by the "sparkle" key, and game type Option1 gets no
+        // Duplicate sparkles are prevented by the "sparkle" key, and game type Expert gets no
         // sparkles at all.
-        if (obj == null || obj.userInfo.ContainsKey("sparkle") || Profiles.current.options.gameType == Options.Type.Option1) {
+        if (obj == null || obj.userInfo.ContainsKey("sparkle") || Profiles.current.options.gameType == Options.Type.Expert) {
             return;
         }
 
