@@ -24,7 +24,7 @@ public static class MathHelper
 	/// <summary>
 	/// Linear blend: t 0 gives a, 1 gives b.
 	/// </summary>
-	public static float floatIterpolate(float a, float b, float t)
+	public static float Interpolate(float a, float b, float t)
 	{
 		return a + (b - a) * t;
 	}

@@ -24,7 +24,7 @@ public class ShininessChanger : ChangeKey<float> {
     //---------------------------------------------------------------------
     override protected float Interpolate(float v0, float v1, float amount) {
         // The blending is left to MathHelper.
-        return MathHelper.floatIterpolate(v0, v1, amount);
+        return MathHelper.Interpolate(v0, v1, amount);
     }
     //---------------------------------------------------------------------
     override protected ChangeKey<float> GetPreviousKey() {

@@ -29,7 +29,7 @@ public class Vector3Changer: ChangeKey<Vector3> {
     public Vector3Changer Change(object obj, string propertyName, Vector3 from, Vector3 to, float wait, float time, ChangeType type) {
         // If binding fails, the component removes itself and returns null, so callers must check
         // for null before chaining.
-        if(!BindPropety(obj, propertyName)) {
+        if(!BindProperty(obj, propertyName)) {
             DestroyImmediate(this, true);
             return null;
         }
@@ -38,7 +38,7 @@ public class Vector3Changer: ChangeKey<Vector3> {
     }
     //---------------------------------------------------------------------
     public Vector3Changer Change(object obj, string propertyName, Vector3 to, float wait, float time, ChangeType type) {
-        if (!BindPropety(obj, propertyName)) {
+        if (!BindProperty(obj, propertyName)) {
             DestroyImmediate(this, true);
             return null;
         }
@@ -48,7 +48,7 @@ public class Vector3Changer: ChangeKey<Vector3> {
     }
     //---------------------------------------------------------------------
     public Vector3Changer Change(object obj, string propertyName, List<Vector3> keyValues, float wait, float time, ChangeType type) {
-        if (!BindPropety(obj, propertyName)) {
+        if (!BindProperty(obj, propertyName)) {
             DestroyImmediate(this, true);
             return null;
         }
@@ -56,7 +56,7 @@ public class Vector3Changer: ChangeKey<Vector3> {
         return this;
     }
     //---------------------------------------------------------------------
-    private bool BindPropety(object obj, string propertyName) {
+    private bool BindProperty(object obj, string propertyName) {
         try {
             // An unknown name gives null and fails at GetGetMethod with an exception, which is
             // caught below. A missing getter or setter is not caught and leaves a null method.
