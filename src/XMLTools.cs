@@ -5,21 +5,21 @@ using System.Xml;
 /// </summary>
 public static class XMLTools
 {
-	public static string GetAttributeString(XmlNode n, string a, string def = "")
+	public static string GetAttributeString(XmlNode node, string name, string def = "")
 	{
-		XmlAttribute attribute = n.Attributes[a];
+		XmlAttribute attribute = node.Attributes[name];
 		return attribute != null ? attribute.Value : def;
 	}
 
-	public static int GetAttributeInt(XmlNode n, string a, int def = 0)
+	public static int GetAttributeInt(XmlNode node, string name, int def = 0)
 	{
-		XmlAttribute attribute = n.Attributes[a];
+		XmlAttribute attribute = node.Attributes[name];
 		return attribute != null ? int.Parse(attribute.Value) : def;
 	}
 
-	public static bool GetAttributeBool(XmlNode n, string a, bool def = false)
+	public static bool GetAttributeBool(XmlNode node, string name, bool def = false)
 	{
-		XmlAttribute attribute = n.Attributes[a];
+		XmlAttribute attribute = node.Attributes[name];
 		return attribute != null ? bool.Parse(attribute.Value) : def;
 	}
 }
