@@ -35,11 +35,11 @@ public static class AudioSystem
 	/// <summary>
 	/// Plays the looping track in place of the current one.
 	/// </summary>
-	public static void PlayMusic(string n)
+	public static void PlayMusic(string name)
 	{
 		if (s_music != null)
 			s_music.WillDestroy();
-		s_music = AudioItem.Create("music/" + n, host.gameObject, () => MusicVolume);
+		s_music = AudioItem.Create("music/" + name, host.gameObject, () => MusicVolume);
 		s_music.loop = true;
 		s_music.Play();
 	}
@@ -62,18 +62,18 @@ public static class AudioSystem
 			s_music.Continue();
 	}
 
-	public static void PlaySound(string n, bool loop = false)
+	public static void PlaySound(string name, bool loop = false)
 	{
-		host.PlaySound(n, loop);
+		host.PlaySound(name, loop);
 	}
 
 	/// <summary>
 	/// Loops the ambient sound in place of the previous one, whose random effects end with it; the same
 	/// one goes on undisturbed.
 	/// </summary>
-	public static void PlayInternoise(string n)
+	public static void PlayInternoise(string name)
 	{
-		AudioItem item = host.PlayInternoise(n);
+		AudioItem item = host.PlayInternoise(name);
 		if (item != s_internoise)
 			StopFx();
 		s_internoise = item;
@@ -83,13 +83,13 @@ public static class AudioSystem
 	/// Plays a random clip of the folder now and then at the ambient volume, in place of the previous
 	/// folder's effects.
 	/// </summary>
-	public static void PlayRandomFxSound(string n)
+	public static void PlayRandomFxSound(string folder)
 	{
-		if (s_fxFolder == n && s_fxTimer != null)
+		if (s_fxFolder == folder && s_fxTimer != null)
 			return;
 		StopFx();
-		s_fxFolder = n;
-		s_fxClips = Resources.LoadAll("sounds/" + n, typeof(AudioClip)).Cast<AudioClip>().ToArray();
+		s_fxFolder = folder;
+		s_fxClips = Resources.LoadAll("sounds/" + folder, typeof(AudioClip)).Cast<AudioClip>().ToArray();
 		if (s_fxClips.Length > 0)
 			ScheduleFx();
 	}
