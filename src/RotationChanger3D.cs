@@ -50,15 +50,15 @@ public class RotationChanger3D : ChangeKey<Quaternion> {
         return this;
     }
     //---------------------------------------------------------------------
-    public RotationChanger3D Change(Quaternion q0, float wait, float time, ChangeType type) {
-        Initialize(Value, q0, wait, time, type);
+    public RotationChanger3D Change(Quaternion to, float wait, float time, ChangeType type) {
+        Initialize(Value, to, wait, time, type);
         return this;
     }
     //---------------------------------------------------------------------
-    public RotationChanger3D Change(List<Quaternion> keyValuesDegrees, float wait, float time, ChangeType type) {
+    public RotationChanger3D Change(List<Quaternion> keyValues, float wait, float time, ChangeType type) {
         List<Quaternion> keys = new List<Quaternion>();
-        for (int i = 0; i < keyValuesDegrees.Count; ++i) {
-            keys.Add(keyValuesDegrees[i]);
+        for (int i = 0; i < keyValues.Count; ++i) {
+            keys.Add(keyValues[i]);
         }
         Initialize(keys, wait, time, type);
         return this;
