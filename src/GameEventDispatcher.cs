@@ -21,10 +21,10 @@ public class GameEvent
         get { return m_author; }
     }
 
-    public GameEvent(Type t, GameElement authr)
+    public GameEvent(Type t, GameElement author)
     {
         m_type = t;
-        m_author = authr;
+        m_author = author;
     }
 }
 
