@@ -42,15 +42,15 @@ public static class Localization
 		/// </summary>
 		public void Load(UnityEngine.TextAsset textAsset)
 		{
-			using (StreamReader sw = new StreamReader(new MemoryStream(textAsset.bytes)))
+			using (StreamReader reader = new StreamReader(new MemoryStream(textAsset.bytes)))
 			{
-				string strFile = string.Empty;
-				while ((strFile = sw.ReadLine()) != null)
+				string line = string.Empty;
+				while ((line = reader.ReadLine()) != null)
 				{
-					if (strFile != string.Empty && strFile[0] != '#')
+					if (line != string.Empty && line[0] != '#')
 					{
 						// Only the text between the first and second '=' is kept as the value.
-						string[] keyValueStrings = strFile.Split('=');
+						string[] keyValueStrings = line.Split('=');
 						if (keyValueStrings.Length > 1)
 						{
 							string Key = keyValueStrings[0].Replace(" ", string.Empty);
@@ -59,18 +59,18 @@ public static class Localization
 							// Multiline text support
 							while (Value.Contains("\\n"))
 							{
-								int position_ = Value.IndexOf("\\n");
-								string Replace = string.Empty;
-								if (position_ >= 0)
+								int position = Value.IndexOf("\\n");
+								string unescaped = string.Empty;
+								if (position >= 0)
 								{
-									Replace = Replace + Value.Substring(0, position_) + '\n';
+									unescaped = unescaped + Value.Substring(0, position) + '\n';
 								}
-								if (position_ < Value.Length - 2)
+								if (position < Value.Length - 2)
 								{
-									Replace += Value.Substring((Value.IndexOf("\\n") + 2));
+									unescaped += Value.Substring((Value.IndexOf("\\n") + 2));
 								}
 
-								Value = Replace;
+								Value = unescaped;
 							}
 							// Add throws on a repeated key; Init catches it and drops the whole
 							// table.
@@ -101,20 +101,20 @@ public static class Localization
 
 		public void Save (string fileName)
 		{
-			string str2 = "Assets/Resources/" + fileName;
-			this.SaveByAbsoluteName(str2, null);
+			string path = "Assets/Resources/" + fileName;
+			this.SaveByAbsoluteName(path, null);
 		}
 		
 		public List<string> GetKeys()
 		{
-			List<string> nlist = new List<string>();
+			List<string> keys = new List<string>();
 			
 			foreach (var key in m_data.Keys) 
 			{
-				nlist.Add(key);
+				keys.Add(key);
 			}
 			
-			return nlist;
+			return keys;
 		}
 	}
 
@@ -212,11 +212,11 @@ public static class Localization
 	
 	public static List<string> GetTableKeys(string table)
 	{
-		List<string> nlist = new List<string>();
+		List<string> keys = new List<string>();
 		if (!m_Tables.ContainsKey(table))
 		{
 			LOG.Log("Localization do not containt " + table + " table." );
-			return nlist;
+			return keys;
 		}
 		
 		return m_Tables[table].GetKeys();
