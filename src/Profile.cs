@@ -264,8 +264,8 @@ public class Profile
 
 			return string.Empty;
 		}
-		catch( Exception a ) {
-            LOG.Log(a.ToString());
+		catch( Exception ex ) {
+            LOG.Log(ex.ToString());
 		}
 		   		
 		return string.Empty;
@@ -309,12 +309,12 @@ public class Profile
             doc.XmlResolver = null;
             string fullPath = Path.Combine(Profiles.GetSavePath(), fileName);
             doc.Load(fullPath);
-            XmlNode tempRootNode = doc.SelectSingleNode("Profile");
-            if (tempRootNode == null) {
+            XmlNode rootNode = doc.SelectSingleNode("Profile");
+            if (rootNode == null) {
                 UnityEngine.Debug.Log("file reading error");
                 return false;
             }
-            XmlNode checkSumNode = tempRootNode.SelectSingleNode("checksum");
+            XmlNode checkSumNode = rootNode.SelectSingleNode("checksum");
             if (checkSumNode == null) {
                 UnityEngine.Debug.Log("no checksum node");
                 return false;
@@ -322,7 +322,7 @@ public class Profile
             uint checkSum = uint.Parse(checkSumNode.InnerText);
             // The checksum node must be removed before re-saving so the hash covers the same
             // content that Save hashed.
-            tempRootNode.RemoveChild(checkSumNode);
+            rootNode.RemoveChild(checkSumNode);
             doc.Save(fullPath+".tmp");
             uint calculatedChecksum = CalcChecksumForFile(fullPath+".tmp");
             File.Delete(fullPath+".tmp");
@@ -332,27 +332,27 @@ public class Profile
                 UnityEngine.Debug.Log("stored " + checkSum);
                 return false;
             }
-            tempRootNode = doc.SelectSingleNode("Profile");
-            if (tempRootNode == null)
+            rootNode = doc.SelectSingleNode("Profile");
+            if (rootNode == null)
             {
             	UnityEngine.Debug.Log("file reading error");
             	return false;
             }
             // Files written under another version are rejected rather than migrated.
-            if (GetSafeNodeAttribute(tempRootNode, "Version") != Profiles.Version.ToString())
+            if (GetSafeNodeAttribute(rootNode, "Version") != Profiles.Version.ToString())
             {
 				doc = null;
                 return false;
             }
 
-            m_name = GetSafeNodeAttribute(tempRootNode, "Name");
-            m_lastLevel = GetSafeNodeAttribute(tempRootNode, "LastLevel");
+            m_name = GetSafeNodeAttribute(rootNode, "Name");
+            m_lastLevel = GetSafeNodeAttribute(rootNode, "LastLevel");
             // An absent Current attribute gives an empty string, which makes bool.Parse throw and
             // fails the whole load.
-            m_IsCurrent = bool.Parse(GetSafeNodeAttribute(tempRootNode, "Current"));
+            m_IsCurrent = bool.Parse(GetSafeNodeAttribute(rootNode, "Current"));
 
             // deserialize settings
-            XmlNode optionsNode = tempRootNode.SelectSingleNode("Options");
+            XmlNode optionsNode = rootNode.SelectSingleNode("Options");
             options.soundVolume = float.Parse(GetSafeNodeAttribute(optionsNode, "SoundVolume"));
             options.musicVolume = float.Parse(GetSafeNodeAttribute(optionsNode, "MusicVolume"));
 			options.voiceVolume = float.Parse(GetSafeNodeAttribute(optionsNode, "VoiceVolume"));
@@ -362,7 +362,7 @@ public class Profile
             options.gameType = XMLTools.GetAttributeInt(optionsNode, "GameType", -1);
 
             // Get the tool list
-            XmlNodeList toolList = tempRootNode.SelectNodes("ToolMap/Tool");
+            XmlNodeList toolList = rootNode.SelectNodes("ToolMap/Tool");
             for (int i = 0; i < toolList.Count; i++)
             {
                 try 
@@ -391,7 +391,7 @@ public class Profile
             }
 
             // Get the level states
-            XmlNodeList stateList = tempRootNode.SelectNodes("States/State");
+            XmlNodeList stateList = rootNode.SelectNodes("States/State");
             for (int i = 0; i < stateList.Count; i++)
             {
                 try
@@ -412,7 +412,7 @@ public class Profile
             }
 
 			// load journal
-			journal.Load(tempRootNode);
+			journal.Load(rootNode);
         }
         catch (Exception ex)
         {
