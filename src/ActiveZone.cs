@@ -82,22 +82,22 @@ public class ActiveZone : GameElement
 		BoxCollider boxCollider = GetComponent<BoxCollider>();
 		if (boxCollider != null)
 		{
-			Vector3 bounds1 = boxCollider.size;
-			Vector3 bounds2 = boxCollider.size;
-			Vector3 bounds3 = boxCollider.size;
-			Vector3 bounds4 = boxCollider.size;
-			bounds1.Scale(new Vector3(-0.5f, -0.5f, 1.0f));
-			bounds2.Scale(new Vector3(-0.5f, 0.5f, 1.0f));
-			bounds3.Scale(new Vector3(0.5f, 0.5f, 1.0f));
-			bounds4.Scale(new Vector3(0.5f, -0.5f, 1.0f));
-			bounds1 = transform.TransformPoint(bounds1);
-			bounds2 = transform.TransformPoint(bounds2);
-			bounds3 = transform.TransformPoint(bounds3);
-			bounds4 = transform.TransformPoint(bounds4);
-			Gizmos.DrawLine(bounds1, bounds2);
-			Gizmos.DrawLine(bounds2, bounds3);
-			Gizmos.DrawLine(bounds3, bounds4);
-			Gizmos.DrawLine(bounds4, bounds1);
+			Vector3 corner1 = boxCollider.size;
+			Vector3 corner2 = boxCollider.size;
+			Vector3 corner3 = boxCollider.size;
+			Vector3 corner4 = boxCollider.size;
+			corner1.Scale(new Vector3(-0.5f, -0.5f, 1.0f));
+			corner2.Scale(new Vector3(-0.5f, 0.5f, 1.0f));
+			corner3.Scale(new Vector3(0.5f, 0.5f, 1.0f));
+			corner4.Scale(new Vector3(0.5f, -0.5f, 1.0f));
+			corner1 = transform.TransformPoint(corner1);
+			corner2 = transform.TransformPoint(corner2);
+			corner3 = transform.TransformPoint(corner3);
+			corner4 = transform.TransformPoint(corner4);
+			Gizmos.DrawLine(corner1, corner2);
+			Gizmos.DrawLine(corner2, corner3);
+			Gizmos.DrawLine(corner3, corner4);
+			Gizmos.DrawLine(corner4, corner1);
 		}
 	}
 }
