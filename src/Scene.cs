@@ -946,7 +946,7 @@ public class Scene : Screen
                 if (!taskComplete)
                     if ((fdTask != null) && (fdTask.reference != null))
                         if (!fdTask.complete)
-                            if (!((MouseResponder)fdTask.trigger).ignoreMouse || (bool)GameState.Get(fdTask.trigger.name + "_trigger_active", false))
+                            if (!fdTask.trigger.ignoreMouse || (bool)GameState.Get(fdTask.trigger.name + "_trigger_active", false))
                             {
                                 GameState.Set(name + "_is_has_find_tools", true);
                                 return;

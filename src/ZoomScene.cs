@@ -271,7 +271,7 @@ public class ZoomScene : Scene
 		}
 		if (m_closeZone == closeZone)
 		{
-			Vector2 mp = (Vector2)App.mousePosition;
+			Vector2 mp = App.mousePosition;
 			// A click on the dim plane within 320 x 240 of the screen centre lands over the zoomed
 			// picture and does not close.
 			if (mp.x < App.ScreenWidth / 2 + 320 && 
@@ -289,7 +289,7 @@ public class ZoomScene : Scene
 
 	public void Close(GameEvent gameEvent)
 	{
-		Close((MouseResponder) gameEvent.author);
+		Close(gameEvent.author);
 		// The event counts as processed only if Close actually started closing.
 		gameEvent.processed = m_closing;
 	}
