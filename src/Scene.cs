@@ -318,14 +318,14 @@ public class Scene : Screen
 
     #region DaShake
 
-    private bool m_sholdMakeDustOnNextDaShake;
+    private bool m_shouldMakeDustOnNextDaShake;
 
     protected void MakeDaShake(bool showDust, bool randomRepeat)
     {
         if (randomRepeat)
         {
             // Запоминаем флаг так ка AddTimer не умеет передавать параметры таймеру
-            m_sholdMakeDustOnNextDaShake = showDust;
+            m_shouldMakeDustOnNextDaShake = showDust;
             AddTimer(Randomizer.Float(4, 10), new Action<Timer>(RestartDaShake), true);
         }
         else
@@ -334,15 +334,15 @@ public class Scene : Screen
         }
     }
 
-    private void RestartDaShake(Timer tt)
+    private void RestartDaShake(Timer timer)
     {
-        if (tt != null)
+        if (timer != null)
         {
             // The repeating timer is rearmed with a new random 4 to 10 second delay each time it
             // fires.
-            tt.timeToFire = Randomizer.Float(4, 10);
+            timer.timeToFire = Randomizer.Float(4, 10);
         }
-        MakeDaShake(m_sholdMakeDustOnNextDaShake);
+        MakeDaShake(m_shouldMakeDustOnNextDaShake);
     }
 
     protected void MakeDaShake(bool showDust)
@@ -358,13 +358,13 @@ public class Scene : Screen
         switch (variant)
         {
             case 3:
-                anim = MakeDaShakeDustAor3();
+                anim = MakeDaShakeAnimator3();
                 break;
             case 2:
-                anim = MakeDaShakeDustAor2();
+                anim = MakeDaShakeAnimator2();
                 break;
             default:
-                anim = MakeDaShakeDustAor1();
+                anim = MakeDaShakeAnimator1();
                 break;
         }
         // A new Animator component is added to the scene object on every shake and is not removed
@@ -390,7 +390,7 @@ public class Scene : Screen
         }
     }
 
-    private Animator MakeDaShakeDustAor1()
+    private Animator MakeDaShakeAnimator1()
     {
         var anim = gameObject.AddComponent<Animator>();
 
@@ -436,7 +436,7 @@ public class Scene : Screen
         return anim;
     }
 
-    private Animator MakeDaShakeDustAor2()
+    private Animator MakeDaShakeAnimator2()
     {
         var anim = gameObject.AddComponent<Animator>();
 
@@ -490,7 +490,7 @@ public class Scene : Screen
         return anim;
     }
 
-    private Animator MakeDaShakeDustAor3()
+    private Animator MakeDaShakeAnimator3()
     {
         var anim = gameObject.AddComponent<Animator>();
 
