@@ -267,14 +267,14 @@ public class Scene : Screen
 
     public virtual void FlyToDiary(GameElement item, string storyPage)
     {
-        var overItem = item.gameObject.GetComponent<OpacityChanger>();
+        var opacityChanger = item.gameObject.GetComponent<OpacityChanger>();
 
         // Every OpacityChanger is removed so no running fade fights the fly-out; opacity is then
         // forced back to full.
-        while (overItem != null)
+        while (opacityChanger != null)
         {
-            DestroyImmediate(overItem);
-            overItem = item.gameObject.GetComponent<OpacityChanger>();
+            DestroyImmediate(opacityChanger);
+            opacityChanger = item.gameObject.GetComponent<OpacityChanger>();
             item.opacity = 1;
         }
 
@@ -713,12 +713,12 @@ public class Scene : Screen
 
         CurrentScene = this;
 
-        MouseResponder[] firsts = GetComponentsInChildren<MouseResponder>();
-        foreach (var first in firsts)
+        MouseResponder[] responders = GetComponentsInChildren<MouseResponder>();
+        foreach (var responder in responders)
         {
             // A right click on any child responder set up at start drops the active tool;
             // responders created later do not get this.
-            first.onRightMouseDown = DropActiveTool;
+            responder.onRightMouseDown = DropActiveTool;
         }
 
         OnStart();
@@ -993,7 +993,7 @@ public class Scene : Screen
 
             var task = new FindToolTask(toolName, trigger.gameObject, trigger);
             task.onComplete += OnToolFound;
-            task.onComplete += trigger1 =>
+            task.onComplete += completedTask =>
             {
                 GameState.Remove(trigger.name + "_trigger_active");
                 // Passing true forces the flag to false even if other find-tool tasks remain open;
@@ -1224,7 +1224,7 @@ public class Scene : Screen
 
     #region Composite tasks
 
-    public Task MakeCompositeTask(string task_name, params Task[] tasks)
+    public Task MakeCompositeTask(string taskName, params Task[] tasks)
     {
         // An empty list gives null and leaves the global task unchanged.
         if (tasks.Length < 1)
@@ -1233,17 +1233,17 @@ public class Scene : Screen
         }
         else
         {
-            var first = new Task(task_name);
-            foreach (var taskName in tasks)
+            var composite = new Task(taskName);
+            foreach (var task in tasks)
             {
                 // Each task is moved out of the global task into the new composite, which is then
                 // added back, so it is counted only once.
-                m_globalTask.RemoveSubtask(taskName);
-                first.AddSubtask(taskName);
+                m_globalTask.RemoveSubtask(task);
+                composite.AddSubtask(task);
             }
-            m_globalTask.AddSubtask(first);
+            m_globalTask.AddSubtask(composite);
 
-            return first;
+            return composite;
         }
     }
 
