@@ -1458,19 +1458,19 @@ public class Scene : Screen
         }
 
         //Добавляем все зоны для которых было вызвано RegisterZoneForHint
-        foreach (var rh in m_zonesForHint)
+        foreach (var zone in m_zonesForHint)
         {
-            if (!rh.ignoreMouse)
+            if (!zone.ignoreMouse)
             {
                 // No duplicate check here, so a zone already added above gets an extra entry.
-                zonesForHint.Add(rh);
+                zonesForHint.Add(zone);
             }
         }
 
         //Если кандидатов на подходящие зоны не было найдено, то добавляем все возможные незавершенные задания для FindTools.
         if (zonesForHint.Count == 0)
         {
-            List<MouseResponder> newZFH = new List<MouseResponder>();
+            List<MouseResponder> taskZones = new List<MouseResponder>();
             foreach (var zone in activeZones)
             {
                 if (zone.ignoreMouse)
@@ -1487,7 +1487,7 @@ public class Scene : Screen
                         {
                             if (task is FindToolTask || task is TriggerTask)
                             {
-                                newZFH.Add(zone);
+                                taskZones.Add(zone);
                                 break;
                             }
                         }
@@ -1495,18 +1495,18 @@ public class Scene : Screen
                 }
             }
 
-            if (newZFH.Count != 0)
+            if (taskZones.Count != 0)
             {
-                if (newZFH.Count == 1)
+                if (taskZones.Count == 1)
                 {
-                    m_lastHintedName = newZFH[0].name;
-                    return newZFH[0].transform.position;
+                    m_lastHintedName = taskZones[0].name;
+                    return taskZones[0].transform.position;
                 }
                 // The predicate steers the pick away from the zone hinted last time, so repeated
                 // hints alternate when more than one zone qualifies.
-                var sldZone = Randomizer.Select(newZFH, (zone) => zone.name != m_lastHintedName);
-                m_lastHintedName = sldZone.name;
-                return sldZone.transform.position;
+                var selectedZone = Randomizer.Select(taskZones, (zone) => zone.name != m_lastHintedName);
+                m_lastHintedName = selectedZone.name;
+                return selectedZone.transform.position;
             }
         }
         else
@@ -1519,9 +1519,9 @@ public class Scene : Screen
                 m_lastHintedName = zonesForHint[0].name;
                 return zonesForHint[0].transform.position;
             }
-            var slectedZone = Randomizer.Select(zonesForHint, (zone) => zone.name != m_lastHintedName);
-            m_lastHintedName = slectedZone.name;
-            return slectedZone.transform.position;
+            var selectedZone = Randomizer.Select(zonesForHint, (zone) => zone.name != m_lastHintedName);
+            m_lastHintedName = selectedZone.name;
+            return selectedZone.transform.position;
             #endregion
         }
 
@@ -1529,15 +1529,15 @@ public class Scene : Screen
 
 #endregion
         #region Point to Zooms (стадия 2)
-        foreach (var pKey in m_portals)
+        foreach (var portal in m_portals)
         {
             // Portals are keyed by levelID, and a "_visited" flag is set in Start under the
             // scene's name, so this looks for the linked scene never having been entered.
-            if (!GameState.Has(pKey.Key + "_visited"))
+            if (!GameState.Has(portal.Key + "_visited"))
             {
-                if (m_zooms.Contains(pKey.Value) || m_miniGames.Contains(pKey.Value))
+                if (m_zooms.Contains(portal.Value) || m_miniGames.Contains(portal.Value))
                 {
-                    if (!pKey.Value.ignoreMouse)
+                    if (!portal.Value.ignoreMouse)
                     {
                         m_isAllZoomsVisited = false;
                         return null;
@@ -1549,12 +1549,12 @@ public class Scene : Screen
 #endregion
         #region Point to Zones including hidden objects (стадия 3)
 
-        var hidenOjects = new List<ActiveZone>();
+        var hiddenObjects = new List<ActiveZone>();
         foreach (var hiddenObject in m_hiddenObjects)
         {
             if (!hiddenObject.ignoreMouse)
             {
-                hidenOjects.Add(hiddenObject);
+                hiddenObjects.Add(hiddenObject);
             }
         }
         foreach (var miniGame in m_miniGames)
@@ -1570,7 +1570,7 @@ public class Scene : Screen
 
                     if (MinigameScene.GetReadyToPlayState(lvlidStr))
                     {
-                        hidenOjects.Add(miniGame);
+                        hiddenObjects.Add(miniGame);
                     }
                 }
 
@@ -1578,7 +1578,7 @@ public class Scene : Screen
             }
         }
 
-        if (hidenOjects.Count == 0)
+        if (hiddenObjects.Count == 0)
         {
 
 #region arbitary zone selecting
@@ -1587,7 +1587,7 @@ public class Scene : Screen
             toCheck.AddRange(m_miniGames);
             foreach (var zoom in toCheck)
             {
-                object levelIDo = string.Empty;
+                object levelID = string.Empty;
                 // Entries in m_zooms can be null because the protected list can be filled from
                 // subclasses.
                 if (zoom == null)
@@ -1595,9 +1595,9 @@ public class Scene : Screen
                     LOG.Log("your manul management with m_zooms are not correctly.");
                     continue;
                 }
-                if (zoom.userInfo.TryGetValue("levelID", out levelIDo) && (!zoom.ignoreMouse))
+                if (zoom.userInfo.TryGetValue("levelID", out levelID) && (!zoom.ignoreMouse))
                 {
-                    if (IsHaveFindTools(levelIDo as string) || IsHaveTriggers(levelIDo as string))
+                    if (IsHaveFindTools(levelID as string) || IsHaveTriggers(levelID as string))
                     {
                         zoomsToSelect.Add(zoom);
                     }
@@ -1613,23 +1613,23 @@ public class Scene : Screen
                     m_lastHintedName = zoomsToSelect[0].name;
                     return zoomsToSelect[0].transform.position;
                 }
-                var slectedZone = Randomizer.Select(zoomsToSelect, (zone) => zone.name != m_lastHintedName);
-                m_lastHintedName = slectedZone.name;
-                return slectedZone.transform.position;
+                var selectedZone = Randomizer.Select(zoomsToSelect, (zone) => zone.name != m_lastHintedName);
+                m_lastHintedName = selectedZone.name;
+                return selectedZone.transform.position;
             }
 
             return null;
         }
         else
         {
-            if (hidenOjects.Count == 1)
+            if (hiddenObjects.Count == 1)
             {
-                m_lastHintedName = hidenOjects[0].name;
-                return hidenOjects[0].transform.position;
+                m_lastHintedName = hiddenObjects[0].name;
+                return hiddenObjects[0].transform.position;
             }
-            var slectedZone = Randomizer.Select(hidenOjects, (zone) => zone.name != m_lastHintedName);
-            m_lastHintedName = slectedZone.name;
-            return slectedZone.transform.position;
+            var selectedZone = Randomizer.Select(hiddenObjects, (zone) => zone.name != m_lastHintedName);
+            m_lastHintedName = selectedZone.name;
+            return selectedZone.transform.position;
         }
 
 #endregion
