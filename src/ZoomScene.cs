@@ -80,13 +80,13 @@ public class ZoomScene : Scene
 			GameObject go = new GameObject("closing_glow");
 			go.transform.parent = borderGameObject.transform;
 
-			Sprite sprite1 = go.AddComponent<Sprite>();
-			sprite1.ignoreMouse = true;
-			sprite1.hotSpot = new Vector2(85f, 55f);
-			sprite1.Init(ShaderHelper.Find("Sprites/Additive"), s_glowTexture);
-			sprite1.opacity = 0f;
+			Sprite glowSprite = go.AddComponent<Sprite>();
+			glowSprite.ignoreMouse = true;
+			glowSprite.hotSpot = new Vector2(85f, 55f);
+			glowSprite.Init(ShaderHelper.Find("Sprites/Additive"), s_glowTexture);
+			glowSprite.opacity = 0f;
 			go.transform.localPosition = new Vector3(263.5f,251f, -1f);
-			m_glow = sprite1;
+			m_glow = glowSprite;
 		}
 
 		// Glow fades in over one second while the pointer is on the close button and fades out
@@ -262,14 +262,14 @@ public class ZoomScene : Scene
 		get { return m_enabled; }
 	}
 
-	public void Close(MouseResponder closeZone)
+	public void Close(MouseResponder responder)
 	{
 		// Ignored while disabling, already closing or mid-fade.
 		if (m_disabling || m_closing || m_fading)
 		{
 			return;
 		}
-		if (m_closeZone == closeZone)
+		if (m_closeZone == responder)
 		{
 			Vector2 mp = App.mousePosition;
 			// A click on the dim plane within 320 x 240 of the screen centre lands over the zoomed
@@ -360,9 +360,8 @@ public class ZoomScene : Scene
 		List<MouseResponder> toolFound = new List<MouseResponder>();
 		foreach (KeyValuePair<string, List<Task>> kvp in activeTasks)
 		{
-			foreach (var taskne in kvp.Value)
+			foreach (var task in kvp.Value)
 			{
-				Task task = taskne;
 				if (!(task is ApplyToolTask)) continue;
 				if (task.complete) continue;
 				if ((task as ApplyToolTask).trigger.ignoreMouse) continue;
@@ -393,9 +392,8 @@ public class ZoomScene : Scene
 		List<MouseResponder> found = new List<MouseResponder>();
 		foreach (KeyValuePair<string , List<Task>> kvp in activeTasks)
 		{
-			foreach (var taskne in kvp.Value)
+			foreach (var task in kvp.Value)
 			{
-				Task task = taskne;
 				if (task.complete) continue;
 				if (task is FindToolTask || task is TriggerTask)
 				{
