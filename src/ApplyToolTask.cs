@@ -74,7 +74,7 @@ public class ApplyToolTask : Task
                     if (!m_multiuse)
                     {
                         // A single-use tool is marked used up and taken out of the hand.
-                        tool.state = 0;
+                        tool.state = Tool.State.PLACED;
                         inventoryPanel.DropActiveTool(false);
                     }
                 }
@@ -104,7 +104,7 @@ public class ApplyToolTask : Task
 
             if (!m_multiuse)
             {
-                tool.state = 0;
+                tool.state = Tool.State.PLACED;
             }
             else
             {

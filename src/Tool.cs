@@ -25,7 +25,7 @@ public class Tool
     /// <summary>
     /// State 1 means the tool is still usable; 0 marks it as used up.
     /// </summary>
-    private int m_state = 1;
+    private int m_state = State.TAKEN;
 
 	private int m_pieces = 1;
 	
@@ -68,7 +68,7 @@ public class Tool
         return new Tool() {
             m_name = m_name,
             m_localizedName = m_localizedName,
-            m_state = 1,
+            m_state = State.TAKEN,
             m_icon = m_icon, 
             m_image = m_image, 
             pieces = pieces

@@ -155,7 +155,7 @@ public static class Tools
             // profile.
             Tool tool = Get(key);
             
-            if(tool.state == 1)
+            if(tool.state == Tool.State.TAKEN)
             {
                 tools.Add(tool);
             }
@@ -174,7 +174,7 @@ public static class Tools
         {
             Tool tool = Get(key);
             
-            if(tool.state == 1)
+            if(tool.state == Tool.State.TAKEN)
             {
                 tools.Add(tool.name);
             }
@@ -196,7 +196,7 @@ public static class Tools
     public static bool HaveAlive(string name)
     {
         Tool tool = Profiles.current.GetTool(name);
-        return tool != null && tool.state == 1;
+        return tool != null && tool.state == Tool.State.TAKEN;
     }
 
     public static Tool Add(string name)
