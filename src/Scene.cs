@@ -294,9 +294,9 @@ public class Scene : Screen
         // Bezier from the item to a fixed point at x 0, y 768 in screen units of 1024 by 768,
         // sampled with 200 points.
         var posSpline = BezierSpline.MakeSimpleSpline(item.transform.position,
-                                                      new Vector3(1024, 768, item.transform.position.z),
+                                                      new Vector3(App.ScreenWidth, App.ScreenHeight, item.transform.position.z),
                                                       new Vector3(50, 50, item.transform.position.z),
-                                                      new Vector3(0, 768, item.transform.position.z), 200);
+                                                      new Vector3(0, App.ScreenHeight, item.transform.position.z), 200);
         item.gameObject.AddComponent<PositionChanger>().Change(posSpline, 0f, flyTime, ChangeType.StartToEnd);
         // Shrinks to 20 percent over the same one-second flight as the path.
         item.gameObject.AddComponent<ScaleChanger>().Change(new Vector3(0.2f, 0.2f, 1), 0f, flyTime, ChangeType.StartToEnd);
@@ -554,8 +554,8 @@ public class Scene : Screen
 
         float compDuration = 2.0f;
         comp.duration = compDuration;
-        comp.width = 1024;
-        comp.height = 768;
+        comp.width = App.ScreenWidth;
+        comp.height = App.ScreenHeight;
         // Hot spot at half of pos, centring the 1024 by 768 composition.
         comp.hotSpot = comp.pos/2;
 
