@@ -83,7 +83,7 @@ public class Journal
 		else
 		{
 			m_CurrentPageObject = (GameObject)GameObject.Instantiate(Resources.Load("journal/goals"));
-			Font fnt = (Font)Resources.Load("gui/font/segoepr");
+			Font font = (Font)Resources.Load("gui/font/segoepr");
 			List<GameObject> textLocalizedTextObjs = new List<GameObject>();
 			foreach (string textLocalizedText in m_GoalsPageComponents) 
 			{
@@ -94,13 +94,13 @@ public class Journal
 				  LocalizedText text = LocalizedText.Create(textLocalizedText, "journal");
 					if (text != null) 
 					{
-						TextMesh mnt = text.GetComponent<TextMesh> ();
-						mnt.font = fnt;
-						mnt.lineSpacing = 0.8f;
-						mnt.renderer.sharedMaterial = (Material)Resources.Load ("gui/font/Materials/goals_font_material");
+						TextMesh textMesh = text.GetComponent<TextMesh> ();
+						textMesh.font = font;
+						textMesh.lineSpacing = 0.8f;
+						textMesh.renderer.sharedMaterial = (Material)Resources.Load ("gui/font/Materials/goals_font_material");
 						text.transform.parent = m_CurrentPageObject.transform;
 						text.transform.localScale = new Vector3 (6f, 6f, 1f);
-						mnt.AlignWords (337f);
+						textMesh.AlignWords (337f);
 						textLocalizedTextObjs.Add(text.gameObject);
 					}
 				}
@@ -108,22 +108,22 @@ public class Journal
 			
 			// Goals are stacked downward from y 680 with a 15 unit gap; below y 200 the layout
 			// moves to the second column at x 638 and raises OnGoalsPage.
-			int selectedTextId = 0;
-			float tempX = 130f;
-			float tempY = 680f;
+			int textIndex = 0;
+			float goalX = 130f;
+			float goalY = 680f;
 
 			foreach(GameObject textGameObject in textLocalizedTextObjs)
 			{
-				if (selectedTextId > 0) 
+				if (textIndex > 0) 
 				{
 					// Steps down by the height of the text placed before, so goals of several
 					// lines do not overlap.
-					tempY -= textLocalizedTextObjs [selectedTextId - 1].renderer.bounds.size.y + 15f;
+					goalY -= textLocalizedTextObjs [textIndex - 1].renderer.bounds.size.y + 15f;
 
-					if (tempY < 200f) 
+					if (goalY < 200f) 
 					{
-						tempX = 638f;
-						tempY = 680f;
+						goalX = 638f;
+						goalY = 680f;
 						
 						if (OnGoalsPage != null)
 						{
@@ -132,11 +132,11 @@ public class Journal
 					}
 
 				}
-				textGameObject.transform.position = new Vector3 (tempX, tempY, -1f);
+				textGameObject.transform.position = new Vector3 (goalX, goalY, -1f);
 				Sprite point = Sprite.Create("Point", ShaderHelper.Find("Sprites/Normal"), (Texture)Resources.Load("journal/Textures/dot"));
 				point.gameObject.transform.parent = m_CurrentPageObject.transform;
-				point.gameObject.transform.position = new Vector3 (tempX - 15f, tempY - 24f, -1f);
-				selectedTextId++;
+				point.gameObject.transform.position = new Vector3 (goalX - 15f, goalY - 24f, -1f);
+				textIndex++;
 			}
 		}
 		
