@@ -243,11 +243,11 @@ public class InventoryPanel : GenericPanel<InventoryPanel> {
             return;
         }
 
-        float zero = App.ScreenWidth / 2f;
+        float centerX = App.ScreenWidth / 2f;
         Vector3 mp = App.mousePosition;
         // The bar counts as hovered within 385 units either side of screen centre; vertically it
         // opens below 45 and stays open below 95.
-        bool cursorOverInv = mp.x > zero - 385 && mp.x < zero + 385;
+        bool cursorOverInv = mp.x > centerX - 385 && mp.x < centerX + 385;
         bool cursorOnEdgeLocked = mp.y < 45;
         bool cursorOnEdgeUnlocked = mp.y < 95;
         // Outside the horizontal band the previous hover state is kept, so leaving sideways does

@@ -107,8 +107,7 @@ public class InventorySlot : Sprite {
     }
 
     private void CreateToolRepresentation(Tool tool) {
-        var name = tool.name;
-        m_toolRep = new GameObject("tool_" + name);
+        m_toolRep = new GameObject("tool_" + tool.name);
         m_toolIcon = m_toolRep.AddComponent<Sprite>();
         m_toolIcon.Init(null, tool.icon ? tool.icon : dummyIcon());
         // Centres the hotspot so the icon follows the cursor by its middle.
