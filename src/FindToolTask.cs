@@ -15,9 +15,9 @@ public class FindToolTask : Task
 		if (m_toolName.Contains("#"))
 		{
 		    // toolName#pieceID
-		    string[] arr = m_toolName.Split(new char[] { '#' });
-		    m_toolName = arr[0];
-		    m_pieceID = int.Parse(arr[1]);
+		    string[] parts = m_toolName.Split(new char[] { '#' });
+		    m_toolName = parts[0];
+		    m_pieceID = int.Parse(parts[1]);
 		}
         m_refObject = refObject;
 		

@@ -113,7 +113,7 @@ public class Scene : Screen
 
         ss.Resize();
 
-        var spar = go.AddComponent<Sparkle>();
+        var sparkle = go.AddComponent<Sparkle>();
 
         go.transform.parent = obj.transform;
         // Parent first, then copy world position, so the sparkle sits on the object's origin in
@@ -130,7 +130,7 @@ public class Scene : Screen
         }
 
         // Virtual hook; the default pulls the sparkle to local z -1, in front of its parent.
-        CorrectSparkle(spar);
+        CorrectSparkle(sparkle);
     }
 
     private void OnWrongToolEx(ApplyToolTask task)
