@@ -209,144 +209,144 @@ public class Extras : Screen
 	// ###########################################################################
 	void SetupMusicAndNotes () 
 	{
-		// The handlers capture mnn and search the path again on every click, so the child
+		// The handlers capture musicAndNotes and search the path again on every click, so the child
 		// hierarchy must keep these names.
-		Transform mnn = transform.FindChild( "musicAndNotes" );
+		Transform musicAndNotes = transform.FindChild( "musicAndNotes" );
 
-		mnn.FindChild( "SoundPanel1/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel1/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.PlayMusic("mayak_killer_1");
 			// Play hides itself so it can't be pressed twice; only this panel's stop button brings
 			// it back. Stop in another panel also stops this music, but this Play stays hidden.
-			mnn.FindChild( "SoundPanel1/buttonPlay" ).GetComponent<Button>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel1/buttonPlay" ).GetComponent<Button>().visible = false;
 		};
 		
 		
-		mnn.FindChild( "SoundPanel1/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel1/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.StopMusic();
-			mnn.FindChild( "SoundPanel1/buttonPlay" ).GetComponent<Button>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel1/buttonPlay" ).GetComponent<Button>().visible = true;
 		};
 	
 		// Clicking the open note closes it; buttonShowNotes reopens it.
-		mnn.FindChild( "SoundPanel1/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel1/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel1/note" ).GetComponent<Sprite>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel1/note" ).GetComponent<Sprite>().visible = false;
 			
 		};
 		
-		mnn.FindChild( "SoundPanel1/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel1/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 		};
 		
-		mnn.FindChild( "SoundPanel1/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel1/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel1/note" ).GetComponent<Sprite>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel1/note" ).GetComponent<Sprite>().visible = true;
 		};
 
 
 
-		mnn.FindChild( "SoundPanel2/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel2/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.PlayMusic("mayak_killer_2");
-			mnn.FindChild( "SoundPanel2/buttonPlay" ).GetComponent<Button>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel2/buttonPlay" ).GetComponent<Button>().visible = false;
 		};
 		
 		
-		mnn.FindChild( "SoundPanel2/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel2/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.StopMusic();
-			mnn.FindChild( "SoundPanel2/buttonPlay" ).GetComponent<Button>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel2/buttonPlay" ).GetComponent<Button>().visible = true;
 		};
 	
-		mnn.FindChild( "SoundPanel2/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel2/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel2/note" ).GetComponent<Sprite>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel2/note" ).GetComponent<Sprite>().visible = false;
 			
 		};
 		
-		mnn.FindChild( "SoundPanel2/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel2/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 		};
 		
-		mnn.FindChild( "SoundPanel2/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel2/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel2/note" ).GetComponent<Sprite>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel2/note" ).GetComponent<Sprite>().visible = true;
 		};
 		
 		
 		
-		mnn.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.PlayMusic("mayak_killer_3");
-			mnn.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().visible = false;
 		};
 		
 		
-		mnn.FindChild( "SoundPanel3/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel3/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.StopMusic();
-			mnn.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel3/buttonPlay" ).GetComponent<Button>().visible = true;
 		};
 	
-		mnn.FindChild( "SoundPanel3/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel3/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel3/note" ).GetComponent<Sprite>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel3/note" ).GetComponent<Sprite>().visible = false;
 			
 		};
 		
 		
-		mnn.FindChild( "SoundPanel3/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel3/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 		};
 		
 		
-		mnn.FindChild( "SoundPanel3/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel3/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel3/note" ).GetComponent<Sprite>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel3/note" ).GetComponent<Sprite>().visible = true;
 		};
 
 		
 
-		mnn.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.PlayMusic("mayak_killer_4");
-			mnn.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().visible = false;
 		};
 		
 		
-		mnn.FindChild( "SoundPanel4/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel4/buttonStopMusic" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 			AudioSystem.StopMusic();
-			mnn.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel4/buttonPlay" ).GetComponent<Button>().visible = true;
 		};
 	
-		mnn.FindChild( "SoundPanel4/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel4/note" ).GetComponent<Sprite>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel4/note" ).GetComponent<Sprite>().visible = false;
+			musicAndNotes.FindChild( "SoundPanel4/note" ).GetComponent<Sprite>().visible = false;
 			
 		};
 		
 		
-		mnn.FindChild( "SoundPanel4/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel4/note/buttonSaveNote" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
 		};
 		
 		
-		mnn.FindChild( "SoundPanel4/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
+		musicAndNotes.FindChild( "SoundPanel4/buttonShowNotes" ).GetComponent<Button>().onMouseClick += delegate ( MouseResponder a )
 		{				
-			mnn.FindChild( "SoundPanel4/note" ).GetComponent<Sprite>().visible = true;
+			musicAndNotes.FindChild( "SoundPanel4/note" ).GetComponent<Sprite>().visible = true;
 		};
 	}
 	
 	void ShowMusicAndNotes () 
 	{
-		Transform mnn = transform.FindChild( "musicAndNotes" );
+		Transform musicAndNotes = transform.FindChild( "musicAndNotes" );
 		// The null check keeps a missing panel from throwing here, but SetupMusicAndNotes has no
 		// such check.
-		if ( mnn != null )
+		if ( musicAndNotes != null )
 		{
-			mnn.gameObject.active = true;
+			musicAndNotes.gameObject.active = true;
 		}
 	}
 	
@@ -356,10 +356,10 @@ public class Extras : Screen
 	
 	void HideMusicAndNotes () 
 	{
-		Transform mnn = transform.FindChild( "musicAndNotes" );
-		if ( mnn != null )
+		Transform musicAndNotes = transform.FindChild( "musicAndNotes" );
+		if ( musicAndNotes != null )
 		{
-			mnn.gameObject.active = false;
+			musicAndNotes.gameObject.active = false;
 		}
 	}
 	
