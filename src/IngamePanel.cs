@@ -608,7 +608,7 @@ public class IngamePanel : MouseResponder
 		}
 	}
 	
-	public static void SetHintShownTime(float time)
+	public static void SetTipShownTime(float time)
 	{
 		if (s_instance && s_instance.m_hideTipTimer != null)
 		{

@@ -135,7 +135,7 @@ public class Scene_03_boat_street : QuestScene {
 
 				AddTimer(1.0f, t => {
 					ShowTip("03_boat_movie");
-					IngamePanel.SetHintShownTime(7);
+					IngamePanel.SetTipShownTime(7);
 				});
 					
 				Profiles.current.journal.AddPage("story_page_4");

@@ -85,7 +85,7 @@ public class Scene_13_captain_room : QuestScene
 			});
 			AddTimer(movieOffsetStart + movieOffset + delayToHideIntro, whatever => {
 				// One second after the movie ends the hint timer is set to 7 seconds.
-				gameObject.AddComponent<TimeBomb>().Initialize(1f).OnTime += () => { IngamePanel.SetHintShownTime(7f); };
+				gameObject.AddComponent<TimeBomb>().Initialize(1f).OnTime += () => { IngamePanel.SetTipShownTime(7f); };
 				Profiles.current.journal.AddPage("story_page_28");
 				m_intro.FadeOut(1f);
 				m_fade.Show();
