@@ -46,7 +46,7 @@ public class GenericPanelBase : MonoBehaviourEx
      	base.OnFreeze();
         // GetComponentsInChildren includes this object, so it also receives Freeze from inside its
         // own OnFreeze.
-        MonoBehaviourEx[] behaviours = (MonoBehaviourEx[])GetComponentsInChildren<MonoBehaviourEx>();
+        MonoBehaviourEx[] behaviours = GetComponentsInChildren<MonoBehaviourEx>();
         foreach (MonoBehaviourEx b in behaviours)
             b.Freeze();
     }
@@ -54,7 +54,7 @@ public class GenericPanelBase : MonoBehaviourEx
     public override void OnUnFreeze()
     {
     	base.OnUnFreeze();
-        MonoBehaviourEx[] behaviours = (MonoBehaviourEx[])GetComponentsInChildren<MonoBehaviourEx>();
+        MonoBehaviourEx[] behaviours = GetComponentsInChildren<MonoBehaviourEx>();
         foreach (MonoBehaviourEx b in behaviours)
             b.UnFreeze();
     }

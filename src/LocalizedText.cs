@@ -19,7 +19,7 @@ public class LocalizedText : GameElement
 	/// </summary>
 	public void Build()
 	{
-        TextMesh tm = (TextMesh)gameObject.GetComponent<TextMesh>();
+        TextMesh tm = gameObject.GetComponent<TextMesh>();
 
 		// create text
 		if(tm != null)

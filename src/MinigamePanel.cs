@@ -11,7 +11,7 @@ public class MinigamePanel : GenericPanel<MinigamePanel> {
     /// Seconds left before skip unlocks; on non-casual difficulty it runs down at half speed,
     /// taking 120 real seconds.
     /// </summary>
-    private float m_skipCooldown = 60;
+    private float m_skipCooldown = s_skipCooldownTime;
 
     public static float skipCooldown {
         get {

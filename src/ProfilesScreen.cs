@@ -58,7 +58,7 @@ public class ProfilesScreen : Screen {
       if (_lables.Count > 0 && _selectedIndex != -1) {
         RequestDialog<bool>.DoShow("yesno_dialog", 
           (dialog) => {
-            if ((bool)dialog.result) {
+            if (dialog.result) {
               DeleteLabel(_selectedIndex);
               // After a removal the remaining labels are moved up one zone each, so label index
               // and zone index stay equal.

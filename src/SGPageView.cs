@@ -30,8 +30,7 @@ public class SGPageView : GameElement
             {
                 image.opacity = opacity;
             }
-            Color col = m_text.renderer.material.color;
-            Color newCol = col;
+            Color newCol = m_text.renderer.material.color;
             newCol.a = opacity;
             m_text.renderer.material.color = newCol;
         }
