@@ -92,7 +92,7 @@ public class ParticlesEmitter : MonoBehaviourEx
 	public Vector3 PrevPosition = Vector3.zero;
 	private Mesh m_Mesh;
 	private Material m_Material;
-	private bool do_Emitt = true;
+	private bool m_Emitting = true;
 	private List<Particle> m_Particles = new List<Particle>();
 	public bool Continius = true;
 	
@@ -165,13 +165,13 @@ public class ParticlesEmitter : MonoBehaviourEx
 		{
 			m_Age += Time.fixedDeltaTime;
 			if (m_Age >= Lifetime) {
-				do_Emitt = false;
+				m_Emitting = false;
 			}
 		}
 		
 		// After emitting stops, the object is destroyed only once the last particle is gone;
 		// onDestroyEvent is raised first.
-		if (!do_Emitt) {
+		if (!m_Emitting) {
 			if (ParticlesCount < 1) {
 				if (onDestroyEvent != null) {
 					onDestroyEvent ();
@@ -183,11 +183,11 @@ public class ParticlesEmitter : MonoBehaviourEx
 			// The fraction left over is carried to the next step, e.g. 30 per second at 0.02 s
 			// gives 0.6, so a particle comes out every second step.
 			float n = Emission * Time.fixedDeltaTime + m_EmissionResidue;
-			int am = (int)n;
-			m_EmissionResidue = n - am;
+			int count = (int)n;
+			m_EmissionResidue = n - count;
 			
 			// Creating new particles
-			for (int i = 0; i < am; i++) {
+			for (int i = 0; i < count; i++) {
 				if (ParticlesCount >= MaxParticles)
 					break;
 				
@@ -252,6 +252,6 @@ public class ParticlesEmitter : MonoBehaviourEx
 	/// </summary>
 	public void DestroySoft()
 	{
-		do_Emitt = false;
+		m_Emitting = false;
 	}
 }

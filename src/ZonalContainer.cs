@@ -15,14 +15,14 @@ public class ZonalContainer : MonoBehaviourEx
 	private float m_Time;
 	private Vector3 m_Target;
 	/////////////////////
-	private GameObject m_Enniter;
+	private GameObject m_EmitterCopy;
 	/////////////////////
 	private void Start()
 	{
 		if (Emitter != null)
 		{
-			m_Enniter = (GameObject)Instantiate(Emitter, GeneratePoint(), transform.localRotation);
-			m_Enniter.transform.parent = gameObject.transform;
+			m_EmitterCopy = (GameObject)Instantiate(Emitter, GeneratePoint(), transform.localRotation);
+			m_EmitterCopy.transform.parent = gameObject.transform;
 		}
 		m_Time = 0;
 		m_Target = GetPointOnElips(Randomizer.Float(0,360));
@@ -41,18 +41,18 @@ public class ZonalContainer : MonoBehaviourEx
 		}
 		// Lerps from the current position each update, so the motion slows down as it nears the
 		// target.
-		if (m_Enniter != null)
-			m_Enniter.transform.position = Vector3.Lerp(m_Enniter.transform.position, m_Target, m_Time);
+		if (m_EmitterCopy != null)
+			m_EmitterCopy.transform.position = Vector3.Lerp(m_EmitterCopy.transform.position, m_Target, m_Time);
 	}
 	
 	private Vector3 GeneratePoint()
 	{
 		float ra = Randomizer.Float(0, RadiusX);
 		float rb = Randomizer.Float(0, RadiusY);
-		float im = Randomizer.Float(0, Mathf.PI * Mathf.PI);
+		float angle = Randomizer.Float(0, Mathf.PI * Mathf.PI);
 		Vector3 point = Vector3.zero;
-		point.x = Mathf.Sin(im) * ra;
-		point.y = Mathf.Cos(im) * rb;
+		point.x = Mathf.Sin(angle) * ra;
+		point.y = Mathf.Cos(angle) * rb;
 		return transform.position + transform.rotation * point;
 	}
 	

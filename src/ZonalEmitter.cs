@@ -64,10 +64,10 @@ public class ZonalEmitter : MonoBehaviourEx
 	{
 		float ra = Randomizer.Float(0, RadiusX);
 		float rb = Randomizer.Float(0, RadiusY);
-		float im = Randomizer.Float(0, Mathf.PI * Mathf.PI);
+		float angle = Randomizer.Float(0, Mathf.PI * Mathf.PI);
 		Vector3 point = Vector3.zero;
-		point.x = Mathf.Sin(im) * ra;
-		point.y = Mathf.Cos(im) * rb;
+		point.x = Mathf.Sin(angle) * ra;
+		point.y = Mathf.Cos(angle) * rb;
 		return transform.position + transform.rotation * point;
 	}
 	
