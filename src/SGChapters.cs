@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class SGChapters : GameElement
 {
-    private const float SEEK = 50;
+    private const float CHAPTER_SPACING = 50;
     private Dictionary<TextMesh, int> m_indexator = new Dictionary<TextMesh, int>();
     [SerializeField]
     private Button m_btnHome;
@@ -15,9 +15,9 @@ public class SGChapters : GameElement
 		int i = 0;
 		foreach (var chapter in chaptersInfo)
         {
-            // Chapters are listed top-down, SEEK units apart: the third one (i = 2) sits at y =
+            // Chapters are listed top-down, CHAPTER_SPACING units apart: the third one (i = 2) sits at y =
             // 150 - 50*2 = 50.
-            CreateChapterReference(chapter.Key, new Vector2(-100, 150 - SEEK * i++), chapter.Value);
+            CreateChapterReference(chapter.Key, new Vector2(-100, 150 - CHAPTER_SPACING * i++), chapter.Value);
         }
 		m_btnHome.Hide();
 	}

@@ -19,17 +19,17 @@ public class SGXmlParser
     public void Parse(Dictionary<string, int> chapters, List<SGPageInfo> pages)
     {
 		int i = 0;
-		XmlNodeList _chapters = m_document.SelectNodes("xml/guide/chapter");
-        foreach (XmlNode chapter in _chapters)
+		XmlNodeList chapterNodes = m_document.SelectNodes("xml/guide/chapter");
+        foreach (XmlNode chapter in chapterNodes)
         {
             string name = chapter.SelectSingleNode("h2").InnerText;
             // Each chapter maps to the index of its first page; a chapter with 3 pages after one
             // with 2 starts at 2. Duplicate chapter titles make Add throw.
             chapters.Add(name, i);
-            XmlNodeList _pages = chapter.SelectNodes("page");
+            XmlNodeList pageNodes = chapter.SelectNodes("page");
 			// The counter advances by this chapter's page count before its pages are appended.
-			i += _pages.Count;
-            foreach (XmlNode p in _pages)
+			i += pageNodes.Count;
+            foreach (XmlNode p in pageNodes)
             {
                 SGPageInfo info = new SGPageInfo();
                 XmlNodeList images = p.SelectNodes("img");
@@ -44,8 +44,8 @@ public class SGXmlParser
                 XmlNode ul = p.SelectSingleNode("ul");
                 if (ul != null)
                 {
-                    XmlNodeList lies = ul.SelectNodes("li");
-                    foreach (XmlNode li in lies)
+                    XmlNodeList items = ul.SelectNodes("li");
+                    foreach (XmlNode li in items)
                     {
                         // Each list item becomes a bulleted, tab-aligned line; the tab matches the
                         // tab stop passed when creating the page text.
