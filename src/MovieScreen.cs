@@ -173,15 +173,15 @@ public class MovieScreen : Screen
     	MemoryStream stream = new MemoryStream(subtitles.bytes);
     	StreamReader textStream = new StreamReader(stream);        
     	string lineString = string.Empty;
-    	bool index = true;
+    	bool expectIndex = true;
     	while ((lineString = textStream.ReadLine()) != null)
     	{
-    	    if (index && lineString.Length > 0)
+    	    if (expectIndex && lineString.Length > 0)
     	    {
     	        // Blocks are an index line, a time line, text lines, then a blank line; blank lines
     	        // before an index are skipped, and a non-numeric index line throws.
     	        int i = int.Parse(lineString);
-    	        index = false;        
+    	        expectIndex = false;        
     	        MovieSubtitle subtitle = new MovieSubtitle();
     	        m_currentSubtitle = subtitle;                
     	        lineString = textStream.ReadLine();
@@ -193,7 +193,7 @@ public class MovieScreen : Screen
     	    }
         	else if (lineString == string.Empty || lineString.Length == 0)
         	{
-        	    index = true;
+        	    expectIndex = true;
         	}
         	else
         	{
