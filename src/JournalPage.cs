@@ -7,13 +7,13 @@ public class JournalPage : GameElement
 {
 	private void Start()
 	{
-		Transform parent_ = transform.parent;
-		if (parent_ != null)
+		Transform parentTransform = transform.parent;
+		if (parentTransform != null)
 		{
-			GameElement parent_btn = parent_.GetComponent<GameElement>();
-			if (parent_btn != null)
+			GameElement parentElement = parentTransform.GetComponent<GameElement>();
+			if (parentElement != null)
 			{
-				m_parent = new System.WeakReference(parent_btn);
+				m_parent = new System.WeakReference(parentElement);
 			}
 		}
 	}
