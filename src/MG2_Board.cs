@@ -58,21 +58,21 @@ public class MG2_Board
     private const int HEIGHT = 6;
     private const float m_compensation = 0f;
 
-    private int mDownRecurse = 1;
+    private int mDownWraps = 1;
 
-    private float mDownFlorient;
+    private float mDownEdge;
 
-    private int mLeftRecurse = 1;
+    private int mLeftWraps = 1;
 
-    private float mLeftFlorient;
+    private float mLeftEdge;
 
-    private int mRightRecurse = 1;
+    private int mRightWraps = 1;
 
-    private float mRightFlorient;
+    private float mRightEdge;
 
-    private int mUpRecurse = 1;
+    private int mUpWraps = 1;
 
-    private float mUpFlorient;
+    private float mUpEdge;
     public Sprite BindSprite;
 
     public Cell[,] Cells = new Cell[6, 6];
@@ -116,13 +116,13 @@ public class MG2_Board
 
         // Edge reference coordinates from the outer sprites; IsBoundOut compares the sliding line
         // against these.
-        mRightFlorient = sprites[5, 1].transform.localPosition.x;
-        mLeftFlorient = sprites[0, 1].transform.localPosition.x;
-        mUpFlorient = sprites[1, 0].transform.localPosition.y;
-        mDownFlorient = sprites[1, 5].transform.localPosition.y;
+        mRightEdge = sprites[5, 1].transform.localPosition.x;
+        mLeftEdge = sprites[0, 1].transform.localPosition.x;
+        mUpEdge = sprites[1, 0].transform.localPosition.y;
+        mDownEdge = sprites[1, 5].transform.localPosition.y;
     }
 
-    public static bool flag = false;
+    public static bool HasWrapped = false;
 
     /// <summary>
     /// Returns (column, row); if the value is absent the result is (0, 0), indistinguishable from a
@@ -172,8 +172,8 @@ public class MG2_Board
     /// </summary>
     public void SetDefaultHor(Direction dir)
     {
-        mRightRecurse = 1;
-        mLeftRecurse = 1;
+        mRightWraps = 1;
+        mLeftWraps = 1;
         // Threshold example: a 100-wide cell must have moved more than 50 units to commit a shift.
         if (Mathf.Abs(Cells[1, CurrCoord.y].Sp.transform.localPosition.x - OriginalPos[1, CurrCoord.y].x) >
             Cells[1, 1].Sp.width / 2f)
@@ -214,8 +214,8 @@ public class MG2_Board
     /// </summary>
     public void SetDefaultVer(Direction dir)
     {
-        mDownRecurse = 1;
-        mUpRecurse = 1;
+        mDownWraps = 1;
+        mUpWraps = 1;
         if (Mathf.Abs(Cells[CurrCoord.x, 1].Sp.transform.localPosition.y - OriginalPos[CurrCoord.x, 1].y) >
             Cells[1, 1].Sp.height / 2f)
             if (dir == Direction.Up)
@@ -254,13 +254,13 @@ public class MG2_Board
     /// </summary>
     public Direction IsBoundOut()
     {
-        if (Cells[0, CurrCoord.y].Sp.transform.localPosition.x - mLeftFlorient > 15)
+        if (Cells[0, CurrCoord.y].Sp.transform.localPosition.x - mLeftEdge > 15)
             return Direction.Right;
-        if (mRightFlorient - Cells[5, CurrCoord.y].Sp.transform.localPosition.x > 15)
+        if (mRightEdge - Cells[5, CurrCoord.y].Sp.transform.localPosition.x > 15)
             return Direction.Left;
-        if (Cells[CurrCoord.x, 5].Sp.transform.localPosition.y - mDownFlorient > 15)
+        if (Cells[CurrCoord.x, 5].Sp.transform.localPosition.y - mDownEdge > 15)
             return Direction.Up;
-        if (mUpFlorient - Cells[CurrCoord.x, 0].Sp.transform.localPosition.y > 15)
+        if (mUpEdge - Cells[CurrCoord.x, 0].Sp.transform.localPosition.y > 15)
             return Direction.Down;
 
         return Direction.None;
@@ -324,13 +324,13 @@ public class MG2_Board
         Cells[0, CurrCoord.y].Sp.texture = lastTexture;
         for (var i = 5; i > 0; i--) Cells[i, CurrCoord.y] = Cells[i - 1, CurrCoord.y];
         Cells[0, CurrCoord.y] = tmp;
-        Cells[0, CurrCoord.y].StartPos = new Vector3(OriginalPos[0, CurrCoord.y].x - Cells[1, 1].Sp.width * mRightRecurse,
+        Cells[0, CurrCoord.y].StartPos = new Vector3(OriginalPos[0, CurrCoord.y].x - Cells[1, 1].Sp.width * mRightWraps,
             OriginalPos[0, CurrCoord.y].y, OriginalPos[0, CurrCoord.y].z);
-        // The recurse counters track how many wraps happened in each direction during this drag
+        // The wrap counters track how many wraps happened in each direction during this drag
         // and are reset to 1 on release.
-        mRightRecurse++;
-        mLeftRecurse--;
-        flag = true;
+        mRightWraps++;
+        mLeftWraps--;
+        HasWrapped = true;
     }
 
     /// <summary>
@@ -345,12 +345,12 @@ public class MG2_Board
         Cells[5, CurrCoord.y].Sp.texture = lastTexture;
         for (var i = 0; i < 5; i++) Cells[i, CurrCoord.y] = Cells[i + 1, CurrCoord.y];
         Cells[5, CurrCoord.y] = tmp;
-        Cells[5, CurrCoord.y].StartPos = new Vector3(OriginalPos[5, CurrCoord.y].x + Cells[1, 1].Sp.width * mLeftRecurse,
+        Cells[5, CurrCoord.y].StartPos = new Vector3(OriginalPos[5, CurrCoord.y].x + Cells[1, 1].Sp.width * mLeftWraps,
             OriginalPos[0, CurrCoord.y].y, OriginalPos[0, CurrCoord.y].z);
 
-        mLeftRecurse++;
-        mRightRecurse--;
-        flag = true;
+        mLeftWraps++;
+        mRightWraps--;
+        HasWrapped = true;
     }
 
     public void MoveLastCellVer()
@@ -363,11 +363,11 @@ public class MG2_Board
         for (var i = 5; i > 0; i--) Cells[CurrCoord.x, i] = Cells[CurrCoord.x, i - 1];
         Cells[CurrCoord.x, 0] = tmp;
         Cells[CurrCoord.x, 0].StartPos = new Vector3(OriginalPos[CurrCoord.x, 0].x,
-            OriginalPos[CurrCoord.x, 0].y + Cells[1, 1].Sp.width * mUpRecurse, OriginalPos[CurrCoord.x, 0].z);
+            OriginalPos[CurrCoord.x, 0].y + Cells[1, 1].Sp.width * mUpWraps, OriginalPos[CurrCoord.x, 0].z);
 
-        mUpRecurse++;
-        mDownRecurse--;
-        flag = true;
+        mUpWraps++;
+        mDownWraps--;
+        HasWrapped = true;
     }
 
     public void MoveFirstCellVer()
@@ -380,10 +380,10 @@ public class MG2_Board
         for (var i = 0; i < 5; i++) Cells[CurrCoord.x, i] = Cells[CurrCoord.x, i + 1];
         Cells[CurrCoord.x, 5] = tmp;
         Cells[CurrCoord.x, 5].StartPos = new Vector3(OriginalPos[CurrCoord.x, 0].x,
-            OriginalPos[CurrCoord.x, 5].y - Cells[1, 1].Sp.width * mDownRecurse, OriginalPos[CurrCoord.x, 0].z);
+            OriginalPos[CurrCoord.x, 5].y - Cells[1, 1].Sp.width * mDownWraps, OriginalPos[CurrCoord.x, 0].z);
 
-        mDownRecurse++;
-        mUpRecurse--;
-        flag = true;
+        mDownWraps++;
+        mUpWraps--;
+        HasWrapped = true;
     }
 }
