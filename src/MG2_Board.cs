@@ -75,7 +75,7 @@ public class MG2_Board
     private float mUpEdge;
     public Sprite BindSprite;
 
-    public Cell[,] Cells = new Cell[6, 6];
+    public Cell[,] Cells = new Cell[WIDTH, HEIGHT];
 
     public Point CurrCoord;
 
@@ -90,7 +90,7 @@ public class MG2_Board
         {4, 5, 12, 11}
     };
 
-    private Vector3[,] OriginalPos = new Vector3[6, 6];
+    private Vector3[,] OriginalPos = new Vector3[WIDTH, HEIGHT];
 
     /// <summary>
     /// Target layout: each column holds four consecutive numbers, e.g. column 0 is 1, 2, 3, 4.
@@ -104,8 +104,8 @@ public class MG2_Board
 
     public MG2_Board(Sprite[,] sprites)
     {
-        for (int i = 0; i < 6; i++)
-        for (int j = 0; j < 6; j++)
+        for (int i = 0; i < WIDTH; i++)
+        for (int j = 0; j < HEIGHT; j++)
         {
             if (sprites[i, j] != null)
             {
@@ -130,8 +130,8 @@ public class MG2_Board
     /// </summary>
     public Point GetPointOfMatrix(int value)
     {
-        for (int i = 0; i < 4; i++)
-        for (int j = 0; j < 4; j++)
+        for (int i = 0; i < SIZE; i++)
+        for (int j = 0; j < SIZE; j++)
             if (Matrix[j, i] == value)
                 return new Point(i, j);
 
@@ -140,8 +140,8 @@ public class MG2_Board
 
     public bool IsWin()
     {
-        for (int i = 0; i < 4; i++)
-        for (int j = 0; j < 4; j++)
+        for (int i = 0; i < SIZE; i++)
+        for (int j = 0; j < SIZE; j++)
             if (Matrix[i, j] != WinMatrix[i, j])
                 return false;
         return true;
@@ -153,7 +153,7 @@ public class MG2_Board
     /// </summary>
     public bool IsWinColumn(int index)
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < SIZE; i++)
             if (Matrix[i, index] != WinMatrix[i, index])
                 return false;
 
@@ -195,7 +195,7 @@ public class MG2_Board
             }
 
         // Sprites more than 200 units away jump instantly; nearer ones ease back over 0.1 s.
-        for (var i = 0; i < 6; i++)
+        for (var i = 0; i < WIDTH; i++)
         {
             if (Mathf.Abs(Cells[i, CurrCoord.y].Sp.transform.localPosition.x - OriginalPos[i, CurrCoord.y].x) > 200)
                 Cells[i, CurrCoord.y].Sp.transform.localPosition = OriginalPos[i, CurrCoord.y];
@@ -235,7 +235,7 @@ public class MG2_Board
                 Cells[CurrCoord.x, 5] = tmp;
             }
 
-        for (var i = 0; i < 6; i++)
+        for (var i = 0; i < HEIGHT; i++)
         {
             if (Mathf.Abs(Cells[CurrCoord.x, i].Sp.transform.localPosition.y - OriginalPos[CurrCoord.x, i].y) > 200)
                 Cells[CurrCoord.x, i].Sp.transform.localPosition = OriginalPos[CurrCoord.x, i];
