@@ -93,7 +93,7 @@ public class MG109_Gossamer : MinigameScene
 
     /// <summary>
     /// Returns false as soon as one ring is off layout. isHappyWin stays true only while every ring
-    /// reports its sad flag, which IsWinState names isHappyState.
+    /// reports its happy state.
     /// </summary>
     private bool IsWin(out bool isHappyWin)
     {
@@ -101,13 +101,13 @@ public class MG109_Gossamer : MinigameScene
 
         foreach (MG109_Ring ring in this.GetObjects<MG109_Ring>(false))
         {
-            bool inSadState;
-            if (!ring.IsWinState(out inSadState))
+            bool inHappyState;
+            if (!ring.IsWinState(out inHappyState))
                 return false;
 
             Debug.Log("win state in ring: " + ring.name);
 
-            if (!inSadState)
+            if (!inHappyState)
                 isHappyWin = false;
         }
 

@@ -238,7 +238,7 @@ public class MG109_Ring : MonoBehaviourEx
         isHappyState = true;
 
         // A ring whose happy sequence length differs from its slot count (for example an
-        // unconfigured one) always counts as won with the sad flag set.
+        // unconfigured one) always counts as won with the happy flag set.
         if (m_happyWinSequence.Length != m_slots.Count)
             return true;
 
