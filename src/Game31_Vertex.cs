@@ -85,10 +85,10 @@ public class Game31_Vertex : MinigameScene
 
 			// Frozen kinematic-like bodies let the wire triggers report contacts without moving
 			// under physics.
-			Rigidbody m = m_Wires[i].gameObject.AddComponent<Rigidbody>();
-			m.constraints = RigidbodyConstraints.FreezeAll;
-			m.angularDrag = 0;
-			m.useGravity = false;
+			Rigidbody body = m_Wires[i].gameObject.AddComponent<Rigidbody>();
+			body.constraints = RigidbodyConstraints.FreezeAll;
+			body.angularDrag = 0;
+			body.useGravity = false;
 		}
 	}
 
@@ -274,33 +274,33 @@ public class Game31_Vertex : MinigameScene
 				}
 				// Steps one chip width, 40 units, in a random direction.
 				var randDir = (Direction)Randomizer.Int(1, 4);
-				var V3zero = Vector3.zero;
+				var step = Vector3.zero;
 
 				switch (randDir)
 				{
 					case Direction.Left:
 					{
-						V3zero = new Vector3(-RADIUS * 2, 0);
+						step = new Vector3(-RADIUS * 2, 0);
 						break;
 					}
 					case Direction.Right:
 					{
-						V3zero = new Vector3(RADIUS * 2, 0);
+						step = new Vector3(RADIUS * 2, 0);
 						break;
 					}
 					case Direction.Up:
 					{
-						V3zero = new Vector3(0, RADIUS * 2);
+						step = new Vector3(0, RADIUS * 2);
 						break;
 					}
 					case Direction.Down:
 					{
-						V3zero = new Vector3(0, -RADIUS * 2);
+						step = new Vector3(0, -RADIUS * 2);
 						break;
 					}
 				}
 
-				var nextPos = pos + V3zero;
+				var nextPos = pos + step;
 
 				if(!OutsideItem(nextPos) && !IsCollide(nextPos, m_Items[i].transform.localPosition))
 				{
