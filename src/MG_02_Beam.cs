@@ -12,7 +12,7 @@ public class MG_02_Beam : MonoBehaviourEx
   const float WIN_BAR = 59;
 
   public BeamSize Size;
-  private bool mIsWorck = false;
+  private bool mIsReleased = false;
   private bool mIsUpWater = false;
   public bool IsDeactivate;
   public int CountOfHolder;
@@ -69,9 +69,9 @@ public class MG_02_Beam : MonoBehaviourEx
   {
     // CountOfHolder counts the lock colliders still touching the beam; at zero the beam is
     // released, only once.
-    if(!mIsWorck && CountOfHolder == 0)
+    if(!mIsReleased && CountOfHolder == 0)
     {
-      mIsWorck = true;      
+      mIsReleased = true;      
       ActivateBeam(gameObject);
     }
 
