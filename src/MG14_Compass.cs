@@ -280,7 +280,7 @@ public class MG14_Compass: MinigameScene {
 
 		for(int i = 0; i < _compases.Count; ++i) {
 			// Needs an active drag, because the magnet size comes from _drag.
-			if(!_compases[i].IsAllowPos((Vector2)pos, _drag.magnet.gameObject.GetComponent<MG14_Magnet>().size)) {
+			if(!_compases[i].IsAllowPos(pos, _drag.magnet.gameObject.GetComponent<MG14_Magnet>().size)) {
 				return false;
 			}
 		}

@@ -140,9 +140,7 @@ public class MG5_Ring : MonoBehaviourEx
 
         int count = _circles.Count;
         float rotation;
-        var rot = _self.transform.localRotation;
-        var eulerAngles = rot.eulerAngles;
-        rotation = eulerAngles.z;
+        rotation = _self.transform.localRotation.eulerAngles.z;
         // Example: a ring of 5 that is 3 steps away turns 72 × 3 = 216 degrees.
         LocalRotationChanger lrot = gameObject.AddComponent<LocalRotationChanger>().Change(rotation, rotation - (360 / count) * i, 0.0f, ANIM_TIME, ChangeType.StartToEnd);
         foreach (Sprite child in _self.GetObjects<Sprite>())

@@ -39,8 +39,7 @@ public class MG_02_CollideObj : MonoBehaviourEx
   
   static OpacityChanger HideSprite(Sprite sp)
   {
-    OpacityChanger oc = sp.gameObject.AddComponent<OpacityChanger>().Change(1, 0, 0f, 0.3f, ChangeType.StartToEnd); 
-    return oc;
+    return sp.gameObject.AddComponent<OpacityChanger>().Change(1, 0, 0f, 0.3f, ChangeType.StartToEnd); 
   }
 
   void OnTriggerExit(Collider other)

@@ -232,7 +232,7 @@ public partial class Minigame_02_weights : MinigameScene
             // Default. This class never assigns mCursorType, so it stays at its default value.
             if (mCursorType == Cursor.Type.Default)
             {
-                if ((bool)(mBindSprite))
+                if (mBindSprite)
                 {
                     mBindSprite.transform.localPosition = mStarBindSpriteCoords;
                     UnbindFromCursor();
