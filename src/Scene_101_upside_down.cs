@@ -132,7 +132,7 @@ public class Scene_101_upside_down : ClickProgressMinigame
 		// At low power a side sway of up to 2.5 degrees (10 × 0.25) fades out as scale reaches
 		// 0.25.
 		if (m_scale < 0.25f)
-			m_SwingRoot.angle = Mathf.Sin(m_animTime * Mathf.PI/2) * 10f * (0.25f - m_scale);
+			m_SwingRoot.angle = Mathf.Sin(m_animTime * Mathf.PI/2) * horSwingAmplitude * (0.25f - m_scale);
 
 		// The force sound plays once per swing, when the sine crosses zero going up.
 		if (fixedSin > 0 && m_prevSin <= 0 && m_forceSound != null)
