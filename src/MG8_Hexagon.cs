@@ -184,7 +184,7 @@ public class MG8_Hexagon : MinigameScene
 			// The glow child fades in on a matching colored cell and fades out when the cap leaves
 			// it.
 			if ((Color) cap.userInfo["type"] == GetCell(cap).color &&
-			    cap.GetObject<Sprite>(string.Empty).opacity <= ANIMATION_TIME)
+			    cap.GetObject<Sprite>(string.Empty).opacity <= 0.1f)
 			{
 				PlaySound("17/mg_chip_placed");
 				cap.GetObject<Sprite>(string.Empty).FadeIn(1.0f);
