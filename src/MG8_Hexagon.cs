@@ -35,60 +35,60 @@ public class MG8_Hexagon : MinigameScene
 	/// </summary>
 	void GenerateStartPoints()
 	{
-		var ptr = new Vector3(143, 334, cellZ);
+		var columnStart = new Vector3(143, 334, cellZ);
 		int index = 0;
 		for (int i = 0; i < 4; ++i)
 		{
-			positions[index] = new Vector3(ptr.x + MG8_Cell._deltas[0].x * i, 
-				ptr.y + MG8_Cell._deltas[0].y * i, cellZ);
+			positions[index] = new Vector3(columnStart.x + MG8_Cell._deltas[0].x * i, 
+				columnStart.y + MG8_Cell._deltas[0].y * i, cellZ);
 			++index;
 		}
 		
-		ptr = new Vector3(241, 303, cellZ);
+		columnStart = new Vector3(241, 303, cellZ);
 		for (int i = 0; i < 5; ++i)
 		{
-			positions[index] = new Vector3(ptr.x + MG8_Cell._deltas[0].x * i, 
-				ptr.y + MG8_Cell._deltas[0].y * i, cellZ);
+			positions[index] = new Vector3(columnStart.x + MG8_Cell._deltas[0].x * i, 
+				columnStart.y + MG8_Cell._deltas[0].y * i, cellZ);
 			++index;
 		}
 
-		ptr = new Vector3(339, 272, cellZ);
+		columnStart = new Vector3(339, 272, cellZ);
 		for (int i = 0; i < 6; ++i)
 		{
-			positions[index] = new Vector3(ptr.x + MG8_Cell._deltas[0].x * i, 
-				ptr.y + MG8_Cell._deltas[0].y * i, cellZ);
+			positions[index] = new Vector3(columnStart.x + MG8_Cell._deltas[0].x * i, 
+				columnStart.y + MG8_Cell._deltas[0].y * i, cellZ);
 			++index;
 		}
 
-		ptr = new Vector3(408, 174, cellZ);
+		columnStart = new Vector3(408, 174, cellZ);
 		for (int i = 0; i < 8; i++)
 		{
-			positions[index] = new Vector3(ptr.x + MG8_Cell._deltas[0].x * i, 
-				ptr.y + MG8_Cell._deltas[0].y * i, cellZ);
+			positions[index] = new Vector3(columnStart.x + MG8_Cell._deltas[0].x * i, 
+				columnStart.y + MG8_Cell._deltas[0].y * i, cellZ);
 			++index;
 		}
 
-		ptr = new Vector3(567, 272, cellZ);
+		columnStart = new Vector3(567, 272, cellZ);
 		for (int i = 0; i < 6; i++)
 		{
-			positions[index] = new Vector3(ptr.x + MG8_Cell._deltas[0].x * i, 
-				ptr.y + MG8_Cell._deltas[0].y * i, cellZ);
+			positions[index] = new Vector3(columnStart.x + MG8_Cell._deltas[0].x * i, 
+				columnStart.y + MG8_Cell._deltas[0].y * i, cellZ);
 			++index;
 		}
 
-		ptr = new Vector3(693, 305, cellZ);
+		columnStart = new Vector3(693, 305, cellZ);
 		for (int i = 0; i < 5; i++)
 		{
-			positions[index] = new Vector3(ptr.x + MG8_Cell._deltas[0].x * i, 
-				ptr.y + MG8_Cell._deltas[0].y * i, cellZ);
+			positions[index] = new Vector3(columnStart.x + MG8_Cell._deltas[0].x * i, 
+				columnStart.y + MG8_Cell._deltas[0].y * i, cellZ);
 			++index;
 		}
 
-		ptr = new Vector3(821, 335, cellZ);
+		columnStart = new Vector3(821, 335, cellZ);
 		for (int i = 0; i < 4; i++)
 		{
-			positions[index] = new Vector3(ptr.x + MG8_Cell._deltas[0].x * i, 
-				ptr.y + MG8_Cell._deltas[0].y * i, cellZ);
+			positions[index] = new Vector3(columnStart.x + MG8_Cell._deltas[0].x * i, 
+				columnStart.y + MG8_Cell._deltas[0].y * i, cellZ);
 			++index;
 		}
 	}
