@@ -26,7 +26,7 @@ public class MGExCube : MouseResponder
     public System.Action<MGExCube> onFinishSkip;
 
     private Direction m_currDirection;
-    private Quaternion m_startTransform;
+    private Quaternion m_startRotation;
     private float m_currAngle;
     [SerializeField]
     private Vector3 m_winEuler = Vector3.zero;
@@ -106,7 +106,7 @@ public class MGExCube : MouseResponder
         if(m_currDirection == Direction.None)
         {
             m_currAngle = 0.0f;
-            m_startTransform = transform.localRotation;
+            m_startRotation = transform.localRotation;
         }   
 
         // Left and Up add to the signed total, Right and Down subtract, so dragging back and forth
@@ -145,7 +145,7 @@ public class MGExCube : MouseResponder
     {
         if(m_currDirection != Direction.None)
         {
-            transform.localRotation = m_startTransform;
+            transform.localRotation = m_startRotation;
         } 
         m_currAngle = 0.0f;
         m_currDirection = Direction.None;
