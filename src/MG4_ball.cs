@@ -211,10 +211,10 @@ public class MG4_ball
             change += new Vector2(0, -1);
         }
         // Cell the leading edge will enter after this step.
-        Point timeCoord = GetCoordByDir(new Vector2(Position.x, Position.y) + change, dir);
+        Point nextCoord = GetCoordByDir(new Vector2(Position.x, Position.y) + change, dir);
         // Only the head checks for obstacles; a cell off the board (-1,-1) or any non-zero cell,
         // including cells already marked by the chain, stops the whole chain without moving.
-        if (this == Chain_.Head && (timeCoord.x < 0 || MiniGame4_snake.Board.Matrix[timeCoord.y, timeCoord.x] != 0))
+        if (this == Chain_.Head && (nextCoord.x < 0 || MiniGame4_snake.Board.Matrix[nextCoord.y, nextCoord.x] != 0))
         {
             Chain_.IsStoped = true;
             return new Vector2(0, 0);

@@ -151,18 +151,18 @@ public class MG4_chain
         Sprite spTh = Tail.Sp.GetObject<Sprite>(string.Empty, false).Clone();
         spTh.name = "Sprite";
         spTh.transform.parent = spObj.transform;
-        MG4_ball temp = new MG4_ball(spObj.GetComponent<Sprite>());
+        MG4_ball newBall = new MG4_ball(spObj.GetComponent<Sprite>());
         if (onEnd)
         {
-            AddHead(temp);
-            temp.Position = MG4_board.GetNearestPos(new Point(MG4_board.END_POINT.x, MG4_board.END_POINT.y - 1));
-            temp.Coords = new Point(MG4_board.END_POINT.x, MG4_board.END_POINT.y - 1);
+            AddHead(newBall);
+            newBall.Position = MG4_board.GetNearestPos(new Point(MG4_board.END_POINT.x, MG4_board.END_POINT.y - 1));
+            newBall.Coords = new Point(MG4_board.END_POINT.x, MG4_board.END_POINT.y - 1);
         }
         else
         {
-            AddBall(temp);
-            temp.Position = MG4_board.GetNearestPos(MiniGame4_snake.START_POIN);
-            temp.Coords = MiniGame4_snake.START_POIN;
+            AddBall(newBall);
+            newBall.Position = MG4_board.GetNearestPos(MiniGame4_snake.START_POIN);
+            newBall.Coords = MiniGame4_snake.START_POIN;
         }
         UpdateThreads();
         Render();

@@ -535,14 +535,14 @@ public class MiniGame4_snake : MinigameScene
 
         oc.onFinish += delegate()
         {
-            List<MG4_ball> t = new List<MG4_ball>();
+            List<MG4_ball> oldBalls = new List<MG4_ball>();
             for (int i = 0; i < _chain.Balls.Count - 1; ++i)
             {
                 MG4_ball ball = _chain.Balls[i];
-                t.Add(ball);
+                oldBalls.Add(ball);
                 DestroyImmediate(ball.Sp.gameObject);
             }
-            foreach (MG4_ball ball in t)
+            foreach (MG4_ball ball in oldBalls)
             {
                 _chain.Balls.Remove(ball);
             }
@@ -553,9 +553,9 @@ public class MiniGame4_snake : MinigameScene
             {
                 Sprite newBall = _chain.Tail.Sp.Clone();
                 newBall.transform.localPosition = MG4_board.GetNearestPos(pos);
-                Sprite rename = _chain.Tail.Sp.GetObject<Sprite>().Clone();
-                rename.name = "Sprite";
-                rename.transform.parent = newBall.transform;
+                Sprite thread = _chain.Tail.Sp.GetObject<Sprite>().Clone();
+                thread.name = "Sprite";
+                thread.transform.parent = newBall.transform;
                 _chain.AddBall(new MG4_ball(newBall));
                 n++;
             }
