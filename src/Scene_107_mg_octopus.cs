@@ -261,7 +261,7 @@ public class Scene_107_mg_octopus : MinigameScene
         UnbindSprite();
         mMoseDirection = MG2_Board.Direction.None;
         mOldMousePose = Vector3.zero;
-        for (var i = 0; i < 4; i++)
+        for (var i = 0; i < MG2_Board.SIZE; i++)
         { 
             if (mBoard.IsWinColumn(i))
                 m_lamps[i].opacity = 1;
@@ -276,10 +276,10 @@ public class Scene_107_mg_octopus : MinigameScene
     private void ShowDbInfo()
     {
         var matrix = string.Empty;
-        for (var i = 0; i < 4; i++)
+        for (var i = 0; i < MG2_Board.SIZE; i++)
         {
             var str = string.Empty;
-            for (var j = 0; j < 4; j++)
+            for (var j = 0; j < MG2_Board.SIZE; j++)
                 str += mBoard.Matrix[i, j] + " ";
 
             matrix += str + "\n";
