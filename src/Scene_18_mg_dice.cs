@@ -277,7 +277,7 @@ public class Scene_18_mg_dice : MinigameScene
         if (m_complete) return;
         m_complete = true;
 
-        var boardSprite = GetChild("BoardCells");
+        var boardCells = GetChild("BoardCells");
         // take all dices from the board
         for (int i = 0; i < 9; i++)
         {
@@ -290,7 +290,7 @@ public class Scene_18_mg_dice : MinigameScene
         {
             var dice = GetObject<Sprite>("sp_dice" + (i + 1));
             // m_solution is zero-based and cell names start at 1, hence the +1.
-            var cell = boardSprite.GetComponentInChild<ActiveZone>("cell" + (m_solution[i] + 1));
+            var cell = boardCells.GetComponentInChild<ActiveZone>("cell" + (m_solution[i] + 1));
             PlaceDiceToCell(dice, cell);
         }
 
