@@ -98,7 +98,7 @@ public class Scene_01_shore_ho : HiddenObjectScene
     PrepareTaskList((hoState == 1)? MORE_TO_DISCOVER_OBJECTS : MORE_TO_DISCOVER_OBJECTS, invObjects);
     // The door zone starts inactive and only opens after the handle is fitted; its open state is 2
     // in state 1 and 0 otherwise.
-    var zone = CreateActiveZone(m_openDoor, ((GameElement)this).GetObject<Sprite>("layer_door_open", true), new string[] {
+    var zone = CreateActiveZone(m_openDoor, this.GetObject<Sprite>("layer_door_open", true), new string[] {
       "riffle", "bag", "boot", "layer_door_inside"
     }, hoState == 1 ? 2 : 0, "01_ho_cabin");
     zone.activated = false;

@@ -34,7 +34,7 @@ public class Scene_02_stairway : QuestScene
         base.Awake();
         m_portalMG2.Hide();
         // Applying the key here closes the lock zoom zone; the key is used inside the zoom scene.
-        RegisterClosesApplyTool("01_key", (MouseResponder)this.GetObject<ActiveZone>("zone_zoom_lock", false));
+        RegisterClosesApplyTool("01_key", this.GetObject<ActiveZone>("zone_zoom_lock", false));
         RegisterToolsOnBarrel();
 
         this.GetObject<Sprite>("background", false).ignoreMouse = true;

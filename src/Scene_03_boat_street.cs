@@ -22,8 +22,8 @@ public class Scene_03_boat_street : QuestScene {
 		base.Awake();
 
 		// Inits
-		RegisterClosesApplyTool("01_stone", (MouseResponder) GetObject<ActiveZone>("zone_zoom_window"));
-		RegisterClosesApplyTool("15_secateurs", (MouseResponder) GetObject<ActiveZone>("zone_zoom_stash"));
+		RegisterClosesApplyTool("01_stone", GetObject<ActiveZone>("zone_zoom_window"));
+		RegisterClosesApplyTool("15_secateurs", GetObject<ActiveZone>("zone_zoom_stash"));
 
 		GetObject<Sprite>("background").ignoreMouse = true;
 		CreateLevelLink("portal_back", "02_stairway", Cursor.Type.MoveDown);

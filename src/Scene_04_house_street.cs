@@ -21,9 +21,9 @@ public class Scene_04_house_street : QuestScene
 
 		base.Awake();
 
-		RegisterClosesApplyTool("08_beam", (MouseResponder) GetObject<ActiveZone>("zone_zoom_stone"));
-		RegisterClosesApplyTool("18_lever", (MouseResponder) GetObject<ActiveZone>("zone_zoom_block"));
-		RegisterClosesApplyTool("03_lock_part", (MouseResponder) m_portalMG);
+		RegisterClosesApplyTool("08_beam", GetObject<ActiveZone>("zone_zoom_stone"));
+		RegisterClosesApplyTool("18_lever", GetObject<ActiveZone>("zone_zoom_block"));
+		RegisterClosesApplyTool("03_lock_part", m_portalMG);
 
 		GetObject<Sprite>("background").ignoreMouse = true;
 		CreateLevelLink("portal_back", "03_boat_street", Cursor.Type.MoveDown);
