@@ -15,8 +15,8 @@ public class Scene_12_ship_street : QuestScene
 	public override void Awake()
 	{
 		base.Awake();
-		RegisterClosesApplyTool("09_pliers", ComponentExtensions.GetObject<ActiveZone>(this, "zone_zoom_hatch", false));
-		RegisterClosesApplyTool("28_gas_jet", ComponentExtensions.GetObject<ActiveZone>(this, "zone_zoom_door", false));
+		RegisterClosesApplyTool("09_pliers", this.GetObject<ActiveZone>("zone_zoom_hatch", false));
+		RegisterClosesApplyTool("28_gas_jet", this.GetObject<ActiveZone>("zone_zoom_door", false));
 		RegisterClosesApplyTool("17_coal", m_zoneZoomWall);
 		CreateZoomLink("zone_zoom_door", "12_zoom_door");
 		CreateZoomLink("zone_zoom_hatch", "12_zoom_hatch");

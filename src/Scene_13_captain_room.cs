@@ -60,7 +60,7 @@ public class Scene_13_captain_room : QuestScene
 	{
 		base.Start();
 		// The book zoom is a level link, not a zoom link, so it is added to m_zooms by hand.
-		m_zooms.Add(ComponentExtensions.GetObject<ActiveZone>(this, "zone_zoom_book", false));
+		m_zooms.Add(this.GetObject<ActiveZone>("zone_zoom_book", false));
 		if (!GameState.Has("13_intro_played"))
 		{
 			// Intro timeline: UI hides at 1 s, the video starts at 1.5 s, fade-out begins at 20.5
