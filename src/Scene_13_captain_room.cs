@@ -1,5 +1,4 @@
 using UnityEngine;
-using Action = System.Action;
 
 /**
  * 13_captain_room
