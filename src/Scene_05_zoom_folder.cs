@@ -31,7 +31,7 @@ class Scene05Scroller : SpriteSlideshow
 		return (m_index == m_winIndex);
 	}
 	
-	private void Scroll(MouseResponder chip)
+	private void Scroll(MouseResponder spr)
 	{
 		// Turning is blocked once the lock is solved, so a dial cannot be moved off its winning
 		// face.
@@ -41,7 +41,7 @@ class Scene05Scroller : SpriteSlideshow
 		ShowNext();
 	}
 	
-	private void ScrollBack(MouseResponder chip)
+	private void ScrollBack(MouseResponder spr)
 	{
 		if(!m_enabled) { return; }
 

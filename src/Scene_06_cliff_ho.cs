@@ -51,7 +51,7 @@ public class Scene_06_cliff_ho : HiddenObjectScene
         // not an unset state.
         HOState.ProgressTo(name, 1);
         int level = HOState.GetState(name);
-        List<string> perfectTasks = new List<string>
+        List<string> excluded = new List<string>
         {
             "chisel",
             "saw",
@@ -64,9 +64,9 @@ public class Scene_06_cliff_ho : HiddenObjectScene
             "patch",
             "chip"
         };
-        // Level 1 builds a list of 11 tasks and every other level builds 13, drawn from the same
-        // perfect-task names.
-        PrepareTaskList(level == 1 ? 11 : 13, perfectTasks);
+        // Level 1 builds a list of 11 tasks and every other level builds 13, none of them from the
+        // excluded names.
+        PrepareTaskList(level == 1 ? 11 : 13, excluded);
 
         // Everything named in this array belongs to the chest zone. On level 1 it is created with
         // 2 and on other levels with 0.

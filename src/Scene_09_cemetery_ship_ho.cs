@@ -101,10 +101,10 @@ public class Scene_09_cemetery_ship_ho : HiddenObjectScene
 				{
 					PlaySound("09/move_cell_rag");
 					
-					Sparkle cagecovSparkle = m_cageCover.GetObject<Sparkle>();
+					Sparkle cageCoverSparkle = m_cageCover.GetObject<Sparkle>();
 					
-					if (cagecovSparkle != null)
-						DestroyImmediate(cagecovSparkle.gameObject);
+					if (cageCoverSparkle != null)
+						DestroyImmediate(cageCoverSparkle.gameObject);
 					
 					m_cageCover.FadeOut();
 					m_cageCover.ignoreMouse = true;

@@ -34,9 +34,9 @@ public class Scene_13_zoom_machine : ZoomScene
     bool HandleInRightPos(float angle, int step)
     {
         float[] angles = new float[4] { 73.7f, -50.5f, 26.5f, -1.5f };
-        float delta = angles[step];
+        float target = angles[step];
 
-        return Mathf.Abs(angle - delta) < 2.0f;
+        return Mathf.Abs(angle - target) < 2.0f;
     }
 
     public override void Start()
