@@ -125,7 +125,7 @@ public class Scene_02_stairway : QuestScene
             m_zoneScareCrab.Hide();
         }
 
-        m_zoneScareCrab.onMouseClick += delegate(MouseResponder a)
+        m_zoneScareCrab.onMouseClick += delegate(MouseResponder responder)
         {
             GameState.Set("02_crab2_actived", true);
             m_zoneScareCrab.Hide();

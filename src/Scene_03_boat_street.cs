@@ -93,7 +93,7 @@ public class Scene_03_boat_street : QuestScene {
 	void RestartManualCycledAnim(CompositionSequence seq) {
 		// Picks a new random delay of 7 to 17 seconds each cycle, then plays the sequence with the
 		// rock sound.
-		gameObject.AddComponent<Timer>().Init(Randomizer.Float(7f, 17f), (a) => {
+		gameObject.AddComponent<Timer>().Init(Randomizer.Float(7f, 17f), (timer) => {
 			seq.Play();
 			PlaySound("03/droop_rock");
 		});

@@ -114,7 +114,7 @@ public class Scene_03_boat_street_ho : HiddenObjectScene {
 
 							// The enclosed task only becomes pickable once the glass animation has
 							// finished.
-							m_heardAnim.onFinish += (a) => {
+							m_heardAnim.onFinish += (seq) => {
 								ActivateEnclosedTask(findHeard);
 								m_layerHeard.Show();
 							};

@@ -234,7 +234,7 @@ public class Scene_05_house_inside_ho : HiddenObjectScene
 
                             // The flour task starts only when the mortar animation ends, and the
                             // animation object is then destroyed.
-                            m_animMortar.Play(); m_animMortar.onFinish += delegate(CompositionSequence a)
+                            m_animMortar.Play(); m_animMortar.onFinish += delegate(CompositionSequence seq)
                             {
                                 m_flour.Show();
                                 ActivateEnclosedTask(taskFlour);

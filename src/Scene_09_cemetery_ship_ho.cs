@@ -209,7 +209,7 @@ public class Scene_09_cemetery_ship_ho : HiddenObjectScene
 							m_applyScrab.Hide();
 							m_applyScrab.ignoreMouse = true;
 							
-							m_barrelOpen.onFinish += (CompositionSequence a) =>
+							m_barrelOpen.onFinish += (CompositionSequence seq) =>
 							{
 								ActivateEnclosedTask(findPineapple);
 								m_barrelOpen.FadeOut();
@@ -254,7 +254,7 @@ public class Scene_09_cemetery_ship_ho : HiddenObjectScene
 							
 							// The bat flies off half a second after the horn sound, and the spades
 							// task unlocks together with the flight.
-							AddTimer(0.5f, (Timer a) =>
+							AddTimer(0.5f, (Timer timer) =>
 							{
 								PlaySound("09/bat_fly");
 								

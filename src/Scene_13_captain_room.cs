@@ -82,7 +82,7 @@ public class Scene_13_captain_room : QuestScene
 				m_intro.PlayVideo(false);
 				m_intro.opacity = 1;
 			});
-			AddTimer(movieOffsetStart + movieOffset + delayToHideIntro, whatever => {
+			AddTimer(movieOffsetStart + movieOffset + delayToHideIntro, timer => {
 				// One second after the movie ends the hint timer is set to 7 seconds.
 				gameObject.AddComponent<TimeBomb>().Initialize(1f).OnTime += () => { IngamePanel.SetTipShownTime(7f); };
 				Profiles.current.journal.AddPage("story_page_28");
