@@ -112,7 +112,7 @@ public class Scene_14_zoom_window : ZoomScene
 			m_tipWindow.Hide();
 		};
 		
-		var taskOpenWindow = AddTriggerTask(m_zoneOpenWindow, task =>
+		AddTriggerTask(m_zoneOpenWindow, task =>
 		{
 			m_zoneOpenWindow.Hide();
 			// Activated here rather than shown, so the pages can only be taken after the window is
