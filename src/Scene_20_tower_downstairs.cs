@@ -55,7 +55,7 @@ public class Scene_20_tower_downstairs : QuestScene
 	{
         // Read before base.Start() runs, so that call cannot change the result; true when the
         // visited flag is already set.
-        bool first = GameState.Has(name + "_visited");
+        bool visited = GameState.Has(name + "_visited");
         
 		base.Start();
 		
@@ -71,7 +71,7 @@ public class Scene_20_tower_downstairs : QuestScene
             anim.onFinish += RestartRandomlyCycledAnim;
 		
 		// Разлетающаяся пыль
-		if(first) {
+		if(visited) {
 			m_animDust1.Stop();
             RestartRandomlyCycledAnim(m_animDust1);
 			
