@@ -184,7 +184,7 @@ public class Scene_16_lighthouse_entrance : QuestScene
 	{
 		m_inputBlocker.Show();
 		
-		AddTimer(2, a => 
+		AddTimer(2, timer => 
 		{
 			// Closing the message, or the timeout passed as 8, leads to the outro screen.
 			MessageDialog.DoShow("message_dialog", Localization.GetString(App.DEMO ? "end_of_demo" : "end_of_survey"), dialog => 

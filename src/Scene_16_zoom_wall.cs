@@ -34,7 +34,7 @@ public class Scene_16_zoom_wall : ZoomScene
 		
 		// Clicking the wall tip marks the scheme as read; this zone is only shown once the note is
 		// taken.
-		m_zoneTipWall.onMouseClick += MyZoness => {GameState.Set("16_scheme_read",true);};
+		m_zoneTipWall.onMouseClick += zone => {GameState.Set("16_scheme_read",true);};
 		
 		AddTriggerTask(m_zoneTakeNote, task => 
 		{	

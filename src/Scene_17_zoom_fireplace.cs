@@ -107,7 +107,7 @@ public class Scene_17_zoom_fireplace : ZoomScene {
                 HOState.ProgressTo("12_ship_street_ho", 4);
 
                 // Assigned instead of added, so this replaces any earlier finish handler.
-                m_animTakeCoal.onFinish = delegate(CompositionSequence a) {
+                m_animTakeCoal.onFinish = delegate(CompositionSequence seq) {
                     ShowCoalFoundScreenIfNeed();
                 };
 

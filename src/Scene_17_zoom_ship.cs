@@ -283,7 +283,7 @@ public class Scene_17_zoom_ship : ZoomScene
 	/// </summary>
 	private void SkipAnimation()
 	{
-		AddTimer(0.5f, (a) =>
+		AddTimer(0.5f, (timer) =>
 		{
 			for (int i = 0; i < m_flags.Count; ++i)
 			{

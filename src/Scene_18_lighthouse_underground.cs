@@ -101,7 +101,7 @@ public class Scene_18_lighthouse_underground : QuestScene
 				PlaySound("18/chain");
 				m_animChain.Play();
 				// The note zone is activated only after the chain animation ends.
-				m_animChain.onFinish = (a) =>
+				m_animChain.onFinish = (seq) =>
 				{
 					m_zoneTakeNote.Activate();
 				};

@@ -84,7 +84,7 @@ public class Scene_18_zoom_stove : ZoomScene
 
         // This toggles the stove. Boiling needs both the stove on and the mug in place, and
         // whichever of the two happens last starts it.
-        m_zoneActivateStove.onMouseClick = a =>
+        m_zoneActivateStove.onMouseClick = responder =>
         {
             ovenActive = !ovenActive;
 

@@ -116,7 +116,7 @@ public class Scene_19_room_underground_ho : HiddenObjectScene
                             m_snakeAnim.Play();
                             // The task is activated and completed only after the snake animation
                             // finishes.
-                            m_snakeAnim.onFinish += a =>
+                            m_snakeAnim.onFinish += seq =>
                             {
                                 ActivateEnclosedTask(poisonTask);
                                 poisonTask.complete = true;

@@ -90,7 +90,7 @@ public class Scene_20_tower_downstairs_ho : HiddenObjectScene
 				
 				// И активирует стрелку, ожидающую принесения инструмента
 				m_flute.onMouseDown = (flute)=> {
-					DragItem(m_flute, (v)=> {
+					DragItem(m_flute, (pos)=> {
 						// The drop counts only over the flute zone's collider; anywhere else false
 						// is returned.
 						if(App.HitTestItem(m_zoneApplyFlute.GetComponent<Collider>())) {
@@ -167,7 +167,7 @@ public class Scene_20_tower_downstairs_ho : HiddenObjectScene
 				m_brush.onMouseClick = (brush)=> {
 			        PlaySound("common/take_item");
 			        
-					DragItem(m_brush, (v)=> {
+					DragItem(m_brush, (pos)=> {
 						if(App.HitTestItem(m_zoneApplyBrush.GetComponent<Collider>())) {
 							this.PlaySound("20/ho_brush");
 							
@@ -223,7 +223,7 @@ public class Scene_20_tower_downstairs_ho : HiddenObjectScene
 				m_zoneOpenStone.Show();
 				AddAttractionStar(m_zoneOpenStone);
 			
-				m_zoneOpenStone.onMouseDown += (a)=> {
+				m_zoneOpenStone.onMouseDown += (responder)=> {
                     PlaySound("20/ho_move_stone");
                     
 					// Slides the stone 150 to the left while keeping its local z.
