@@ -89,7 +89,7 @@ public class Scene_19_room_underground_ho : HiddenObjectScene
             {
                 // The first idle animation starts after 3 to 10 seconds and then reschedules
                 // itself.
-                AddTimer((float)Randomizer.Int(3, 10), t => PlayRandomSnakeIdleAnim());
+                AddTimer(Randomizer.Int(3, 10), t => PlayRandomSnakeIdleAnim());
                 // Hints for the enclosed task point at the draggable bottle rather than at its
                 // trigger.
                 RegisterHintRedirecting(poisonTask.trigger, m_bottle);
@@ -197,7 +197,7 @@ public class Scene_19_room_underground_ho : HiddenObjectScene
             PlaySound("19/idle_snake");
             PlaySnakeIdleAnim();
             // The next idle plays after a random 7 to 15 seconds.
-            AddTimer((float)Randomizer.Int(7, 15), t => PlayRandomSnakeIdleAnim());
+            AddTimer(Randomizer.Int(7, 15), t => PlayRandomSnakeIdleAnim());
         }        
     }
 }
