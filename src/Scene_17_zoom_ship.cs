@@ -116,8 +116,8 @@ public class Scene_17_zoom_ship : ZoomScene
 				InventoryPanel.Hide();
 				MinigamePanel.Show();
 				// SetIfNot keeps an earlier skip timer instead of resetting it on every visit.
-				GameState.SetIfNot (name + "skp_time", 60f);
-				MinigamePanel.skipCooldown = 60f;
+				GameState.SetIfNot (name + "skp_time", MinigamePanel.s_skipCooldownTime);
+				MinigamePanel.skipCooldown = MinigamePanel.s_skipCooldownTime;
 			}
 
 			m_isBlockGame = false;
