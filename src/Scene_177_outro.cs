@@ -1,5 +1,5 @@
 using UnityEngine;
-using Action = System.Action;
+using System;
 
 /// <summary>
 /// The good ending movie runs for 24 seconds, then goes to the credits.
