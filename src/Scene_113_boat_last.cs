@@ -54,7 +54,7 @@ public class Scene_113_boat_last : QuestScene
         {
             m_zoneJaneDialog.Hide();
             if (!task.complete)
-                ShowJandeDialog();
+                ShowJaneDialog();
         }).complete)
         {
             Profiles.current.journal.AddPage("story_page_113_1");
@@ -64,7 +64,7 @@ public class Scene_113_boat_last : QuestScene
         ValidateLayers();
     }
 
-    private void ShowJandeDialog()
+    private void ShowJaneDialog()
     {
         Profiles.current.journal.GoalsAdd("goals_113_0");
 
