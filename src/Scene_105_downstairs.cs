@@ -96,7 +96,7 @@ public class Scene_105_downstairs : QuestScene
 		{
 			// The ladder can be dropped on either the apply zone or the window tip zone. Any other
 			// drop returns false, which rejects it.
-			m_zoneTakeLadder.onMouseDown = delegate (MouseResponder mrsp)
+			m_zoneTakeLadder.onMouseDown = delegate (MouseResponder responder)
 			{
 				PlaySound("CE/105/take_ladder");
 

@@ -100,7 +100,7 @@ public class Scene_105_downstairs_ho : HiddenObjectScene
 				AddAttractionStar(m_zoneApplyChalk);
 				RegisterHintRedirecting(hart.trigger, m_chalk);
 
-				m_chalk.onMouseDown = delegate (MouseResponder a)
+				m_chalk.onMouseDown = delegate (MouseResponder responder)
 				{
 					PlaySound("common/take_item");
 					DragItem
@@ -162,7 +162,7 @@ public class Scene_105_downstairs_ho : HiddenObjectScene
 				AddAttractionStar(m_zoneApplyKnife);
 				RegisterHintRedirecting(pumpkin.trigger, m_knife);
 
-				m_knife.onMouseDown = delegate (MouseResponder a)
+				m_knife.onMouseDown = delegate (MouseResponder responder)
 				{
 					PlaySound("common/take_item");
 					DragItem
@@ -232,13 +232,13 @@ public class Scene_105_downstairs_ho : HiddenObjectScene
 			{
 				// At stage 4 the cat task activates only after the barrel cover animation
 				// finishes.
-				m_zoneOpenCover.onMouseClick += delegate (MouseResponder a)
+				m_zoneOpenCover.onMouseClick += delegate (MouseResponder responder)
 				{
 					PlaySound("CE/105/ho_open_barrel");
 					m_zoneOpenCover.Hide();
 					m_coverAnim.Play();
 
-					m_coverAnim.onFinish += delegate (CompositionSequence b)
+					m_coverAnim.onFinish += delegate (CompositionSequence anim)
 					{
 						ActivateEnclosedTask(cat);
 					};

@@ -78,8 +78,8 @@ public class Scene_105_zoom_chest : ZoomScene
 		);
 
 		// Gag tasks
-		ApplyToolTask canisterTaskGag = AddApplyToolTask("104_empty_canister", m_zoneGag, delegate (Task a) { });
-		ApplyToolTask hoseTaskGag = AddApplyToolTask("102_hose", m_zoneGag, delegate (Task a) { });
+		ApplyToolTask canisterTaskGag = AddApplyToolTask("104_empty_canister", m_zoneGag, delegate (Task task) { });
+		ApplyToolTask hoseTaskGag = AddApplyToolTask("102_hose", m_zoneGag, delegate (Task task) { });
 
 		bool canisterInplace = GameState.Has("105_canister_inplace");
 		bool hoseInplace = GameState.Has("105_hose_inplace");
@@ -109,7 +109,7 @@ public class Scene_105_zoom_chest : ZoomScene
 			canisterTaskGag.complete = true;
 		}
 
-		System.Action<MouseResponder> onCanisterOrHoseApply = delegate (MouseResponder a)
+		System.Action<MouseResponder> onCanisterOrHoseApply = delegate (MouseResponder responder)
 		{
 			if (InventoryPanel.instance.activeTool != null)
 			{

@@ -103,7 +103,7 @@ public class Scene_106_secret_room : QuestScene
             if (!task.complete)
             {
                 // The looping crackle starts only after the one-shot lighting sound ends.
-                PlaySound("CE/106/light").onFinish+=delegate(AudioItem a) { PlaySound("CE/106/light_loop", true); };
+                PlaySound("CE/106/light").onFinish+=delegate(AudioItem sound) { PlaySound("CE/106/light_loop", true); };
                 ShowTip("106_lighted_torch");
                 m_animFire1Start.Play();
                 m_animFire1Start.onFinish = delegate(CompositionSequence comp)

@@ -103,14 +103,14 @@ public class Scene_108_cave_bridge_ho : HiddenObjectScene
 			if (camera.enclosed)
 			{
 				AddAttractionStar(m_zoneActivateCamera);
-				m_zoneActivateCamera.onMouseClick += (MouseResponder a)=>
+				m_zoneActivateCamera.onMouseClick += (MouseResponder responder)=>
 				{
 					PlaySound("CE/108/ho_camera");
 					m_zoneActivateCamera.Hide();
 					m_cameraAnim.Play();
 					// The handler is added inside the click, but the zone hides on the first
 					// click, so it is added once per load.
-					m_cameraAnim.onFinish += (CompositionSequence b)=>
+					m_cameraAnim.onFinish += (CompositionSequence anim)=>
 					{
 						ActivateEnclosedTask(camera);
 					};
@@ -133,7 +133,7 @@ public class Scene_108_cave_bridge_ho : HiddenObjectScene
 				AddAttractionStar(m_banan);
 				// Hints on the arrow point to the banana, which is the step that frees it.
 				RegisterHintRedirecting(arrow.trigger, m_banan);
-				m_banan.onMouseClick += (MouseResponder a)=>
+				m_banan.onMouseClick += (MouseResponder responder)=>
 				{
 					PlaySound("common/take_item");
 					// Returning true accepts the drop over the scales zone; false cancels the
@@ -147,7 +147,7 @@ public class Scene_108_cave_bridge_ho : HiddenObjectScene
 							m_bananFromAnim.Show();
 							m_zoneApplyBanan.Hide();
 							m_weightAnim.Play();
-							m_weightAnim.onFinish += (CompositionSequence b)=>
+							m_weightAnim.onFinish += (CompositionSequence anim)=>
 							{
 								ActivateEnclosedTask(arrow);
 							};

@@ -49,7 +49,7 @@ public class Scene_111_boat_street : QuestScene
                 this.PlaySound("CE/111/stones_fall");
                 m_bridgeFallingAnim.Play();
 
-                m_bridgeFallingAnim.onFinish += (a) =>
+                m_bridgeFallingAnim.onFinish += (anim) =>
                 {
                     m_tipBrokenLadder.Show();
                     ShowTip("111_collapse");

@@ -69,15 +69,15 @@ public class Scene_111_boat_street_ho : HiddenObjectScene
             {
                 this.AddAttractionStar(m_zoneActiveColibri);
 
-                m_zoneActiveColibri.onMouseClick += (a) =>
+                m_zoneActiveColibri.onMouseClick += (responder) =>
                 {
                     PlaySound("CE/111/ho_colibri");
                     m_zoneActiveColibri.Hide();
                     m_colibri_start_anim.Play();
-                    m_colibri_start_anim.onFinish += (b) =>
+                    m_colibri_start_anim.onFinish += (anim) =>
                     {
                         PlaySound("CE/111/ho_colibri_cyclic", true);
-                        colibri.trigger.onMouseClick += (o) =>
+                        colibri.trigger.onMouseClick += (trigger) =>
                         {
                             StopSound("CE/111/ho_colibri_cyclic");
                         };
@@ -96,7 +96,7 @@ public class Scene_111_boat_street_ho : HiddenObjectScene
                 if (colibri.trigger != null)
                 {
                     PlaySound("CE/111/ho_colibri_cyclic", true);
-                    colibri.trigger.onMouseClick += (o) =>
+                    colibri.trigger.onMouseClick += (trigger) =>
                     {
                         StopSound("CE/111/ho_colibri_cyclic");
                     };
@@ -133,7 +133,7 @@ public class Scene_111_boat_street_ho : HiddenObjectScene
             {
                 this.AddAttractionStar(m_layerCover);
 
-                m_layerCover.onMouseClick += (a) =>
+                m_layerCover.onMouseClick += (responder) =>
                 {
                     m_layerCover.FadeOutAndHide();
                     ActivateEnclosedTask(rake);
@@ -154,7 +154,7 @@ public class Scene_111_boat_street_ho : HiddenObjectScene
                 // the zone first.
                 RegisterHintRedirecting(draw.trigger, m_coal);
 
-                m_coal.onMouseClick += (a) =>
+                m_coal.onMouseClick += (responder) =>
                 {
                     PlaySound("common/take_item");
 
@@ -170,7 +170,7 @@ public class Scene_111_boat_street_ho : HiddenObjectScene
                             m_coalFromAnim.Show();
                             m_drawAnim.Play();
 
-                            m_drawAnim.onFinish += (b) =>
+                            m_drawAnim.onFinish += (anim) =>
                             {
                                 m_layerDraw.Show();
                                 m_drawAnim.Hide();
