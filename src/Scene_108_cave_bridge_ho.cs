@@ -47,9 +47,9 @@ public class Scene_108_cave_bridge_ho : HiddenObjectScene
 
 		HOState.ProgressTo(name, 1);
 		int HOStage = HOState.GetState(name);
-		var task = new List<string>(){"funnel", "mallet", "clothespin", "mouse", "spyglass", "thimble"};
+		var requiredIDList = new List<string>(){"funnel", "mallet", "clothespin", "mouse", "spyglass", "thimble"};
 		// Task counts differ per stage: 11 for stage 1, 13 for stage 4.
-		PrepareTaskList( (HOStage == 1) ? 11 : 13 , task);
+		PrepareTaskList( (HOStage == 1) ? 11 : 13 , requiredIDList);
 		HiddenObjectActiveZone triggerChest = null;
 
 		if (HOStage == 1)
