@@ -203,9 +203,9 @@ public class Scene_105_downstairs_ho : HiddenObjectScene
 				// still open.
 				if (!pumpkin.complete)
 				{
-					Sprite pumpReference = pumpkin.reference.GetComponent<Sprite>();
-					pumpReference.opacity = 1f;
-					pumpReference.Show();
+					Sprite pumpkinReference = pumpkin.reference.GetComponent<Sprite>();
+					pumpkinReference.opacity = 1f;
+					pumpkinReference.Show();
 				}
 
 				m_pumpkinOver.Show();

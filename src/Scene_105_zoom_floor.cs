@@ -241,8 +241,8 @@ public class Scene_105_zoom_floor : QuestScene
     {
         // The save key is built from the scene name and the item name, for example
         // "<scene>_<item>_rlc", so each item keeps its own flag.
-        string gameState = name + "_" + item.name + "_rlc";
-        if (!GameState.Has(gameState))
+        string stateKey = name + "_" + item.name + "_rlc";
+        if (!GameState.Has(stateKey))
         {
             // A drag is set up only if the item has not been moved yet. Otherwise success is
             // replayed at once with dynamically=false.
@@ -254,7 +254,7 @@ public class Scene_105_zoom_floor : QuestScene
                     if (App.HitTestItem(target.GetComponent<Collider>()))
                     {
                         PlaySound("CE/105/put_item_to_sack");
-                        GameState.Set(gameState, true);
+                        GameState.Set(stateKey, true);
                         // Returning true ends the drag as accepted. Returning false rejects the
                         // drop, and no state changes.
                         onSuccess(true);
