@@ -69,8 +69,7 @@ public class Scene_102_zoom_floor : ZoomScene
 			{
 				GameState.Set("102_floor_opened");
 				var inventory = InventoryPanel.instance;
-				var activeTool = inventory.activeTool;
-				if (activeTool != null)
+				if (inventory.activeTool != null)
 					inventory.DropActiveTool(false);
 			}
 			m_zoneMoveBoard.Show();
