@@ -123,7 +123,7 @@ public class Scene_105_zoom_chest : ZoomScene
 				{
 					PlaySound("CE/105/put_canister");
 					canisterTaskGag.complete = true;
-					InventoryPanel.instance.activeTool.state = 0;
+					InventoryPanel.instance.activeTool.state = Tool.State.PLACED;
 					InventoryPanel.instance.DropActiveTool(false);
 					GameState.Set("105_canister_inplace", true);
 					canisterInplace = true;
@@ -145,7 +145,7 @@ public class Scene_105_zoom_chest : ZoomScene
 				{
 					PlaySound("CE/105/put_hose");
 					hoseTaskGag.complete = true;
-					InventoryPanel.instance.activeTool.state = 0;
+					InventoryPanel.instance.activeTool.state = Tool.State.PLACED;
 					InventoryPanel.instance.DropActiveTool(false);
 					GameState.Set("105_hose_inplace", true);
 					hoseInplace = true;

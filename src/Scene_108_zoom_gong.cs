@@ -166,7 +166,7 @@ public class Scene_108_zoom_gong : ZoomScene {
 		{
 			GameState.Set("108_gong_solved", true);
 			DisableAt(anim.duration);
-			InventoryPanel.instance.activeTool.state = 0;
+			InventoryPanel.instance.activeTool.state = Tool.State.PLACED;
 			InventoryPanel.instance.DropActiveTool(false);
 		}
 	}

@@ -107,7 +107,7 @@ public class Scene_11_zoom_boat : ZoomScene {
 						m_water3.FadeOut(1f);
 						m_water3.ignoreMouse = true;  
 						HideSparkle(m_water3);
-						InventoryPanel.instance.activeTool.state = 0;
+						InventoryPanel.instance.activeTool.state = Tool.State.PLACED;
 						InventoryPanel.instance.DropActiveTool(false);
 						ShowTip("11_boat_waterup_zoom");
 					}
@@ -129,7 +129,7 @@ public class Scene_11_zoom_boat : ZoomScene {
 							ShowTip("11_boat_gum_zoom");
 						}
 						GameState.SetIfNot("11_resin_done", true);
-						InventoryPanel.instance.activeTool.state = 0;
+						InventoryPanel.instance.activeTool.state = Tool.State.PLACED;
 						InventoryPanel.instance.DropActiveTool(false);
 						ShowTipIsReady();
 					}
@@ -148,7 +148,7 @@ public class Scene_11_zoom_boat : ZoomScene {
 					m_oar1.FadeIn(1f);
 					GameState.SetIfNot("11_oar_done", true);
 					ShowTipIsReady();
-					InventoryPanel.instance.activeTool.state = 0;
+					InventoryPanel.instance.activeTool.state = Tool.State.PLACED;
 					InventoryPanel.instance.DropActiveTool(false);
 				}
 				else if (tool == "06_dry_resin")

@@ -16,7 +16,7 @@ public class Scene_77_outro : MovieScreen
 	
 		foreach (var tool in tools)
 		{
-			tool.state = 0;
+			tool.state = Tool.State.PLACED;
 		}
 		
 		GameState.Set("STANDART_GAME_HAS_COMPLETE");

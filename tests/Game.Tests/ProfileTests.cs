@@ -58,7 +58,7 @@ public class ProfileTests
 			GameState.Set("02_door_open", true);
 			GameState.Set("hint_cooldown", 12.5f);
 			GameState.Set("last_note", "note_a");
-			Tools.Add("01_stone").state = 0;
+			Tools.Add("01_stone").state = Tool.State.PLACED;
 			Tools.Add("102_cube").piecesFound = 2;
 			Profiles.current.journal.AddPage("story_page_1");
 			Profiles.current.journal.AddPage("story_page_2");
