@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Ring-and-ball puzzle. Once every ring reaches a win layout it completes, and it sets the
-/// happy-ending flag only when every sized ring matches its sad sequence.
+/// happy-ending flag only when every sized ring matches its happy sequence.
 /// </summary>
 public class MG109_Gossamer : MinigameScene
 {
